@@ -463,7 +463,7 @@ namespace RcCADcs
 			Pen p;
 			// The erase and the new outline are drawn into this bitmap first and then copied to
 			// the screen with one DrawImage.
-			Bitmap img = new Bitmap(main.DrawArea.Width,main.DrawArea.Height);
+			System.Drawing.Bitmap img = new System.Drawing.Bitmap(main.DrawArea.Width,main.DrawArea.Height);
 
 			g = main.DrawArea.CreateGraphics();
            	imggfx=Graphics.FromImage(img);

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RcCADcs.Libraries;
 using Tao.OpenGl;
 using System.IO;
 using RcCADcs.Modules;

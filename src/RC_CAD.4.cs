@@ -662,7 +662,7 @@ namespace RcCADcs
             {
                 if (shiftkey)
                     DrawArea.Cursor = Cursors.SizeWE;
-                else if (MainWing.selected_part() == SymWingSections.WingSelect.whole || MainWing.selected_part() == SymWingSections.WingSelect.zero)
+                else if (MainWing.selected_part() == SymWingSections.WingSelect.whole || MainWing.selected_part() == SymWingSections.WingSelect.airfoilE)
                     DrawArea.Cursor = Cursors.SizeNS;
                 else
                     DrawArea.Cursor = new Cursor(this.GetType(), "NSShape.cur");
@@ -671,7 +671,7 @@ namespace RcCADcs
             {
                 if (shiftkey)
                     DrawArea.Cursor = Cursors.SizeWE;
-                else if (RcCADcs.Modules.Plane.Stab.selected_part == SymWingSections.WingSelect.whole || RcCADcs.Modules.Plane.Stab.selected_part == SymWingSections.WingSelect.zero)
+                else if (RcCADcs.Modules.Plane.Stab.selected_part == SymWingSections.WingSelect.whole || RcCADcs.Modules.Plane.Stab.selected_part == SymWingSections.WingSelect.airfoilE)
                     DrawArea.Cursor = Cursors.SizeNS;
                 else
                     DrawArea.Cursor = new Cursor(this.GetType(), "NSShape.cur");
@@ -708,7 +708,7 @@ namespace RcCADcs
             {
                 if (shiftkey)
                     DrawArea.Cursor = Cursors.SizeNS;
-                else if (Plane.Rudder.selected_part == VertWingSection.RudderSelect.whole || Plane.Rudder.selected_part == VertWingSection.RudderSelect.zero)
+                else if (Plane.Rudder.selected_part == VertWingSection.RudderSelect.whole || Plane.Rudder.selected_part == VertWingSection.RudderSelect.airfoilE)
                     DrawArea.Cursor = Cursors.SizeWE;
                 else
                     DrawArea.Cursor = new Cursor(this.GetType(), "EWShape.cur");

@@ -56,7 +56,7 @@ namespace RcCADcs
                             if ((Modules.Fuselage.paint == Modules.MeshSections.MeshSelect.inside) && this.ctrlkey)
                             {
                                 Modules.Fuselage.insertSection(e.X);
-                                Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.whole_section);
+                                Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.whole_section);
                                 // The scroll range follows the section count: for a scroll bar
                                 // Maximum - LargeChange + 1 is the highest value reachable, so it
                                 // equals nb_sections.
@@ -68,10 +68,10 @@ namespace RcCADcs
                             }
                             // In the side view, Ctrl on a "right" hit removes a section, while in
                             // the top view a whole_section hit does the same.
-                            if ((Modules.Fuselage.paint == Modules.MeshSections.MeshSelect.right) && this.ctrlkey)
+                            if ((Modules.Fuselage.paint == Modules.MeshSections.MeshSelect.right_section) && this.ctrlkey)
                             {
                                 Modules.Fuselage.removeSection();
-                                Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.whole_section);
+                                Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.whole_section);
                                 this.FuselageScroll.Maximum = (Modules.Fuselage.nb_sections + this.FuselageScroll.LargeChange) - 1;
                                 if (this.Render.Pressed && (e.Button == MouseButtons.Left))
                                 {
@@ -112,7 +112,7 @@ namespace RcCADcs
                             if ((Modules.Fuselage.paint == Modules.MeshSections.MeshSelect.inside) && this.ctrlkey)
                             {
                                 Modules.Fuselage.insertSection(e.X);
-                                Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.whole_section);
+                                Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.whole_section);
                                 this.FuselageScroll.Maximum = (Modules.Fuselage.nb_sections + this.FuselageScroll.LargeChange) - 1;
                                 if (this.Render.Pressed && (e.Button == MouseButtons.Left))
                                 {
@@ -122,7 +122,7 @@ namespace RcCADcs
                             if ((Modules.Fuselage.paint == Modules.MeshSections.MeshSelect.whole_section) && this.ctrlkey)
                             {
                                 Modules.Fuselage.removeSection();
-                                Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.whole_section);
+                                Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.whole_section);
                                 this.FuselageScroll.Maximum = (Modules.Fuselage.nb_sections + this.FuselageScroll.LargeChange) - 1;
                                 if (this.Render.Pressed && (e.Button == MouseButtons.Left))
                                 {
@@ -176,7 +176,7 @@ namespace RcCADcs
                 this.oldMousePos.x = x;
                 this.oldMousePos.y = y;
                 Graphics graphics3 = null;
-                Bitmap image = null;
+                System.Drawing.Bitmap image = null;
                 Graphics graphics = null;
                 if (this.pictureLoaded[(int) this.mode])
                 {
@@ -188,7 +188,7 @@ namespace RcCADcs
                         this.pictureLocation[(int) this.mode].x = this.old_pictureLocation[(int) this.mode].x + (x - this.xloc);
                         this.pictureLocation[(int) this.mode].y = this.old_pictureLocation[(int) this.mode].y + (y - this.yloc);
                         graphics3 = this.DrawArea.CreateGraphics();
-                        image = new Bitmap(this.DrawArea.Width, this.DrawArea.Height);
+                        image = new System.Drawing.Bitmap(this.DrawArea.Width, this.DrawArea.Height);
                         graphics = Graphics.FromImage(image);
                         graphics.Clear(System.Drawing.Color.White);
                         graphics.DrawImage(System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]), (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
@@ -212,8 +212,8 @@ namespace RcCADcs
                         if (this.Parameters.SelectedIndex == 2)
                         {
                             Modules.Equipment.selectsSide(x, y);
-                            Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.blue);
-                            Modules.Plane.Rudder.drawSide(this.zoom, this.xoff, this.yoff, -1.0, -1.0, -1.0, -1.0, VertWingSection.RudderSelect.blue);
+                            Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.blue);
+                            Modules.Plane.Rudder.drawSide(this.zoom, this.xoff, this.yoff, -1, -1, -1, -1, VertWingSection.RudderSelect.blue);
                         }
                         else
                         {
@@ -247,7 +247,7 @@ namespace RcCADcs
                         if (this.Parameters.SelectedIndex == 2)
                         {
                             Modules.Equipment.selectsHTop(x, y);
-                            Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1.0, Modules.MeshSections.MeshSelect.blue);
+                            Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.blue);
                         }
                         else
                         {

@@ -593,7 +593,7 @@ namespace RcCADcs
             System.Drawing.Pen p;
             System.Drawing.Graphics dc1 = main.DrawArea.CreateGraphics();
             System.Drawing.Bitmap bmp;
-            bmp = new Bitmap(main.DrawArea.Width, main.DrawArea.Height);
+            bmp = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
             System.Drawing.Graphics dc = System.Drawing.Graphics.FromImage(bmp);
             if (selected1 != -1) selected = true;
             // The previous outline and its mirror are drawn in white at their old corner
@@ -891,7 +891,7 @@ namespace RcCADcs
             System.Drawing.Pen p;
             System.Drawing.Graphics dc1 = main.DrawArea.CreateGraphics();
             System.Drawing.Bitmap bmp;
-            bmp = new Bitmap(main.DrawArea.Width, main.DrawArea.Height);
+            bmp = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
             System.Drawing.Graphics dc = System.Drawing.Graphics.FromImage(bmp);
             if (selected1 != -1) selected = true;
             if (main.firstPictureRefresh == false)

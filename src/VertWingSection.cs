@@ -825,11 +825,11 @@ namespace RcCADcs
             int couleur;
             Pen t;
             Graphics g;
-            Bitmap b;
+            System.Drawing.Bitmap b;
             g = main.DrawArea.CreateGraphics();
             // A fresh blank bitmap per call is blitted over the whole area, so the white erase
             // below only affects this temporary image.
-            b = new Bitmap(main.DrawArea.Width, main.DrawArea.Height);
+            b = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
             Graphics myGraphics = Graphics.FromImage(b);	// Create in-memory image
             // Any highlighted edge marks the fin selected; -1 means no edge.
             if (selected1 != -1) selected = true;

@@ -95,7 +95,7 @@ namespace RcCADcs.Class_Modules
 			enabled = true;
 			// This scale is undone by the inverse factor after the loop (0.1 against 10, 2 against
 			// 0.5), so the two pairs must stay matched.
-			if (prefs.units == Rc_Plane.units.INCH) Plane.rescale(0.1); else Plane.rescale(2);
+			if (prefs.units == Prefs.unitType.inches) Plane.rescale(0.1); else Plane.rescale(2);
 			Main.renderControl.Left = 0;
 			Main.renderControl.Top = Main.Bar.Height;
 			Main.renderControl.Width = Screen.PrimaryScreen.Bounds.Width;
@@ -161,7 +161,7 @@ namespace RcCADcs.Class_Modules
 			Main.renderControl.Height = Main.Height/2 - Main.Bar.Height;
 			Main.renderControl.Top=Main.Bar.Height;
 			Main.Bar.Items["toolStripLabelFlyingInfo"].Visible = false;
-			if (prefs.units == Rc_Plane.units.INCH) Plane.rescale(10); else Plane.rescale(0.5);
+			if (prefs.units == Prefs.unitType.inches) Plane.rescale(10); else Plane.rescale(0.5);
 			Rendering.init();
 			// timeout is above 0 only after a run without DSDD, so the demo message appears only
 			// then.

@@ -655,11 +655,11 @@ public class MeshSections {
         int i, color;
         Pen pen1;
         Graphics g;
-        Bitmap bitmap;
+        System.Drawing.Bitmap bitmap;
         Graphics g1;
         color = Color.Black.ToArgb();
         g = main.DrawArea.CreateGraphics();
-        bitmap = new Bitmap(main.DrawArea.Width, main.DrawArea.Height);
+        bitmap = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
         g1 = Graphics.FromImage(bitmap);
         // With no outline points there is nothing to draw. This check comes after the bitmap is
         // created.
@@ -1238,10 +1238,10 @@ public class MeshSections {
         int i, color, colArgb;
         Pen pen1;
         Graphics g;
-        Bitmap bitmap;
+        System.Drawing.Bitmap bitmap;
         Graphics g1;
         g = main.DrawArea.CreateGraphics();
-        bitmap = new Bitmap(main.DrawArea.Width, main.DrawArea.Height);
+        bitmap = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
         g1 = Graphics.FromImage(bitmap);
         if (nb_cross == 0)
             return;
