@@ -167,7 +167,10 @@ namespace RcCADcs.Modules
             main.DrawArea_MouseUp(null, new MouseEventArgs(MouseButtons.None, 0, (int)px, (int)currenty, 0));
             moveMouseTo(main, dx + 60, dy, 1);
 			main.ShiftButton.Visible=false;
-			main.Popup.ShowDropDown();
+			// The hidden Popup item has no parent strip, so its menu is shown on its own at the
+			// screen's corner.
+			main.Popup.DropDown.OwnerItem = null;
+			main.Popup.DropDown.Show(System.Drawing.Point.Empty);
         }
 
              public static void showMouseHTopEquip(RC_CAD main, double zoom, double xoff, double yoff)

@@ -114,9 +114,9 @@ namespace RcCADcs.Modules
         public static void SaveRcdFile(Version v, String filename)
         {
 
-            // The path must contain a backslash, or Substring throws. The texture files are
-            // written to this folder.
-            string dirOut = filename.Substring(0, filename.LastIndexOf("\\"));
+            // The path must contain the platform's directory separator, or Substring throws. The
+            // texture files are written to this folder.
+            string dirOut = filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar));
 
             FileStream fs = File.Open(filename, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
@@ -194,10 +194,10 @@ namespace RcCADcs.Modules
         public static void OpenRcdFile(string filename)
         {
 
-            // The path must contain a backslash. With none, LastIndexOf gives -1 and Substring
-            // throws before the file is opened. The directory is kept without its trailing
-            // separator.
-            dirIn = filename.Substring(0, filename.LastIndexOf("\\"));
+            // The path must contain the platform's directory separator. With none, LastIndexOf
+            // gives -1 and Substring throws before the file is opened. The directory is kept
+            // without its trailing separator.
+            dirIn = filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar));
 
             string Magic;
 
@@ -610,7 +610,7 @@ namespace RcCADcs.Modules
             string dirOut;
             FileStream fs = File.Open(filename, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
-            dirOut = filename.Substring(0, filename.LastIndexOf("\\"));
+            dirOut = filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar));
 
             IO_VRML.init(v, sw);
 

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using RcCADcs;
+using RcCADcs.Modules;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RcCADcs.Tests
+{
+    /// <summary>
+    /// Every test class shares the running program; it is quit, as a user quits it, at the end.
+    /// </summary>
+    [Xunit.CollectionDefinition("App")]
+    public class AppCollection : Xunit.ICollectionFixture<AppCollection.Quit>
+    {
+        public class Quit : IDisposable
+        {
+            public void Dispose()
+            {
+                App.Quit();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Starts the program once, through Program.Main on a UI thread of its own, with its
+    /// preferences in a folder of the tests. A timer on that thread answers every message box
+    /// (Yes, or OK) and records its caption and text; tests run code on the UI thread with Ui.
+    /// </summary>
+    internal static class App
+    {
+        public static RC_CAD Main;
+        public static readonly List<string> Boxes = new List<string>();
+        public static DialogResult Answer = DialogResult.Yes;
+        public static Func<Form, bool> Dialog;
+        public static readonly string ConfigDir = Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "config");
+        public static string Prefs { get { return Path.Combine(ConfigDir, "RcCad", "prefs.txt"); } }
+
+        public static RC_CAD Start()
+        {
+            if (Main != null && !Main.IsDisposed)
+                return Main;
+            Main = null;
+            Directory.CreateDirectory(Path.Combine(ConfigDir, "RcCad"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "prefs.txt"), Prefs, true);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigDir);
+            RC_CAD shown = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+                answer.Interval = 50;
+                answer.Tick += (s, e) =>
+                {
+                    List<Form> forms = new List<Form>();
+                    foreach (Form f in Application.OpenForms)
+                        forms.Add(f);
+                    foreach (Form f in forms)
+                    {
+                        if (f.GetType().Name == "MessageBoxForm" && f.Visible)
+                        {
+                            Boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                            f.DialogResult = Answer;
+                        }
+                        else if (f.Modal && Dialog != null && Dialog(f))
+                            Dialog = null;
+                    }
+                    if (shown != Plane.Main && Plane.Main != null)
+                    {
+                        shown = Plane.Main;
+                        shown.Shown += (o, a) => { Main = (RC_CAD)o; ready.Set(); };
+                    }
+                };
+                answer.Start();
+                typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            });
+            UiThread = ui;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!ready.WaitOne(TimeSpan.FromMinutes(3)))
+                throw new TimeoutException("the main window did not come up");
+            return Main;
+        }
+
+        static Thread UiThread;
+
+        /// <summary>
+        /// Closes the main window, answering Yes to the question, and waits for the program to end.
+        /// </summary>
+        public static void Quit()
+        {
+            if (Main == null || Main.IsDisposed)
+                return;
+            Answer = DialogResult.Yes;
+            Main.BeginInvoke((Action)Main.Close);
+            UiThread.Join(TimeSpan.FromMinutes(1));
+        }
+
+        public static T Ui<T>(Func<T> f)
+        {
+            return (T)Start().Invoke(f);
+        }
+
+        public static void Ui(Action a)
+        {
+            Start().Invoke(a);
+        }
+    }
+}
