@@ -101,6 +101,46 @@ namespace RcCADcs.Tests
             UiThread.Join(TimeSpan.FromMinutes(1));
         }
 
+        /// <summary>
+        /// Runs a handler of the main window, as its control would, on the UI thread.
+        /// </summary>
+        public static object Call(string handler, params object[] args)
+        {
+            return Ui(() => typeof(RC_CAD).GetMethod(handler, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Main, args));
+        }
+
+        /// <summary>
+        /// Types text into a box of the main window and releases the key, as a user edits a value.
+        /// </summary>
+        public static void Type(string box, string text)
+        {
+            Ui(() => ((Control)typeof(RC_CAD).GetField(box).GetValue(Main)).Text = text);
+            Call(box + "_KeyUp", null, new KeyEventArgs(Keys.Enter));
+        }
+
+        /// <summary>
+        /// The toolbar's New, answered Yes: the default plane in millimetres, in the top view.
+        /// </summary>
+        public static void NewProject()
+        {
+            Start();
+            Answer = DialogResult.Yes;
+            Ui(() => { Main.prefs().InchesOption.Checked = false; Main.prefs().MillimetersOption.Checked = true; });
+            Call("New_Click", null, EventArgs.Empty);
+        }
+
+        public static Prefs prefs(this RC_CAD main)
+        {
+            return (Prefs)typeof(RC_CAD).GetField("prefs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+        }
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(ConfigDir, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir + Path.DirectorySeparatorChar;
+        }
+
         public static T Ui<T>(Func<T> f)
         {
             return (T)Start().Invoke(f);
