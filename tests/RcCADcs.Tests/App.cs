@@ -29,7 +29,8 @@ namespace RcCADcs.Tests
     /// <summary>
     /// Starts the program once, through Program.Main on a UI thread of its own, with its
     /// preferences in a folder of the tests. A timer on that thread answers every message box
-    /// (Yes, or OK) and records its caption and text; tests run code on the UI thread with Ui.
+    /// (Answer) and records its caption and text, hands other modal dialogs to Dialog until it
+    /// returns true, and closes the activation dialog; tests run code on the UI thread with Ui.
     /// </summary>
     internal static class App
     {
@@ -66,8 +67,16 @@ namespace RcCADcs.Tests
                             Boxes.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
                             f.DialogResult = Answer;
                         }
-                        else if (f.Modal && Dialog != null && Dialog(f))
-                            Dialog = null;
+                        else if (f.Modal && f.Visible && Dialog != null)
+                        {
+                            if (Dialog(f))
+                                Dialog = null;
+                        }
+                        else if (f is DemoMessage && f.Modal && f.Visible)
+                        {
+                            Boxes.Add("DemoMessage");
+                            f.DialogResult = DialogResult.Cancel;
+                        }
                     }
                     if (shown != Plane.Main && Plane.Main != null)
                     {
