@@ -8,21 +8,20 @@ using RcCADcs;
 using RcCADcs.Modules;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+[assembly: Xunit.TestCollectionOrderer("RcCADcs.Tests.QuitLast", "RcCADcs.Tests")]
 
 namespace RcCADcs.Tests
 {
     /// <summary>
-    /// Every test class shares the running program; it is quit, as a user quits it, at the end.
+    /// Runs the collection "Quit", which ends the program, after every other.
     /// </summary>
-    [Xunit.CollectionDefinition("App")]
-    public class AppCollection : Xunit.ICollectionFixture<AppCollection.Quit>
+    public class QuitLast : Xunit.ITestCollectionOrderer
     {
-        public class Quit : IDisposable
+        public IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(IEnumerable<Xunit.Abstractions.ITestCollection> collections)
         {
-            public void Dispose()
-            {
-                App.Quit();
-            }
+            List<Xunit.Abstractions.ITestCollection> ordered = new List<Xunit.Abstractions.ITestCollection>(collections);
+            ordered.Sort((a, b) => (a.DisplayName == "Quit").CompareTo(b.DisplayName == "Quit"));
+            return ordered;
         }
     }
 
@@ -36,6 +35,7 @@ namespace RcCADcs.Tests
     {
         public static RC_CAD Main;
         public static readonly List<string> Boxes = new List<string>();
+        public static string[] StartBoxes;
         public static DialogResult Answer = DialogResult.Yes;
         public static Func<Form, bool> Dialog;
         public static readonly string ConfigDir = Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "config");
@@ -43,9 +43,10 @@ namespace RcCADcs.Tests
 
         public static RC_CAD Start()
         {
-            if (Main != null && !Main.IsDisposed)
+            if (Main != null)
                 return Main;
-            Main = null;
+            // The program is quit as a user quits it before the process ends, whatever ran.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Quit();
             Directory.CreateDirectory(Path.Combine(ConfigDir, "RcCad"));
             File.Copy(Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "prefs.txt"), Prefs, true);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigDir);
@@ -69,8 +70,11 @@ namespace RcCADcs.Tests
                         }
                         else if (f.Modal && f.Visible && Dialog != null)
                         {
-                            if (Dialog(f))
-                                Dialog = null;
+                            // Run after this tick, so that a box the dialog opens is answered.
+                            Func<Form, bool> dialog = Dialog;
+                            Dialog = null;
+                            Form form = f;
+                            f.BeginInvoke((Action)(() => { if (!dialog(form)) Dialog = dialog; }));
                         }
                         else if (f is DemoMessage && f.Modal && f.Visible)
                         {
@@ -81,7 +85,7 @@ namespace RcCADcs.Tests
                     if (shown != Plane.Main && Plane.Main != null)
                     {
                         shown = Plane.Main;
-                        shown.Shown += (o, a) => { Main = (RC_CAD)o; ready.Set(); };
+                        shown.Shown += (o, a) => { Main = (RC_CAD)o; StartBoxes = Boxes.ToArray(); ready.Set(); };
                     }
                 };
                 answer.Start();
@@ -103,7 +107,7 @@ namespace RcCADcs.Tests
         /// </summary>
         public static void Quit()
         {
-            if (Main == null || Main.IsDisposed)
+            if (Main == null || !UiThread.IsAlive)
                 return;
             Answer = DialogResult.Yes;
             Main.BeginInvoke((Action)Main.Close);
@@ -128,7 +132,8 @@ namespace RcCADcs.Tests
         }
 
         /// <summary>
-        /// The toolbar's New, answered Yes: the default plane in millimetres, in the top view.
+        /// The toolbar's New, answered Yes: the default plane in millimetres, in the top view, with
+        /// every fuselage shown.
         /// </summary>
         public static void NewProject()
         {
@@ -136,6 +141,8 @@ namespace RcCADcs.Tests
             Answer = DialogResult.Yes;
             Ui(() => { Main.prefs().InchesOption.Checked = false; Main.prefs().MillimetersOption.Checked = true; });
             Call("New_Click", null, EventArgs.Empty);
+            // New keeps the manager's hidden fuselages hidden.
+            Ui(() => Plane.objectListGetSet.showAll());
         }
 
         public static Prefs prefs(this RC_CAD main)

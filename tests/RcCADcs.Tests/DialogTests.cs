@@ -1,0 +1,194 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using RcCADcs.Class_Modules;
+using RcCADcs.Modules;
+using Xunit;
+
+namespace RcCADcs.Tests
+{
+    /// <summary>
+    /// The toolbar's dialogs: colour, preferences, fuselage manager, flying preview, help, the
+    /// activation dialog, the background picture, and New.
+    /// </summary>
+    [Collection("App")]
+    public class DialogTests
+    {
+        static bool Click(Form f, string button)
+        {
+            foreach (Control c in f.Controls)
+                if (c.Name == button)
+                {
+                    f.GetType().GetMethod(button + "_Click", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(f, new object[] { c, EventArgs.Empty });
+                    return true;
+                }
+            return false;
+        }
+
+        [Fact]
+        public void PaletteColoursTheSelectedPart()
+        {
+            App.NewProject();
+            App.Ui(() => App.Main.Parameters.SelectedIndex = 3);
+            App.Dialog = f =>
+            {
+                App.Main.CommonDialogColor.Color = Color.FromArgb(10, 20, 30);
+                f.DialogResult = DialogResult.OK;
+                return true;
+            };
+            App.Call("Palette_Click", null, EventArgs.Empty);
+            Assert.Equal(10, Plane.Stab.color.r);
+            Assert.Equal(30, Plane.Stab.color.b);
+            Assert.Equal(200, Plane.WingA[1].color.r);
+            App.NewProject();
+        }
+
+        [Fact]
+        public void PreferencesSwitchUnitsAndScaleOnCloseNotOnCancel()
+        {
+            App.NewProject();
+            App.Dialog = f => f is Prefs && Click(f, "CancelCommand") | (((Prefs)f).InchesOption.Checked = false);
+            App.Ui(() => App.Main.prefs().InchesOption.Checked = true);
+            App.Call("PrefsButton_Click", null, EventArgs.Empty);
+            Assert.Equal(700, Plane.WingA[1].span, 6);
+
+            App.Dialog = f =>
+            {
+                Prefs p = f as Prefs;
+                if (p == null)
+                    return false;
+                p.InchesOption.Checked = true;
+                p.ScaleText.Text = "200";
+                p.GetType().GetMethod("ScaleText_KeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p, new object[] { null, null });
+                return Click(f, "CloseCommand");
+            };
+            App.Call("PrefsButton_Click", null, EventArgs.Empty);
+            Assert.Equal(Prefs.unitType.inches, App.Main.prefs().units);
+            Assert.Equal(2 * 700 / 25.4, Plane.WingA[1].span, 6);
+            Assert.Equal("110.24", App.Ui(() => App.Main.SpanText.Text.Trim()));
+            App.NewProject();
+        }
+
+        [Fact]
+        public void TheFuselageManagerHidesAFuselageIn3D()
+        {
+            App.NewProject();
+            int shown = StartTests.Lit(App.Main);
+            App.Dialog = f =>
+            {
+                ObjectList list = f as ObjectList;
+                if (list == null)
+                    return false;
+                list.ListView.Items[0].Selected = true;
+                Click(f, "HideCommand");
+                return Click(f, "CloseCommand");
+            };
+            App.Call("Manager_Click", null, EventArgs.Empty);
+            Assert.Equal(false.ToString(), Plane.objectListGetSet.ListView.Items[0].Tag.ToString());
+            int hidden = StartTests.Lit(App.Main);
+            Assert.True(hidden < shown, hidden + " < " + shown);
+            App.Dialog = f => f is ObjectList && Click(f, "ShowCommand") && Click(f, "CloseCommand");
+            App.Call("Manager_Click", null, EventArgs.Empty);
+            Assert.Equal(shown, StartTests.Lit(App.Main));
+        }
+
+        [Fact]
+        public void TheFlyingPreviewRunsAHundredFramesThenAsksForTheKey()
+        {
+            foreach (bool inches in new[] { false, true })
+            {
+                App.NewProject();
+                if (inches)
+                    App.Ui(() => { App.Main.prefs().InchesOption.Checked = true; App.Main.prefs().CloseCommand_Click(null, EventArgs.Empty); });
+                double span = Plane.WingA[1].span;
+                App.Boxes.Clear();
+                App.Call("FlyingPreview_Click", null, EventArgs.Empty);
+                Assert.False(Flying.enabled);
+                Assert.False(Flying.Joystick);
+                Assert.Contains("DemoMessage", App.Boxes);
+                Assert.Equal(span, Plane.WingA[1].span, 6);
+                Assert.Equal(App.Main.Parameters.Width, App.Ui(() => App.Main.renderControl.Left));
+            }
+            App.NewProject();
+        }
+
+        [Fact]
+        public void TheHelpFileLiesBesideTheProgram()
+        {
+            string chm = Path.Combine(Path.GetDirectoryName(typeof(RC_CAD).Assembly.Location), "RCCAD.chm");
+            byte[] head = new byte[4];
+            using (FileStream f = File.OpenRead(chm))
+                f.Read(head, 0, 4);
+            Assert.Equal("ITSF", System.Text.Encoding.ASCII.GetString(head));
+        }
+
+        [Fact]
+        public void TheActivationDialogShowsTheSerialAndRefusesAWrongKey()
+        {
+            App.Start();
+            DemoMessage demo = (DemoMessage)typeof(RC_CAD).GetField("demoMessage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.Main);
+            string serial = null;
+            App.Dialog = f =>
+            {
+                if (!(f is DemoMessage))
+                    return false;
+                serial = demo.IdText.Text;
+                demo.KeyText.Text = "12345";
+                return Click(f, "OkCommand");
+            };
+            App.Boxes.Clear();
+            App.Call("No_Click", null, EventArgs.Empty);
+            Assert.Equal("-1V3", serial);
+            Assert.Equal("", App.Main.No.Tag.ToString());
+            Assert.False(App.Main.prefs().DSDD);
+            Assert.DoesNotContain(App.Boxes, b => b.Contains("correct key"));
+            App.Ui(() => demo.KeyText.Text = "");
+        }
+
+        [Fact]
+        public void ABackgroundPictureNeedsTheLicenceAndIsSizedAndCleared()
+        {
+            App.NewProject();
+            App.Boxes.Clear();
+            App.Call("LoadBitmap_Click", null, EventArgs.Empty);
+            Assert.Contains("DemoMessage", App.Boxes);
+
+            // What loading leaves once the licence lets it through: a 100 x 50 picture in the
+            // top view.
+            string file = App.TempDir() + "picture.bmp";
+            using (System.Drawing.Bitmap picture = new System.Drawing.Bitmap(100, 50))
+                picture.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+            int view = (int)RC_CAD.Modes.vtop;
+            Set("pictureName", view, file);
+            Set("pictureLoaded", view, true);
+            Set("pictureSizeFactor", view, 100.0);
+            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
+            App.Dialog = f => ViewTests.Answer(f, "50", true);
+            App.Call("RC_CAD_KeyDown", null, new KeyEventArgs(Keys.I));
+            Pixel size = ((Pixel[])Get("pictureSize"))[view];
+            Assert.Equal(50, size.x);
+            Assert.Equal(25, size.y);
+            App.Dialog = f => ViewTests.Answer(f, "80", false);
+            App.Call("menuItem5_Click", null, EventArgs.Empty);
+            Assert.Equal(50, ((Pixel[])Get("pictureSize"))[view].x);
+
+            App.Call("menuItem6_Click", null, EventArgs.Empty);
+            Assert.True(App.Main.LockZoom.Checked);
+            App.Call("menuItem7_Click", null, EventArgs.Empty);
+            Assert.False(((bool[])Get("pictureLoaded"))[view]);
+            Assert.False(App.Main.LockZoom.Checked);
+        }
+
+        static object Get(string field)
+        {
+            return typeof(RC_CAD).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.Main);
+        }
+
+        static void Set(string field, int view, object value)
+        {
+            ((Array)Get(field)).SetValue(value, view);
+        }
+    }
+}

@@ -1,0 +1,195 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using RcCADcs.Modules;
+using Tao.OpenGl;
+using Xunit;
+
+namespace RcCADcs.Tests
+{
+    /// <summary>
+    /// The four 2D views, mouse edits in them, and the 3D preview's mouse and expert frustum.
+    /// </summary>
+    [Collection("App")]
+    public class ViewTests
+    {
+        static void Mouse(string handler, MouseButtons button, double x, double y)
+        {
+            App.Call(handler, null, new MouseEventArgs(button, 0, (int)Math.Round(x), (int)Math.Round(y), 0));
+        }
+
+        /// <summary>
+        /// Hovers at a point of the drawing area, then drags from it by dx, dy, as a user does.
+        /// </summary>
+        static Cursor Drag(double x, double y, double dx, double dy)
+        {
+            Mouse("DrawArea_MouseMove", MouseButtons.None, x, y);
+            Cursor hover = App.Ui(() => App.Main.DrawArea.Cursor);
+            Mouse("DrawArea_MouseDown", MouseButtons.Left, x, y);
+            Mouse("DrawArea_MouseMove", MouseButtons.Left, x + dx, y + dy);
+            Mouse("DrawArea_MouseUp", MouseButtons.Left, x + dx, y + dy);
+            return hover;
+        }
+
+        static int Inked(Control area)
+        {
+            return App.Ui(() =>
+            {
+                Rectangle r = Rectangle.Intersect(area.RectangleToScreen(area.ClientRectangle), Screen.PrimaryScreen.Bounds);
+                int n = 0;
+                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(r.Width, r.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(shot))
+                        g.CopyFromScreen(r.Location, Point.Empty, r.Size);
+                    for (int y = 0; y < r.Height; y++)
+                        for (int x = 0; x < r.Width; x += 2)
+                            if (shot.GetPixel(x, y).GetBrightness() < 0.6)
+                                n++;
+                }
+                return n;
+            });
+        }
+
+        [Fact]
+        public void EachViewButtonAndKeyDrawsItsView()
+        {
+            App.NewProject();
+            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
+            foreach (string view in new[] { "Side", "Front", "VTop", "HTop" })
+            {
+                App.Call(view + "_Click", null, EventArgs.Empty);
+                Assert.Equal(view.ToLowerInvariant(), App.Main.mode.ToString().ToLowerInvariant());
+                Assert.True(Inked(App.Main.DrawArea) > 100, view);
+            }
+            foreach (Keys key in new[] { Keys.X, Keys.C, Keys.V, Keys.Z })
+                App.Call("RC_CAD_KeyDown", null, new KeyEventArgs(key));
+            Assert.Equal(RC_CAD.Modes.vtop, App.Main.mode);
+        }
+
+        [Fact]
+        public void DraggingTheWingTipInTheTopViewMovesIt()
+        {
+            App.NewProject();
+            RC_CAD m = App.Main;
+            SymWingSections wing = Plane.WingA[1];
+            double tipX = (wing.span + wing.shift) * m.zoom + m.xoff;
+            double tipLeadingY = (wing.pos1 + wing.pos2) * m.zoom + m.yoff;
+            // The tip's leading corner: the tip chord shortens as its leading edge moves back.
+            Cursor cursor = Drag(tipX, tipLeadingY, 0, 20);
+            Assert.NotEqual(Cursors.Default, cursor);
+            Assert.NotEqual(Cursors.SizeNS, cursor);
+            Assert.Equal(10 + 20 / m.zoom, wing.pos2, 6);
+            Assert.Equal(150 - 20 / m.zoom, wing.length2, 6);
+            Assert.Equal(180 + 10 + 20 / m.zoom, wing.LeftGetSet.airfoil2Get(wing.nb / 2).x, 1);
+            // Shift on the tip edge stretches the span.
+            double midY = (wing.pos1 + wing.pos2 + wing.length2 / 2) * m.zoom + m.yoff;
+            App.Ui(() => m.shiftkey = true);
+            Mouse("DrawArea_MouseDown", MouseButtons.Left, tipX, midY);
+            Mouse("DrawArea_MouseMove", MouseButtons.Left, tipX + 30, midY);
+            Mouse("DrawArea_MouseUp", MouseButtons.Left, tipX + 30, midY);
+            Assert.Equal(700 + 30 / m.zoom, wing.span, 6);
+            App.NewProject();
+        }
+
+        [Fact]
+        public void DraggingTheFinAndAFuselageSectionInTheSideViewChangesThem()
+        {
+            App.NewProject();
+            App.Call("Side_Click", null, EventArgs.Empty);
+            RC_CAD m = App.Main;
+            VertWingSection fin = Plane.Rudder;
+            double tipTrailingX = (fin.pos1 + fin.pos2 + fin.length2) * m.zoom + m.xoff;
+            double tipY = -(fin.span + fin.shift) * m.zoom + m.yoff;
+            Cursor cursor = Drag(tipTrailingX, tipY, 15, 0);
+            Assert.NotEqual(Cursors.Default, cursor);
+            Assert.NotEqual(Cursors.SizeWE, cursor);
+            Assert.Equal(80 + 15 / m.zoom, fin.length2, 6);
+
+            // The top of the middle section, 200 along, 10 + 100 high.
+            Drag(200 * m.zoom + m.xoff, -(10 + 100) * m.zoom + m.yoff, 0, -10);
+            Fuselage.sel_sec = 2;
+            Assert.Equal(100 + 10 / m.zoom, Fuselage.heightGet(), 6);
+            App.NewProject();
+        }
+
+        [Fact]
+        public void CtrlClickInsertsASectionInTheSideViewAndRemovesItInTheHorizontalTopView()
+        {
+            App.NewProject();
+            App.Call("Side_Click", null, EventArgs.Empty);
+            RC_CAD m = App.Main;
+            App.Ui(() => m.ctrlkey = true);
+            Mouse("DrawArea_MouseDown", MouseButtons.Left, 500 * m.zoom + m.xoff, -50 * m.zoom + m.yoff);
+            Mouse("DrawArea_MouseUp", MouseButtons.Left, 500 * m.zoom + m.xoff, -50 * m.zoom + m.yoff);
+            Assert.Equal(4, Fuselage.nb_sections);
+
+            App.Call("HTop_Click", null, EventArgs.Empty);
+            Fuselage.sel_sec = 3;
+            double x = (Fuselage.posGet() + Fuselage.pos_offset) * m.zoom + m.xoff;
+            App.Ui(() => m.ctrlkey = true);
+            Mouse("DrawArea_MouseDown", MouseButtons.Left, x, m.yoff);
+            Mouse("DrawArea_MouseUp", MouseButtons.Left, x, m.yoff);
+            Assert.Equal(3, Fuselage.nb_sections);
+            App.NewProject();
+        }
+
+        [Fact]
+        public void The3DPreviewRotatesPansAndZooms()
+        {
+            App.NewProject();
+            Mouse("renderControl_MouseDown", MouseButtons.Left, 100, 100);
+            double rotation = Rendering.x_rot_set;
+            Mouse("renderControl_MouseMove", MouseButtons.Left, 120, 100);
+            Mouse("renderControl_MouseUp", MouseButtons.Left, 120, 100);
+            Assert.Equal(rotation + 6 * 20, Rendering.x_rot_set);
+
+            Mouse("renderControl_MouseDown", MouseButtons.Right, 100, 100);
+            Mouse("renderControl_MouseUp", MouseButtons.Right, 110, 90);
+            Assert.Equal(60, Rendering.x_pan_set);
+            Assert.Equal(60, Rendering.y_pan_set);
+            Assert.True(StartTests.Lit(App.Main) > 1000);
+        }
+
+        [Fact]
+        public void CtrlShiftROverTheDrawingAreaSetsTheFrustum()
+        {
+            App.NewProject();
+            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
+            KeyEventArgs ctrlShiftR = new KeyEventArgs(Keys.R | Keys.Control | Keys.Shift);
+            App.Dialog = f => Answer(f, "200", true);
+            App.Call("RC_CAD_KeyDown", null, ctrlShiftR);
+            Assert.Equal(0.5, Projection00(), 6);
+            App.Dialog = f => Answer(f, "400", false);
+            App.Call("RC_CAD_KeyDown", null, ctrlShiftR);
+            Assert.Equal(0.5, Projection00(), 6);
+            App.Ui(() => Rendering.init());
+        }
+
+        /// <summary>
+        /// Types text into an InputBox and presses OK, or Cancel.
+        /// </summary>
+        internal static bool Answer(Form box, string text, bool ok)
+        {
+            if (!(box is InputBox))
+                return false;
+            foreach (Control c in box.Controls)
+                if (c is TextBox)
+                    c.Text = text;
+            box.DialogResult = ok ? DialogResult.OK : DialogResult.Cancel;
+            return true;
+        }
+
+        /// <summary>
+        /// 2 near / width of the frustum: 100 / maxFrustrum_x.
+        /// </summary>
+        static double Projection00()
+        {
+            return App.Ui(() =>
+            {
+                double[] m = new double[16];
+                Gl.glGetDoublev(Gl.GL_PROJECTION_MATRIX, m);
+                return m[0];
+            });
+        }
+    }
+}
