@@ -687,8 +687,9 @@ namespace RcCADcs
         //Shows help document
         private void Help_Click(System.Object sender, System.EventArgs e)
         {
-            // The help file is expected in the application folder.
-            Process.Start(Application.StartupPath + "/RCCAD.chm");
+            // The help file is expected in the application folder. It is handed to the desktop's
+            // opener by name, as Mono's shell execution stops before reaching it.
+            Process.Start("xdg-open", "\"" + Application.StartupPath + "/RCCAD.chm\"");
         }
 
         //Delete background image
