@@ -157,6 +157,29 @@ namespace RcCADcs.Tests
             return dir + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>
+        /// Counts the pixels of a control, as the screen shows it, that match; every second pixel
+        /// of every second row.
+        /// </summary>
+        public static int Pixels(Control control, Func<System.Drawing.Color, bool> counts)
+        {
+            return Ui(() =>
+            {
+                System.Drawing.Rectangle r = System.Drawing.Rectangle.Intersect(control.RectangleToScreen(control.ClientRectangle), Screen.PrimaryScreen.Bounds);
+                int n = 0;
+                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(r.Width, r.Height))
+                {
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(shot))
+                        g.CopyFromScreen(r.Location, System.Drawing.Point.Empty, r.Size);
+                    for (int y = 0; y < r.Height; y += 2)
+                        for (int x = 0; x < r.Width; x += 2)
+                            if (counts(shot.GetPixel(x, y)))
+                                n++;
+                }
+                return n;
+            });
+        }
+
         public static T Ui<T>(Func<T> f)
         {
             return (T)Start().Invoke(f);

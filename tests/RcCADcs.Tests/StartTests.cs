@@ -61,23 +61,12 @@ namespace RcCADcs.Tests
 
         internal static int Lit(RC_CAD main, System.Func<Color, bool> counts)
         {
-            return App.Ui(() =>
+            App.Ui(() =>
             {
                 Rendering.setUpView(0, 0, 0, 900, 200);
                 Rendering.renderPlane(true);
-                Rectangle r = Rectangle.Intersect(main.renderControl.RectangleToScreen(main.renderControl.ClientRectangle), System.Windows.Forms.Screen.PrimaryScreen.Bounds);
-                int lit = 0;
-                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(r.Width, r.Height))
-                {
-                    using (Graphics g = Graphics.FromImage(shot))
-                        g.CopyFromScreen(r.Location, Point.Empty, r.Size);
-                    for (int y = 0; y < r.Height; y += 2)
-                        for (int x = 0; x < r.Width; x += 2)
-                            if (counts(shot.GetPixel(x, y)))
-                                lit++;
-                }
-                return lit;
             });
+            return App.Pixels(main.renderControl, counts);
         }
     }
 

@@ -31,25 +31,6 @@ namespace RcCADcs.Tests
             return hover;
         }
 
-        static int Inked(Control area)
-        {
-            return App.Ui(() =>
-            {
-                Rectangle r = Rectangle.Intersect(area.RectangleToScreen(area.ClientRectangle), Screen.PrimaryScreen.Bounds);
-                int n = 0;
-                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(r.Width, r.Height))
-                {
-                    using (Graphics g = Graphics.FromImage(shot))
-                        g.CopyFromScreen(r.Location, Point.Empty, r.Size);
-                    for (int y = 0; y < r.Height; y++)
-                        for (int x = 0; x < r.Width; x += 2)
-                            if (shot.GetPixel(x, y).GetBrightness() < 0.6)
-                                n++;
-                }
-                return n;
-            });
-        }
-
         [Fact]
         public void EachViewButtonAndKeyDrawsItsView()
         {
@@ -59,7 +40,7 @@ namespace RcCADcs.Tests
             {
                 App.Call(view + "_Click", null, EventArgs.Empty);
                 Assert.Equal(view.ToLowerInvariant(), App.Main.mode.ToString().ToLowerInvariant());
-                Assert.True(Inked(App.Main.DrawArea) > 100, view);
+                Assert.True(App.Pixels(App.Main.DrawArea, c => c.GetBrightness() < 0.6) > 100, view);
             }
             foreach (Keys key in new[] { Keys.X, Keys.C, Keys.V, Keys.Z })
                 App.Call("RC_CAD_KeyDown", null, new KeyEventArgs(key));
