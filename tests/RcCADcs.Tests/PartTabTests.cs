@@ -11,20 +11,19 @@ namespace RcCADcs.Tests
     [Collection("App")]
     public class PartTabTests
     {
-        static double MinZ(WingSection half, bool tip)
+        /// <summary>
+        /// The lowest and highest z of the root (or tip) airfoil of a wing half.
+        /// </summary>
+        static double[] ZRange(WingSection half, bool tip)
         {
-            double z = double.MaxValue;
+            double[] range = { double.MaxValue, double.MinValue };
             for (int i = 1; i <= half.nb; i++)
-                z = Math.Min(z, (tip ? half.airfoil2Get(i) : half.airfoil1Get(i)).z);
-            return z;
-        }
-
-        static double MaxZ(WingSection half, bool tip)
-        {
-            double z = double.MinValue;
-            for (int i = 1; i <= half.nb; i++)
-                z = Math.Max(z, (tip ? half.airfoil2Get(i) : half.airfoil1Get(i)).z);
-            return z;
+            {
+                double z = (tip ? half.airfoil2Get(i) : half.airfoil1Get(i)).z;
+                range[0] = Math.Min(range[0], z);
+                range[1] = Math.Max(range[1], z);
+            }
+            return range;
         }
 
         [Fact]
@@ -48,11 +47,13 @@ namespace RcCADcs.Tests
                 Assert.Equal(-left.airfoil2Get(i).y, right.airfoil2Get(i).y);
             }
             // As thick as the front view draws it: thickness times chord, about the elevation.
-            Assert.Equal(wing.thickness1 * 230, MaxZ(left, false) - MinZ(left, false), 6);
-            Assert.Equal(wing.thickness2 * 120, MaxZ(left, true) - MinZ(left, true), 6);
-            Assert.Equal(60, (MaxZ(left, false) + MinZ(left, false)) / 2, 6);
+            double[] root = ZRange(left, false), tip = ZRange(left, true);
+            Assert.Equal(wing.thickness1 * 230, root[1] - root[0], 6);
+            Assert.Equal(wing.thickness2 * 120, tip[1] - tip[0], 6);
+            Assert.Equal(60, (root[1] + root[0]) / 2, 6);
             App.Type("ThicknessBText", "0.2");
-            Assert.Equal(0.2 * 230, MaxZ(left, false) - MinZ(left, false), 6);
+            root = ZRange(left, false);
+            Assert.Equal(0.2 * 230, root[1] - root[0], 6);
             App.NewProject();
         }
 
