@@ -305,12 +305,13 @@ namespace RcCADcs
 
 
 		/// <summary>
-		/// The dialog is hidden before checking. The thank-you message appears only when DSDD is
-		/// true, and a wrong key closes the dialog without any message.
+		/// The dialog is ended with its result (which also re-enables its owner under Mono) before
+		/// checking. The thank-you message appears only when DSDD is true, and a wrong key closes
+		/// the dialog without any message.
 		/// </summary>
 		private void OkCommand_Click(Object sender,System.EventArgs e)
 		{
-			Visible=false;
+			DialogResult=DialogResult.OK;
 			checkItForOpen();
 			if(prefs.DSDD)
 			{

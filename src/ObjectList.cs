@@ -134,7 +134,8 @@ namespace RcCADcs {
         }
 
         private void CloseCommand_Click(object sender, System.EventArgs e) {
-            this.Hide();
+            // Ends the dialog with its result, which also re-enables its owner under Mono.
+            this.DialogResult = DialogResult.OK;
             if (ListView.SelectedItems.Count > 0) {
                 // Fuselage.sel_fus is 1-based, so selecting the first row gives 1.
                 Fuselage.sel_fus = ListView.SelectedItems[0].Index + 1;

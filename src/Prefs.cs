@@ -155,7 +155,8 @@ namespace RcCADcs
 			Plane.rescale(scale_val);
 			ScaleText.Text = ""+100;
 			scale_val = 1.0;
-			this.Hide();
+			// Shown as a dialog, it ends with its result, which also re-enables its owner under Mono.
+			if (this.Modal) this.DialogResult = DialogResult.OK; else this.Hide();
 		}
 
 		/// <summary>
@@ -164,7 +165,7 @@ namespace RcCADcs
 		/// </summary>
 		private void CancelCommand_Click(System.Object sender, EventArgs e)
 		{
-			this.Visible = false;
+			this.DialogResult = DialogResult.Cancel;
 			ScaleText.Text = ""+100;
 			scale_val = 1.0;
 		}

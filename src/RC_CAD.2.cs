@@ -280,7 +280,7 @@ namespace RcCADcs
                             }
                             else
                             {
-                                demoMessage.Show();
+                                demoMessage.ShowDialog();
                             }
 
                             // The return skips the break below, but nothing follows the switch, so
@@ -289,7 +289,7 @@ namespace RcCADcs
                         }
                         else
                         {
-                            demoMessage.Show();
+                            demoMessage.ShowDialog();
                         }
 
                         break;
@@ -577,9 +577,9 @@ namespace RcCADcs
                     CommonDialogColor.Color = Color.FromArgb((int)Plane.Rudder.color.r, (int)Plane.Rudder.color.g, (int)Plane.Rudder.color.b);
                     break;
             }
-            CommonDialogColor.ShowDialog();
-            // When the dialog is cancelled its Color keeps the value set above, so the part keeps
-            // its colour.
+            // When the dialog is cancelled the part keeps its colour.
+            if (CommonDialogColor.ShowDialog() != DialogResult.OK)
+                return;
             color.b = CommonDialogColor.Color.B;
             color.g = CommonDialogColor.Color.G;
             color.r = CommonDialogColor.Color.R;

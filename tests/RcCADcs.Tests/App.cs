@@ -29,7 +29,8 @@ namespace RcCADcs.Tests
     /// Starts the program once, through Program.Main on a UI thread of its own, with its
     /// preferences in a folder of the tests. A timer on that thread answers every message box
     /// (Answer) and records its caption and text, hands other modal dialogs to Dialog until it
-    /// returns true, and closes the activation dialog; tests run code on the UI thread with Ui.
+    /// returns true, and closes the activation dialog with its Ok; tests run code on the UI
+    /// thread with Ui.
     /// </summary>
     internal static class App
     {
@@ -61,6 +62,8 @@ namespace RcCADcs.Tests
                     List<Form> forms = new List<Form>();
                     foreach (Form f in Application.OpenForms)
                         forms.Add(f);
+                    // A form under an open message box cannot be clicked until the box is answered.
+                    bool boxOpen = forms.Exists(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
                     foreach (Form f in forms)
                     {
                         if (f.GetType().Name == "MessageBoxForm" && f.Visible)
@@ -76,10 +79,23 @@ namespace RcCADcs.Tests
                             Form form = f;
                             f.BeginInvoke((Action)(() => { if (!dialog(form)) Dialog = dialog; }));
                         }
-                        else if (f is DemoMessage && f.Modal && f.Visible)
+                        else if (f is DemoMessage && f.Modal && f.Visible && !okClicked && !boxOpen)
                         {
-                            Boxes.Add("DemoMessage");
-                            f.DialogResult = DialogResult.Cancel;
+                            // Clicked on its own Ok after this tick, so that the boxes it opens are
+                            // answered. One that cannot be clicked is closed from outside, so that
+                            // the test goes on and fails.
+                            Button ok = ((DemoMessage)f).OkCommand;
+                            if (ok.CanSelect)
+                            {
+                                Boxes.Add("DemoMessage");
+                                okClicked = true;
+                                f.BeginInvoke((Action)(() => { ok.PerformClick(); okClicked = false; }));
+                            }
+                            else
+                            {
+                                Boxes.Add("DemoMessage that cannot be clicked");
+                                f.DialogResult = DialogResult.Cancel;
+                            }
                         }
                     }
                     if (shown != Plane.Main && Plane.Main != null)
@@ -101,6 +117,15 @@ namespace RcCADcs.Tests
         }
 
         static Thread UiThread;
+        static bool okClicked;
+
+        /// <summary>
+        /// Whether the main window takes input: a control of it can be clicked.
+        /// </summary>
+        public static bool Answers()
+        {
+            return Ui(() => Main.Enabled && Main.Parameters.CanSelect);
+        }
 
         /// <summary>
         /// Closes the main window, answering Yes to the question, and waits for the program to end.

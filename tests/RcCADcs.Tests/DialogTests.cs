@@ -16,12 +16,15 @@ namespace RcCADcs.Tests
     [Collection("App")]
     public class DialogTests
     {
+        /// <summary>
+        /// Clicks a button of a dialog, as a user does: only one that can be clicked responds.
+        /// </summary>
         static bool Click(Form f, string button)
         {
             foreach (Control c in f.Controls)
                 if (c.Name == button)
                 {
-                    f.GetType().GetMethod(button + "_Click", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(f, new object[] { c, EventArgs.Empty });
+                    ((Button)c).PerformClick();
                     return true;
                 }
             return false;
@@ -42,6 +45,17 @@ namespace RcCADcs.Tests
             Assert.Equal(10, Plane.Stab.color.r);
             Assert.Equal(30, Plane.Stab.color.b);
             Assert.Equal(200, Plane.WingA[1].color.r);
+
+            // A colour clicked, then Cancel.
+            App.Dialog = f =>
+            {
+                App.Main.CommonDialogColor.Color = Color.FromArgb(250, 0, 0);
+                ((Button)f.CancelButton).PerformClick();
+                return true;
+            };
+            App.Call("Palette_Click", null, EventArgs.Empty);
+            Assert.Equal(10, Plane.Stab.color.r);
+            Assert.True(App.Answers());
             App.NewProject();
         }
 
@@ -53,6 +67,7 @@ namespace RcCADcs.Tests
             App.Ui(() => App.Main.prefs().InchesOption.Checked = true);
             App.Call("PrefsButton_Click", null, EventArgs.Empty);
             Assert.Equal(700, Plane.WingA[1].span, 6);
+            Assert.True(App.Answers());
 
             App.Dialog = f =>
             {
@@ -68,6 +83,7 @@ namespace RcCADcs.Tests
             Assert.Equal(Prefs.unitType.inches, App.Main.prefs().units);
             Assert.Equal(2 * 700 / 25.4, Plane.WingA[1].span, 6);
             Assert.Equal("110.24", App.Ui(() => App.Main.SpanText.Text.Trim()));
+            Assert.True(App.Answers());
             App.NewProject();
         }
 
@@ -89,6 +105,7 @@ namespace RcCADcs.Tests
             Assert.Equal(false.ToString(), Plane.objectListGetSet.ListView.Items[0].Tag.ToString());
             int hidden = StartTests.Lit(App.Main);
             Assert.True(hidden < shown, hidden + " < " + shown);
+            Assert.True(App.Answers());
             App.Dialog = f => f is ObjectList && Click(f, "ShowCommand") && Click(f, "CloseCommand");
             App.Call("Manager_Click", null, EventArgs.Empty);
             Assert.Equal(shown, StartTests.Lit(App.Main));
@@ -108,6 +125,7 @@ namespace RcCADcs.Tests
                 Assert.False(Flying.enabled);
                 Assert.False(Flying.Joystick);
                 Assert.Contains("DemoMessage", App.Boxes);
+                Assert.True(App.Answers());
                 Assert.Equal(span, Plane.WingA[1].span, 6);
                 Assert.Equal(App.Main.Parameters.Width, App.Ui(() => App.Main.renderControl.Left));
             }
@@ -144,7 +162,28 @@ namespace RcCADcs.Tests
             Assert.Equal("", App.Main.No.Tag.ToString());
             Assert.False(App.Main.prefs().DSDD);
             Assert.DoesNotContain(App.Boxes, b => b.Contains("correct key"));
+            Assert.True(App.Answers());
             App.Ui(() => demo.KeyText.Text = "");
+        }
+
+        [Fact]
+        public void AfterTheDxfExportsGateOpensGateCanBeClicked()
+        {
+            App.NewProject();
+            string file = App.TempDir() + "plane.dxf";
+            App.Dialog = f =>
+            {
+                App.Main.CommonDialogSave.FilterIndex = 3;
+                App.Main.CommonDialogSave.FileName = file;
+                f.DialogResult = DialogResult.OK;
+                return true;
+            };
+            App.Boxes.Clear();
+            App.Call("Save_Click", null, EventArgs.Empty);
+            App.Call("No_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "DemoMessage", "DemoMessage" }, App.Boxes.FindAll(b => b.StartsWith("DemoMessage")));
+            Assert.False(File.Exists(file));
+            Assert.True(App.Answers());
         }
 
         [Fact]

@@ -148,6 +148,7 @@ namespace RcCADcs.Tests
             App.Call("IndexFusPlusButton_MouseDown", null, click);
             Assert.Equal(2, Fuselage.nb_fus);
             Assert.Contains("DemoMessage", App.Boxes);
+            Assert.True(App.Answers());
             App.Answer = DialogResult.No;
             App.Call("IndexFusMinusButton_Click", null, EventArgs.Empty);
             Assert.Equal(2, Fuselage.nb_fus);
