@@ -109,7 +109,6 @@ namespace RcCADcs
 			altkey = false;
 			MainWing.sel_part = 1;
 			mode = Modes.vtop;
-			KeyPreview = false;
 			
 			RcCADcs.Modules.Plane.create();
 			// A freshly created plane counts as saved, so quitting right away does not ask to

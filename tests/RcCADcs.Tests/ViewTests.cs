@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RcCADcs.Modules;
 using Tao.OpenGl;
@@ -31,19 +32,54 @@ namespace RcCADcs.Tests
             return hover;
         }
 
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(string name);
+        [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libX11.so.6")] static extern IntPtr XStringToKeysym(string name);
+        [DllImport("libX11.so.6")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool press, UIntPtr delay);
+
+        /// <summary>
+        /// Presses keys together with the pointer over the drawing area, as a keyboard does (the X
+        /// server sends them to the window), then waits until done. The menu that the first-use
+        /// demonstration leaves open, which takes the keys, is closed first with Escape.
+        /// </summary>
+        static void Press(Func<bool> done, params string[] keys)
+        {
+            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
+            if (App.Ui(() => App.Main.Popup.DropDown.Visible))
+                Send(() => !App.Main.Popup.DropDown.Visible, "Escape");
+            Send(done, keys);
+        }
+
+        static void Send(Func<bool> done, params string[] keys)
+        {
+            IntPtr display = XOpenDisplay(null);
+            foreach (string key in keys)
+                XTestFakeKeyEvent(display, XKeysymToKeycode(display, XStringToKeysym(key)), true, UIntPtr.Zero);
+            for (int i = keys.Length - 1; i >= 0; i--)
+                XTestFakeKeyEvent(display, XKeysymToKeycode(display, XStringToKeysym(keys[i])), false, UIntPtr.Zero);
+            XCloseDisplay(display);
+            for (int i = 0; i < 100 && !App.Ui(done); i++)
+                System.Threading.Thread.Sleep(50);
+        }
+
         [Fact]
         public void EachViewButtonAndKeyDrawsItsView()
         {
             App.NewProject();
-            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
             foreach (string view in new[] { "Side", "Front", "VTop", "HTop" })
             {
                 App.Call(view + "_Click", null, EventArgs.Empty);
                 Assert.Equal(view.ToLowerInvariant(), App.Main.mode.ToString().ToLowerInvariant());
                 Assert.True(App.Pixels(App.Main.DrawArea, c => c.GetBrightness() < 0.6) > 100, view);
             }
-            foreach (Keys key in new[] { Keys.X, Keys.C, Keys.V, Keys.Z })
-                App.Call("RC_CAD_KeyDown", null, new KeyEventArgs(key));
+            Press(() => App.Main.mode == RC_CAD.Modes.Side, "c");
+            Assert.Equal(RC_CAD.Modes.Side, App.Main.mode);
+            Press(() => App.Main.mode == RC_CAD.Modes.front, "x");
+            Assert.Equal(RC_CAD.Modes.front, App.Main.mode);
+            Press(() => App.Main.mode == RC_CAD.Modes.htop, "v");
+            Assert.Equal(RC_CAD.Modes.htop, App.Main.mode);
+            Press(() => App.Main.mode == RC_CAD.Modes.vtop, "z");
             Assert.Equal(RC_CAD.Modes.vtop, App.Main.mode);
         }
 
@@ -135,13 +171,11 @@ namespace RcCADcs.Tests
         public void CtrlShiftROverTheDrawingAreaSetsTheFrustum()
         {
             App.NewProject();
-            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
-            KeyEventArgs ctrlShiftR = new KeyEventArgs(Keys.R | Keys.Control | Keys.Shift);
             App.Dialog = f => Answer(f, "200", true);
-            App.Call("RC_CAD_KeyDown", null, ctrlShiftR);
+            Press(() => App.Dialog == null, "Control_L", "Shift_L", "r");
             Assert.Equal(0.5, Projection00(), 6);
             App.Dialog = f => Answer(f, "400", false);
-            App.Call("RC_CAD_KeyDown", null, ctrlShiftR);
+            Press(() => App.Dialog == null, "Control_L", "Shift_L", "r");
             Assert.Equal(0.5, Projection00(), 6);
             App.Ui(() => Rendering.init());
         }
