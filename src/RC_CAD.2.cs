@@ -299,37 +299,25 @@ namespace RcCADcs
         }
 
 
-        //Used in printing to translate pixel into mm
-        //translates bounds from 100 dpi to current
+        //Used in printing to translate hundredths of an inch into mm or inches
+        //translates bounds from hundredths of an inch to the page unit
         private static RectangleF TranslateBounds(Graphics g, Rectangle bounds)
         {
-            float dpiX = g.DpiX;
-            float dpiY = g.DpiY;
-            PointF[] points = new PointF[2];
-            // At 600 dpi a width of 850 hundredths becomes 5100 device pixels, which is 215.9 when
-            // PageUnit is millimetres.
-            points[0] = new PointF(bounds.X * dpiX / 100, bounds.Y * dpiY / 100);
-            points[1] = new PointF(bounds.Width * dpiX / 100, bounds.Height * dpiY / 100);
-            g.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, points);
-            // Both points are converted with the same transform, and the second one is used as the
-            // width and height.
-            return new RectangleF(points[0].X, points[0].Y, points[1].X, points[1].Y);
+            // The page unit is millimetres or inches (doc_PrintPage): a width of 850 hundredths
+            // becomes 215.9 mm or 8.5 inches.
+            float perHundredth = (g.PageUnit == GraphicsUnit.Millimeter ? 25.4f : 1f) / 100;
+            return new RectangleF(bounds.X * perHundredth, bounds.Y * perHundredth, bounds.Width * perHundredth, bounds.Height * perHundredth);
         }
         //Used in printing to get real bounds.
         private RectangleF GetRealPageBounds(PrintPageEventArgs e, bool preview)
         {
             // A preview has no real printer clip, so the nominal page bounds are used as they are.
             if (preview) return (RectangleF)e.PageBounds;
-            RectangleF ret = e.Graphics.VisibleClipBounds;
-            PointF[] points = new PointF[] { new PointF(ret.Size.Width, ret.Size.Height) };
-            // The visible clip is in page units; turning it into device pixels gives the printable
-            // size as the printer sees it.
-            e.Graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.Page, points);
-            float dpiX = e.Graphics.DpiX;
-            float dpiY = e.Graphics.DpiY;
-            // Pixels are divided by dpi and multiplied by 100 to give hundredths of an inch, the
-            // input TranslateBounds expects.
-            return new RectangleF(0, 0, points[0].X * 100 / dpiX, points[0].Y * 100 / dpiY);
+            // The printable area in hundredths of an inch, the input TranslateBounds expects. A
+            // printer that reports none (Mono) gives the whole page.
+            RectangleF ret = e.PageSettings.PrintableArea;
+            if (ret.Width <= 0 || ret.Height <= 0) ret = e.PageBounds;
+            return new RectangleF(0, 0, ret.Width, ret.Height);
         }
         //Print command
         private void Print_Click(System.Object sender, System.EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -99,43 +100,28 @@ namespace RcCADcs.Tests
             PrintSelect select = App.Ui(() => new PrintSelect());
             select.Side = select.frontSections = select.vtop = select.front = select.htop = true;
             typeof(RC_CAD).GetField("printSelect", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(App.Main, select);
-            typeof(RC_CAD).GetField("imaxSide", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
-            typeof(RC_CAD).GetField("i_sectionsPrint", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
-            typeof(RC_CAD).GetField("i_maxPrint", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
-            PageSettings a4 = new PageSettings();
-            a4.PaperSize = new PaperSize("A4", 827, 1169);
-            int pages = 0;
-            while (select.Side || select.frontSections || select.vtop || select.front || select.htop)
+            List<int> pages = new List<int>();
+            // As Print_Click does: a document to the default printer (A4) for each view, from
+            // its first page, until every selected view is printed.
+            App.Ui(() =>
             {
-                // An A4 page at one pixel a millimetre.
-                using (System.Drawing.Bitmap page = new System.Drawing.Bitmap(210, 297))
+                while ((select.Side || select.frontSections || select.vtop || select.front || select.htop) && pages.Count < 10)
                 {
-                    page.SetResolution(25.4f, 25.4f);
-                    using (Graphics g = Graphics.FromImage(page))
-                    {
-                        g.Clear(Color.White);
-                        PrintPageEventArgs e = new PrintPageEventArgs(g, new Rectangle(0, 0, 827, 1169), new Rectangle(0, 0, 827, 1169), a4);
-                        App.Call("doc_PrintPage", null, e);
-                    }
-                    pages++;
-                    Assert.True(Inked(page) > 0, "page " + pages);
+                    foreach (string counter in new[] { "imaxSide", "i_sectionsPrint", "i_maxPrint" })
+                        typeof(RC_CAD).GetField(counter, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
+                    PrintDocument doc = new PrintDocument();
+                    int printed = 0;
+                    doc.PrintPage += (s, e) => { App.Call("doc_PrintPage", s, e); printed++; };
+                    doc.EndPrint += (s, e) => App.Call("doc_EndPrint", s, e);
+                    doc.Print();
+                    pages.Add(printed);
                 }
-                Assert.True(pages < 50);
-            }
-            // 800 mm of fuselage on 210 mm wide pages takes 4 pages in the side and horizontal top
-            // views; each of the 3 sections has a page, and the top and front views one each.
-            Assert.Equal(4 + 3 + 1 + 1 + 4, pages);
-            App.Call("doc_EndPrint", null, null);
-        }
-
-        static int Inked(System.Drawing.Bitmap page)
-        {
-            int n = 0;
-            for (int y = 0; y < page.Height; y++)
-                for (int x = 0; x < page.Width; x++)
-                    if (page.GetPixel(x, y).R < 128)
-                        n++;
-            return n;
+            });
+            // 800 mm of fuselage on pages 210 mm wide takes 4 pages in the side and horizontal top
+            // views; each of the 3 sections has a page, and the top and front views one each,
+            // scaled to the page's width.
+            Assert.Equal(new[] { 4, 3, 1, 1, 4 }, pages);
+            Assert.Equal(210, App.Main.r * App.Main.DrawArea.ClientRectangle.Width, 0);
         }
     }
 }
