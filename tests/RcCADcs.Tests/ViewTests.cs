@@ -40,12 +40,15 @@ namespace RcCADcs.Tests
 
         /// <summary>
         /// Presses keys together with the pointer over the drawing area, as a keyboard does (the X
-        /// server sends them to the window), then waits until done. The menu that the first-use
-        /// demonstration leaves open, which takes the keys, is closed first with Escape.
+        /// server sends them to the window), then waits until done. The pointer moves onto the
+        /// area, which takes the focus then, and the menu that the first-use demonstration leaves
+        /// open, which takes the keys, is closed first with Escape.
         /// </summary>
         static void Press(Func<bool> done, params string[] keys)
         {
-            App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, 50)));
+            foreach (int y in new[] { 40, 50 })
+                App.Ui(() => Cursor.Position = App.Main.DrawArea.PointToScreen(new Point(App.Main.DrawArea.Width / 2, y)));
+            Wait(() => App.Main.DrawArea.Focused);
             if (App.Ui(() => App.Main.Popup.DropDown.Visible))
                 Send(() => !App.Main.Popup.DropDown.Visible, "Escape");
             Send(done, keys);
@@ -59,6 +62,11 @@ namespace RcCADcs.Tests
             for (int i = keys.Length - 1; i >= 0; i--)
                 XTestFakeKeyEvent(display, XKeysymToKeycode(display, XStringToKeysym(keys[i])), false, UIntPtr.Zero);
             XCloseDisplay(display);
+            Wait(done);
+        }
+
+        static void Wait(Func<bool> done)
+        {
             for (int i = 0; i < 100 && !App.Ui(done); i++)
                 System.Threading.Thread.Sleep(50);
         }
@@ -173,9 +181,11 @@ namespace RcCADcs.Tests
             App.NewProject();
             App.Dialog = f => Answer(f, "200", true);
             Press(() => App.Dialog == null, "Control_L", "Shift_L", "r");
+            Assert.Null(App.Dialog);
             Assert.Equal(0.5, Projection00(), 6);
             App.Dialog = f => Answer(f, "400", false);
             Press(() => App.Dialog == null, "Control_L", "Shift_L", "r");
+            Assert.Null(App.Dialog);
             Assert.Equal(0.5, Projection00(), 6);
             App.Ui(() => Rendering.init());
         }
