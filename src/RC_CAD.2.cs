@@ -154,7 +154,7 @@ namespace RcCADcs
                                         // file instead of reusing the image it already holds.
                                         Fuselage.fuselageMeshSection[Fuselage.sel_fus].texture_loaded = false;
                                         Fuselage.fuselageMeshSection[Fuselage.sel_fus].texture_filename = CommonDialogOpen.FileName;
-                                        Fuselage.fuselageMeshSection[Fuselage.sel_fus].qualified_texture_filename = CommonDialogOpen.FileName;
+                                        Fuselage.fuselageMeshSection[Fuselage.sel_fus].qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
                                     case 4:
                                         // Both wing halves carry their own loaded flag, so both
@@ -162,18 +162,18 @@ namespace RcCADcs
                                         Plane.WingA[MainWing.sel_part].LeftGetSet.texture_loaded = false;
                                         Plane.WingA[MainWing.sel_part].RightGetSet.texture_loaded = false;
                                         Plane.WingA[MainWing.sel_part].texture_filename = CommonDialogOpen.FileName;
-                                        Plane.WingA[MainWing.sel_part].qualified_texture_filename = CommonDialogOpen.FileName;
+                                        Plane.WingA[MainWing.sel_part].qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
                                     case 3:
                                         Plane.Stab.LeftGetSet.texture_loaded = false;
                                         Plane.Stab.RightGetSet.texture_loaded = false;
                                         Plane.Stab.texture_filename = CommonDialogOpen.FileName;
-                                        Plane.Stab.qualified_texture_filename = CommonDialogOpen.FileName;
+                                        Plane.Stab.qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
                                     case 1:
                                         Plane.Rudder.texture_loaded = false;
                                         Plane.Rudder.texture_filename = CommonDialogOpen.FileName;
-                                        Plane.Rudder.qualified_texture_filename = CommonDialogOpen.FileName;
+                                        Plane.Rudder.qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
 
                                 }

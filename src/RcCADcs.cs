@@ -93,8 +93,8 @@ namespace RcCADcs
         }
 
         /// <summary>
-        /// Returns the file name written, or "" when tex is empty; tex must not be null. dirout is
-        /// joined to the name without a separator, so it must end with one.
+        /// Returns the file name written, or "" when tex is empty; tex must not be null. dirout and
+        /// the name are joined with the platform's separator.
         /// </summary>
         public String convertJPG(String tex, String titlename, String dirout, Boolean rot)
         {            
@@ -125,14 +125,14 @@ namespace RcCADcs
                 tmpname = titlename.Substring(0, titlename.Length - 3) + "jpg";
 
                 System.Drawing.Imaging.ImageFormat frmt = System.Drawing.Imaging.ImageFormat.Jpeg;
-                image.Save(dirout + tmpname, frmt);
+                image.Save(Path.Combine(dirout, tmpname), frmt);
             }
             return tmpname;
         }
 
         /// <summary>
-        /// Writes JPEG to titlename, used as a full path, without rotating. Nothing is written when
-        /// tex is empty.
+        /// Writes JPEG into dirout under titlename, without rotating. Nothing is written when tex is
+        /// empty.
         /// </summary>
         public void saveTarget(String tex, String titlename, String dirout)
         {
@@ -152,7 +152,7 @@ namespace RcCADcs
                     resultHeight = (int)(System.Math.Pow(2, System.Math.Round(power_of_twoY)));
 
                 System.Drawing.Imaging.ImageFormat frmt = System.Drawing.Imaging.ImageFormat.Jpeg;
-                image.Save(titlename, frmt);
+                image.Save(Path.Combine(dirout, titlename), frmt);
             }
         }
     }

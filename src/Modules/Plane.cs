@@ -494,14 +494,14 @@ namespace RcCADcs.Modules
 
         /// <summary>
         /// An empty or null name gives "" rather than the folder alone, so a part without a texture
-        /// stays without one. No separator is added between dir and name.
+        /// stays without one. dir and name are joined with the platform's separator.
         /// </summary>
         public static string appendName(string dir, string name)
         {
             string n = null;
             if (!String.IsNullOrEmpty(name))
             {
-                n = dir + name;
+                n = Path.Combine(dir, name);
             }
             else
             {

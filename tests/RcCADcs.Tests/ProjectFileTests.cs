@@ -85,6 +85,50 @@ namespace RcCADcs.Tests
         }
 
         [Fact]
+        public void TexturesAreCopiedBesideTheProjectAndFoundWhenItOpens()
+        {
+            App.NewProject();
+            string image = App.TempDir() + "red.bmp";
+            using (System.Drawing.Bitmap red = new System.Drawing.Bitmap(64, 32))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(red))
+                    g.Clear(System.Drawing.Color.Red);
+                red.Save(image, System.Drawing.Imaging.ImageFormat.Bmp);
+            }
+            byte[] source = File.ReadAllBytes(image);
+            // What Open's texture filter leaves on a wing panel, the stab, the rudder and a
+            // fuselage once the licence lets it through: the image's path, and its name alone.
+            App.Ui(() =>
+            {
+                Plane.WingA[1].texture_filename = Plane.Stab.texture_filename = Plane.Rudder.texture_filename = Fuselage.fuselageMeshSection[1].texture_filename = image;
+                Plane.WingA[1].qualified_texture_filename = Plane.Stab.qualified_texture_filename = Plane.Rudder.qualified_texture_filename = Fuselage.fuselageMeshSection[1].qualified_texture_filename = "red.bmp";
+            });
+            string dir = App.TempDir();
+            App.Dialog = f =>
+            {
+                App.Main.CommonDialogSave.FilterIndex = 1;
+                App.Main.CommonDialogSave.FileName = dir + "plane.rcd";
+                f.DialogResult = DialogResult.OK;
+                return true;
+            };
+            App.Call("Save_Click", null, EventArgs.Empty);
+            Assert.Equal(source, File.ReadAllBytes(image));
+            Assert.True(File.Exists(dir + "red.bmp"));
+
+            App.NewProject();
+            Open(dir + "plane.rcd");
+            foreach (string part in new[] { Plane.WingA[1].texture_filename, Plane.Stab.texture_filename, Plane.Rudder.texture_filename, Fuselage.fuselageMeshSection[1].texture_filename })
+                Assert.Equal(dir + "red.bmp", part);
+            Assert.True(StartTests.Lit(App.Main, c => c.R > 40 && c.R > 2 * c.G && c.R > 2 * c.B) > 1000);
+
+            string export = App.TempDir();
+            App.Ui(() => Plane.createFile(version, export + "plane.wrl"));
+            Assert.True(File.Exists(export + "red.jpg"));
+            Assert.Contains("url \"red.jpg\"", File.ReadAllText(export + "plane.wrl"));
+            App.NewProject();
+        }
+
+        [Fact]
         public void OlderLayoutsAreReadByTheirHeader()
         {
             App.NewProject();
