@@ -915,7 +915,8 @@ namespace RcCADcs
             // top value is 3.
             this.IndexWingsScroll.Maximum = MainWing.nb_pan + IndexWingsScroll.LargeChange - 1;
             this.IndexWingsScroll.Value = MainWing.sel_part;
-
+            // Setting Value raises no Scroll, so the panel number is shown here.
+            this.IdWingLabel.Text = MainWing.sel_part + "";
         }
 
         private void IndexWingsScrollChange(int value)

@@ -113,6 +113,8 @@ namespace RcCADcs
             {
                 Plane.Stab.shift = double.Parse(ShiftStabText.Text);
                 refreshDrawingArea();
+                // The total span shown counts the shift.
+                updateStabInterface();
             }
         }
 

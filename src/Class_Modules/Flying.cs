@@ -93,9 +93,10 @@ namespace RcCADcs.Class_Modules
 			init();
 
 			enabled = true;
-			// This scale is undone by the inverse factor after the loop (0.1 against 10, 2 against
-			// 0.5), so the two pairs must stay matched.
-			if (prefs.units == Prefs.unitType.inches) Plane.rescale(0.1); else Plane.rescale(2);
+			// This scale is undone by the inverse factor after the loop (2 x 25.4 against its
+			// inverse, 2 against 0.5), so the two pairs must stay matched; an inch design flies as
+			// large as in millimetres.
+			if (prefs.units == Prefs.unitType.inches) Plane.rescale(2 * 25.4); else Plane.rescale(2);
 			Main.renderControl.Left = 0;
 			Main.renderControl.Top = Main.Bar.Height;
 			Main.renderControl.Width = Screen.PrimaryScreen.Bounds.Width;
@@ -161,7 +162,7 @@ namespace RcCADcs.Class_Modules
 			Main.renderControl.Height = Main.Height/2 - Main.Bar.Height;
 			Main.renderControl.Top=Main.Bar.Height;
 			Main.Bar.Items["toolStripLabelFlyingInfo"].Visible = false;
-			if (prefs.units == Prefs.unitType.inches) Plane.rescale(10); else Plane.rescale(0.5);
+			if (prefs.units == Prefs.unitType.inches) Plane.rescale(1 / (2 * 25.4)); else Plane.rescale(0.5);
 			Rendering.init();
 			// timeout is above 0 only after a run without DSDD, so the demo message appears only
 			// then.

@@ -96,13 +96,13 @@ namespace RcCADcs.Modules
         }
 
         /// <summary>
-        /// Grows the array to nb_new + 1 and creates only the last box; Array.Resize keeps the
-        /// earlier boxes. nb_servos is left unchanged, so the caller has to set it.
+        /// Resizes the array to nb_new + 1 and creates only the box the array grows by; Array.Resize
+        /// keeps the earlier boxes. nb_servos is left unchanged, so the caller has to set it.
         /// </summary>
         public static void updateArrays(int nb_new)
         {
             Array.Resize(ref Plane.electro, nb_new + 1);
-            Plane.electro[nb_new] = new ElectroBox();
+            if (Plane.electro[nb_new] == null) Plane.electro[nb_new] = new ElectroBox();
         }
 
         /// <summary>

@@ -119,9 +119,16 @@ namespace RcCADcs.Tests
                 App.NewProject();
                 if (inches)
                     App.Ui(() => { App.Main.prefs().InchesOption.Checked = true; App.Main.prefs().CloseCommand_Click(null, EventArgs.Empty); });
-                double span = Plane.WingA[1].span;
+                double span = Plane.WingA[1].span, flown = 0;
+                // The span the plane flies with, read while the preview runs.
+                System.Windows.Forms.Timer sample = App.Ui(() => new System.Windows.Forms.Timer());
+                sample.Interval = 10;
+                sample.Tick += (s, e) => flown = Math.Max(flown, Plane.WingA[1].span);
+                App.Ui(sample.Start);
                 App.Boxes.Clear();
                 App.Call("FlyingPreview_Click", null, EventArgs.Empty);
+                App.Ui(sample.Dispose);
+                Assert.Equal(2 * 700, flown, 6);
                 Assert.False(Flying.enabled);
                 Assert.False(Flying.Joystick);
                 Assert.Contains("DemoMessage", App.Boxes);

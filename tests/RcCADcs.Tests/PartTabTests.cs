@@ -80,7 +80,11 @@ namespace RcCADcs.Tests
             App.Call("IndexWingMinusButton_Click", null, EventArgs.Empty);
             App.Call("IndexWingMinusButton_Click", null, EventArgs.Empty);
             Assert.Equal(1, MainWing.nb_pan);
+            // New, with the second panel selected, shows the first one and its number.
+            App.Call("IndexWingPlusButton_Click", null, EventArgs.Empty);
+            Assert.Equal("2", App.Ui(() => App.Main.IdWingLabel.Text));
             App.NewProject();
+            Assert.Equal("1", App.Ui(() => App.Main.IdWingLabel.Text));
         }
 
         [Fact]
@@ -94,6 +98,10 @@ namespace RcCADcs.Tests
             Assert.Equal(300, Plane.Stab.span);
             App.Type("ElevationBStabText", "80");
             Assert.Equal(80, Plane.Stab.RightGetSet.airfoil1Get(1).z, 6);
+            // The total span counts the shift on both sides.
+            App.Type("SpanStabText", "700");
+            App.Type("ShiftStabText", "40");
+            Assert.Equal("780", App.Ui(() => App.Main.SpanStabText.Text));
             App.NewProject();
         }
 
@@ -169,6 +177,12 @@ namespace RcCADcs.Tests
             Assert.Equal(ElectroBox.boxType.receiver, Plane.electro[Equipment.sel_servo].box);
             App.Type("ShiftServoText", "15");
             Assert.Equal(15, Plane.electro[Equipment.sel_servo].shift);
+            // Removing a third item leaves the second as it was.
+            App.Call("IndexServoPlusButton_Click", null, EventArgs.Empty);
+            App.Call("IndexServoMinusButton_Click", null, EventArgs.Empty);
+            Assert.Equal(2, Equipment.nb_servos);
+            Assert.Equal(ElectroBox.boxType.receiver, Plane.electro[2].box);
+            Assert.Equal(15, Plane.electro[2].shift);
             App.Call("IndexServoMinusButton_Click", null, EventArgs.Empty);
             Assert.Equal(1, Equipment.nb_servos);
             App.NewProject();
