@@ -175,6 +175,29 @@ namespace RcCADcs.Tests
             return (Prefs)typeof(RC_CAD).GetField("prefs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
         }
 
+        /// <summary>
+        /// A 64 x 32 red bitmap, red.bmp, in a folder of its own: a texture image.
+        /// </summary>
+        public static string RedImage()
+        {
+            string file = TempDir() + "red.bmp";
+            using (System.Drawing.Bitmap red = new System.Drawing.Bitmap(64, 32))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(red))
+                    g.Clear(System.Drawing.Color.Red);
+                red.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
+            }
+            return file;
+        }
+
+        /// <summary>
+        /// A pixel of a red texture as the 3D preview shows it, shaded.
+        /// </summary>
+        public static bool IsRed(System.Drawing.Color c)
+        {
+            return c.R > 40 && c.R > 2 * c.G && c.R > 2 * c.B;
+        }
+
         public static string TempDir()
         {
             string dir = Path.Combine(ConfigDir, Guid.NewGuid().ToString("N"));

@@ -21,14 +21,8 @@ namespace RcCADcs.Tests
         public void ATextureShowsOnEachPartItIsLoadedOn()
         {
             App.NewProject();
-            string file = App.TempDir() + "red.bmp";
-            using (System.Drawing.Bitmap red = new System.Drawing.Bitmap(64, 32))
-            {
-                using (Graphics g = Graphics.FromImage(red))
-                    g.Clear(Color.Red);
-                red.Save(file, System.Drawing.Imaging.ImageFormat.Bmp);
-            }
-            Func<Color, bool> isRed = c => c.R > 40 && c.R > 2 * c.G && c.R > 2 * c.B;
+            string file = App.RedImage();
+            Func<Color, bool> isRed = App.IsRed;
             int before = StartTests.Lit(App.Main, isRed);
             // What the toolbar's Open does with a texture image, tab by tab, once the licence lets
             // it through.

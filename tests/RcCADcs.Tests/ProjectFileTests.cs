@@ -88,13 +88,7 @@ namespace RcCADcs.Tests
         public void TexturesAreCopiedBesideTheProjectAndFoundWhenItOpens()
         {
             App.NewProject();
-            string image = App.TempDir() + "red.bmp";
-            using (System.Drawing.Bitmap red = new System.Drawing.Bitmap(64, 32))
-            {
-                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(red))
-                    g.Clear(System.Drawing.Color.Red);
-                red.Save(image, System.Drawing.Imaging.ImageFormat.Bmp);
-            }
+            string image = App.RedImage();
             byte[] source = File.ReadAllBytes(image);
             // What Open's texture filter leaves on a wing panel, the stab, the rudder and a
             // fuselage once the licence lets it through: the image's path, and its name alone.
@@ -119,7 +113,7 @@ namespace RcCADcs.Tests
             Open(dir + "plane.rcd");
             foreach (string part in new[] { Plane.WingA[1].texture_filename, Plane.Stab.texture_filename, Plane.Rudder.texture_filename, Fuselage.fuselageMeshSection[1].texture_filename })
                 Assert.Equal(dir + "red.bmp", part);
-            Assert.True(StartTests.Lit(App.Main, c => c.R > 40 && c.R > 2 * c.G && c.R > 2 * c.B) > 1000);
+            Assert.True(StartTests.Lit(App.Main, App.IsRed) > 1000);
 
             string export = App.TempDir();
             App.Ui(() => Plane.createFile(version, export + "plane.wrl"));
