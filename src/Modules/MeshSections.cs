@@ -325,7 +325,7 @@ public class MeshSections {
             qualified_texture_filename = "";
             // The defaults above are in millimetres. This runs only when the preferences are set
             // to inches.
-            if (prefs.units==Prefs.unitType.inches) Equipment.switchToInches();
+            if (prefs.units==Prefs.unitType.inches) switchToInches();
         }
     }
     // dynamic resize of arrays
@@ -408,6 +408,8 @@ public class MeshSections {
             // This closes the outline back at the rightmost point.
             g.DrawLine(pen, (float)x1, (float)y1, (float)(wide[order[sel_sec]] * szoom / 2 + MaxWidth / 2), (float)k);
         }
+        pen.Dispose();
+        g.Dispose();
     }
 
     /// <summary>
@@ -658,12 +660,11 @@ public class MeshSections {
         System.Drawing.Bitmap bitmap;
         Graphics g1;
         color = Color.Black.ToArgb();
+        // With no outline points there is nothing to draw.
+        if (nb_cross == 0) return;
         g = main.DrawArea.CreateGraphics();
         bitmap = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
         g1 = Graphics.FromImage(bitmap);
-        // With no outline points there is nothing to draw. This check comes after the bitmap is
-        // created.
-        if (nb_cross == 0) return;
         // cleans previous trace
         if (which != MeshSelect.blue && !main.firstPictureRefresh) {
             main.currentX = side_point_top[1].x;
@@ -671,6 +672,7 @@ public class MeshSections {
             for (i = 2; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)side_point_top[i].x, (float)side_point_top[i].y);
+                pen1.Dispose();
                 main.currentX = side_point_top[i].x;
                 main.currentY = side_point_top[i].y;
             }
@@ -679,12 +681,14 @@ public class MeshSections {
             for (i = 2; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)side_point_down[i].x, (float)side_point_down[i].y);
+                pen1.Dispose();
                 main.currentX = side_point_down[i].x;
                 main.currentY = side_point_down[i].y;
             }
             for (i = 1; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)side_point_down[i].x, (float)side_point_down[i].y, (float)side_point_top[i].x, (float)side_point_top[i].y);
+                pen1.Dispose();
             }
         }
         // draws new one
@@ -711,6 +715,7 @@ public class MeshSections {
                 color = Plane.fixcol;
             pen1 = new Pen(Color.FromArgb(color));
             g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)side_point_top[i].x, (float)side_point_top[i].y);
+            pen1.Dispose();
             main.currentX = side_point_top[i].x;
             main.currentY = side_point_top[i].y;
         }
@@ -729,6 +734,7 @@ public class MeshSections {
                 color = Plane.fixcol;
             pen1 = new Pen(Color.FromArgb(color));
             g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)side_point_down[i].x, (float)side_point_down[i].y);
+            pen1.Dispose();
             main.currentX = side_point_down[i].x;
             main.currentY = side_point_down[i].y;
         }
@@ -741,10 +747,12 @@ public class MeshSections {
                 color = Plane.fixcol;
             pen1 = new Pen(Color.FromArgb(color));
             g1.DrawLine(pen1, (float)side_point_down[i].x, (float)side_point_down[i].y, (float)side_point_top[i].x, (float)side_point_top[i].y);
+            pen1.Dispose();
         }
         g.DrawImage(bitmap, 0, 0);
         g1.Dispose();
         g.Dispose();
+        bitmap.Dispose();
         GC.Collect();
     }
 
@@ -918,19 +926,21 @@ public class MeshSections {
         int i, i_sections;
         Pen pen1;
         Graphics g;
-        g = main.DrawArea.CreateGraphics();
         if (nb_cross == 0) return;
+        g = main.DrawArea.CreateGraphics();
         i_sections = sel_sec;
         main.currentX = front_point[1, i_sections].x;
         main.currentY = front_point[1, i_sections].y;
         for (i = 2; i <= nb_cross; i++) {
             pen1 = new Pen(Color.FromArgb(Plane.fixcol));
             g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)front_point[i, i_sections].x, (float)front_point[i, i_sections].y);
+            pen1.Dispose();
             main.currentX = front_point[i, i_sections].x;
             main.currentY = front_point[i, i_sections].y;
         }
         pen1 = new Pen(Color.FromArgb(Plane.fixcol));
         g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)front_point[1, i_sections].x, (float)front_point[1, i_sections].y);
+        pen1.Dispose();
         main.currentX = front_point[1, i_sections].x;
         main.currentY = front_point[1, i_sections].y;
         if (shift != 0) {
@@ -939,14 +949,17 @@ public class MeshSections {
             for (i = 2; i <= nb_cross; i++) {
                 pen1 = new Pen(Color.FromArgb(Plane.fixcol));
                 g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[i, i_sections].x), (float)front_point[i, i_sections].y);
+                pen1.Dispose();
                 main.currentX = (2 * xoff) - front_point[i, i_sections].x;
                 main.currentY = front_point[i, i_sections].y;
             }
             pen1 = new Pen(Color.FromArgb(Plane.fixcol));
             g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[1, i_sections].x), (float)front_point[1, i_sections].y);
+            pen1.Dispose();
             main.currentX = front_point[1, i_sections].x;
             main.currentY = front_point[1, i_sections].y;
         }
+        g.Dispose();
     }
     /// <summary>
     /// Front-view outline points for every section. The upper half uses curvature and bias, and the
@@ -990,24 +1003,26 @@ public class MeshSections {
         min = 10000000.0;
         for (i = 1; i <= nb_sections; i++) if (elevation[i] < min) min = elevation[i];
         computeFrontPoints(zoom, xoff, yoff);
+        Pen pen1 = new Pen(Color.FromArgb(Plane.fixcol), 0.5f);
         main.currentX = front_point[1, i_sections].x;
         main.currentY = front_point[1, i_sections].y;
         for (i = 2; i <= nb_cross; i++) {
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(Plane.fixcol),0.5f), (float)main.currentX, (float)main.currentY, (float)front_point[i, i_sections].x, (float)front_point[i, i_sections].y);
+            e.Graphics.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)front_point[i, i_sections].x, (float)front_point[i, i_sections].y);
             main.currentX = front_point[i, i_sections].x;
             main.currentY = front_point[i, i_sections].y;
         }
-        e.Graphics.DrawLine(new Pen(Color.FromArgb(Plane.fixcol),0.5f), (float)main.currentX, (float)main.currentY, (float)front_point[1, i_sections].x, (float)front_point[1, i_sections].y);
+        e.Graphics.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)front_point[1, i_sections].x, (float)front_point[1, i_sections].y);
         if (shift != 0) {
             main.currentX = front_point[1, i_sections].x;
             main.currentY = front_point[1, i_sections].y;
             for (i = 2; i <= nb_cross; i++) {
-                e.Graphics.DrawLine(new Pen(Color.FromArgb(Plane.fixcol),0.5f), (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[i, i_sections].x), (float)front_point[i, i_sections].y);
+                e.Graphics.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[i, i_sections].x), (float)front_point[i, i_sections].y);
                 main.currentX = (2 * xoff) - front_point[i, i_sections].x;
                 main.currentY = front_point[i, i_sections].y;
             }
-            e.Graphics.DrawLine(new Pen(Color.FromArgb(Plane.fixcol),0.5f), (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[1, i_sections].x), (float)front_point[1, i_sections].y);
+            e.Graphics.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * xoff) - front_point[1, i_sections].x), (float)front_point[1, i_sections].y);
         }
+        pen1.Dispose();
     }
     /// <summary>
     /// Writes each section's front outline as a closed polyline at scale 1. When shift is non-zero,
@@ -1044,7 +1059,6 @@ public class MeshSections {
         Pen pen1;
         Graphics g;
         color = Color.Black.ToArgb();
-        g = main.DrawArea.CreateGraphics();
         if (nb_cross == 0)
             return;
         if ((which == MeshSelect.whole_section))
@@ -1056,16 +1070,19 @@ public class MeshSections {
                 return;
             color = Color.White.ToArgb();
         }
+        g = main.DrawArea.CreateGraphics();
         main.currentX = VTop_point[1].x;
         main.currentY = VTop_point[1].y;
         for (i = 2; i <= 2 * nb_sections; i++) {
             pen1 = new Pen(Color.FromArgb(color));
             g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)VTop_point[i].x, (float)VTop_point[i].y);
+            pen1.Dispose();
             main.currentX = VTop_point[i].x;
             main.currentY = VTop_point[i].y;
         }
         pen1 = new Pen(Color.FromArgb(color));
         g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)VTop_point[1].x, (float)VTop_point[1].y);
+        pen1.Dispose();
         main.currentX = VTop_point[1].x;
         main.currentY = VTop_point[1].y;
         // symetric part
@@ -1075,14 +1092,17 @@ public class MeshSections {
             for (i = 2; i <= 2 * nb_sections; i++) {
                 pen1 = new Pen(Color.FromArgb(color));
                 g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * main.xoff) - VTop_point[i].x), (float)VTop_point[i].y);
+                pen1.Dispose();
                 main.currentX = (2 * main.xoff) - VTop_point[i].x;
                 main.currentY = VTop_point[i].y;
             }
             pen1 = new Pen(Color.FromArgb(color));
             g.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)((2 * main.xoff) - VTop_point[1].x), (float)VTop_point[1].y);
+            pen1.Dispose();
             main.currentX = (2 * main.xoff) - VTop_point[1].x;
             main.currentY = VTop_point[1].y;
         }
+        g.Dispose();
     }
 
     /// <summary>
@@ -1240,11 +1260,11 @@ public class MeshSections {
         Graphics g;
         System.Drawing.Bitmap bitmap;
         Graphics g1;
+        if (nb_cross == 0)
+            return;
         g = main.DrawArea.CreateGraphics();
         bitmap = new System.Drawing.Bitmap(main.DrawArea.Width, main.DrawArea.Height);
         g1 = Graphics.FromImage(bitmap);
-        if (nb_cross == 0)
-            return;
         // Any real selection index marks the fuselage as selected.
         if (selected1 != -1)
             selected = true;
@@ -1255,6 +1275,7 @@ public class MeshSections {
             for (i = 1; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)htopbottom_point[i].x, (float)htopbottom_point[i].y);
+                pen1.Dispose();
                 main.currentX = htopbottom_point[i].x;
                 main.currentY = htopbottom_point[i].y;
             }
@@ -1263,12 +1284,14 @@ public class MeshSections {
             for (i = 1; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)htoptop_point[i].x, (float)htoptop_point[i].y);
+                pen1.Dispose();
                 main.currentX = htoptop_point[i].x;
                 main.currentY = htoptop_point[i].y;
             }
             for (i = 1; i <= nb_sections; i++) {
                 pen1 = new Pen(Color.White);
                 g1.DrawLine(pen1, (float)htopbottom_point[i].x, (float)htopbottom_point[i].y, (float)htoptop_point[i].x, (float)htoptop_point[i].y);
+                pen1.Dispose();
                 main.currentX = htoptop_point[i].x;
                 main.currentY = htoptop_point[i].x;
             }
@@ -1292,6 +1315,7 @@ public class MeshSections {
                 color = colArgb;
             pen1 = new Pen(Color.FromArgb(color));
             g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)htopbottom_point[i].x, (float)htopbottom_point[i].y);
+            pen1.Dispose();
             main.currentX = htopbottom_point[i].x;
             main.currentY = htopbottom_point[i].y;
         }
@@ -1300,6 +1324,7 @@ public class MeshSections {
         for (i = 1; i <= nb_sections; i++) {
             pen1 = new Pen(Color.FromArgb(colArgb));
             g1.DrawLine(pen1, (float)main.currentX, (float)main.currentY, (float)htoptop_point[i].x, (float)htoptop_point[i].y);
+            pen1.Dispose();
             main.currentX = htoptop_point[i].x;
             main.currentY = htoptop_point[i].y;
         }
@@ -1308,10 +1333,12 @@ public class MeshSections {
             pen1 = new Pen(Color.FromArgb(color));
             g1.DrawLine(pen1,
                 (float)htopbottom_point[i].x, (float)htopbottom_point[i].y, (float)htoptop_point[i].x, (float)htoptop_point[i].y);
+            pen1.Dispose();
         }
         g.DrawImage(bitmap, 0, 0);
         g1.Dispose();
         g.Dispose();
+        bitmap.Dispose();
         GC.Collect();
     }
 
@@ -1363,13 +1390,12 @@ public class MeshSections {
     /// </summary>
     public MeshSelect testPositionHTop(float x, float y) {
         MeshSelect retval = MeshSelect.whole_section;
-        double D6 = 0;
         retval = MeshSelect.@out;
         if (nb_cross == 0)
             return retval;
         for (int i = 1; i <= nb_sections; i++) {
             if ((Math.Abs(x - (double)htopbottom_point[i].x) < 3) && (y < htopbottom_point[i].y &&
-                    y > 2 * D6 - htopbottom_point[i].y)) {
+                    y > htoptop_point[i].y)) {
                 retval = MeshSelect.whole_section;
                 sel_sec = i;
             }
@@ -1460,10 +1486,11 @@ public class MeshSections {
         computeFrontPoints(1, 0, maxElevationPoint() + 100);
         k = 0;
         for (j = 1; j <= nb_sections; j++) {
-            // Each outline is spaced one half-width from the previous one plus 10 units of gap.
-            // wide[0] is never filled, so the first step is wide[1]/2 + 10. For example, widths 20
-            // and 100 put the outlines at 20 and 90.
-            k = k + wide[j - 1] / 2 + wide[j] / 2 + 10;
+            // Each outline is spaced one half-width from the previous one plus 10 units of gap,
+            // in display order. order[0] is 0 and wide[0] is never filled, so the first step is
+            // the first section's half-width + 10. For example, widths 20 and 100 put the outlines
+            // at 20 and 90.
+            k = k + wide[order[j - 1]] / 2 + wide[order[j]] / 2 + 10;
             Plane.lineDXFto(sw, front_point[1, j].x + k, -front_point[1, j].y, 0, false, "NoName");
             for (i = 2; i <= nb_cross; i++)
                 Plane.lineDXFto(sw, front_point[i, j].x + k, -front_point[i, j].y, 0, true, "Fuselage");
@@ -1658,7 +1685,7 @@ public class MeshSections {
             elevation_old[order[i]] = elevation[order[i]] + elevation_offset;
         }
         for (int i = 2; i <= nb_sections - 1; i++) {
-            elevation[order[i]] = smooth(i, elevation_old[order[i - 1]], elevation_old[order[i]], elevation_old[order[i + 1]]);
+            elevation[order[i]] = smooth(i, elevation_old[order[i - 1]], elevation_old[order[i]], elevation_old[order[i + 1]]) - elevation_offset;
         }
         for (int i = 2; i <= nb_sections - 1; i++) {
             height[order[i]] = total_old[order[i]] - elevation[order[i]] - elevation_offset;

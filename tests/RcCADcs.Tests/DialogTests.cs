@@ -84,6 +84,12 @@ namespace RcCADcs.Tests
             Assert.Equal(2 * 700 / 25.4, Plane.WingA[1].span, 6);
             Assert.Equal("110.24", App.Ui(() => App.Main.SpanText.Text.Trim()));
             Assert.True(App.Answers());
+            // A fuselage added now has the default size in inches, and the equipment stays.
+            double servo = Plane.electro[1].pos;
+            App.Call("IndexFusPlusButton_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Fuselage.sel_sec = 3;
+            Assert.Equal(800 / 25.4, Fuselage.posGet(), 6);
+            Assert.Equal(servo, Plane.electro[1].pos, 6);
             App.NewProject();
         }
 

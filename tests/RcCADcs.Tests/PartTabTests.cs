@@ -139,6 +139,12 @@ namespace RcCADcs.Tests
             // Smoothing the width between a 20 and a 10 wide neighbour narrows the middle section.
             App.Call("SmoothWidthCommand_Click", null, EventArgs.Empty);
             Assert.True(Fuselage.widthGet() < 120);
+            // Smoothing the bottom line keeps the top where it was, also above an elevation
+            // offset: the bottoms at 30, 30 and 50 give 31.25, 20 above the section's own 11.25.
+            App.Type("ElevOffsetText", "20");
+            App.Call("SmoothDownCommand_Click", null, EventArgs.Empty);
+            Assert.Equal(11.25, Fuselage.elevationGet(), 6);
+            Assert.Equal(10 + 100 - 11.25, Fuselage.heightGet(), 6);
             App.Ui(() => App.Main.TransparentCheck.CheckState = CheckState.Checked);
             Assert.True(Fuselage.transparent);
             App.NewProject();

@@ -147,6 +147,25 @@ namespace RcCADcs.Tests
             Mouse("DrawArea_MouseDown", MouseButtons.Left, 500 * m.zoom + m.xoff, -50 * m.zoom + m.yoff);
             Mouse("DrawArea_MouseUp", MouseButtons.Left, 500 * m.zoom + m.xoff, -50 * m.zoom + m.yoff);
             Assert.Equal(4, Fuselage.nb_sections);
+            // The plan DXF lays the section outlines side by side in the order shown, the new
+            // section's third: none overlaps the one before it.
+            string dxf = App.TempDir() + "htop.dxf";
+            App.Ui(() => Plane.saveDXF_htop(dxf));
+            string[] lines = System.IO.File.ReadAllLines(dxf);
+            System.Collections.Generic.List<double[]> outlines = new System.Collections.Generic.List<double[]>();
+            for (int i = 0; i < lines.Length; i++)
+                if (lines[i] == "LINE" && lines[i + 2] == "Fuselage" && double.Parse(lines[i + 6]) < -60)
+                {
+                    if (outlines.Count == 0 || outlines[outlines.Count - 1][2] == Fuselage.nb_cross)
+                        outlines.Add(new[] { double.MaxValue, double.MinValue, 0 });
+                    double[] o = outlines[outlines.Count - 1];
+                    o[0] = Math.Min(o[0], Math.Min(double.Parse(lines[i + 4]), double.Parse(lines[i + 10])));
+                    o[1] = Math.Max(o[1], Math.Max(double.Parse(lines[i + 4]), double.Parse(lines[i + 10])));
+                    o[2]++;
+                }
+            Assert.Equal(4, outlines.Count);
+            for (int i = 1; i < 4; i++)
+                Assert.True(outlines[i][0] > outlines[i - 1][1], "outline " + (i + 1));
 
             App.Call("HTop_Click", null, EventArgs.Empty);
             Fuselage.sel_sec = 3;
