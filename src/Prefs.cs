@@ -214,13 +214,15 @@ namespace RcCADcs
 		/// <summary>
 		/// Reads the four lines in the order writeAll writes them: demo state, inches flag,
 		/// millimetres flag, key. A missing file or a short file ends in the catch and shows a
-		/// message box, and the controls read so far keep their new values.
+		/// message box, and the controls read so far keep their new values; the file is closed
+		/// either way.
 		/// </summary>
 		public void readAll()
 		{
+            FileStream file_rd = null;
             try
             {
-                FileStream file_rd = File.Open(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/RcCad/prefs.txt", FileMode.Open);
+                file_rd = File.Open(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/RcCad/prefs.txt", FileMode.Open);
                 StreamReader reader = new StreamReader(file_rd);
 
                 String line = reader.ReadLine();
@@ -241,6 +243,11 @@ namespace RcCADcs
             catch (System.Exception Ex)
             {
                 MessageBox.Show("Error: " + Ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+            finally
+            {
+                if (file_rd != null)
+                    file_rd.Close();
             }
         }
 
@@ -283,7 +290,7 @@ namespace RcCADcs
 		}
 
 		[DllImport("kernel32.dll")]
-		public static extern int FormatMessage(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, out StringBuilder lpBuffer, int nSize, IntPtr va_list);
+		public static extern int FormatMessage(int dwFlags, IntPtr lpSource, int dwMessageId, int dwLanguageId, StringBuilder lpBuffer, int nSize, IntPtr va_list);
 		[DllImport("Kernel32.dll", SetLastError = true)]
 		public static extern bool GetVolumeInformation(string vol, StringBuilder name, int nameSize,
 														out uint serialNum, out uint maxNameLen, out uint flags, 
@@ -292,14 +299,14 @@ namespace RcCADcs
 		public  string WinAPIError(int lLastDLLError)
 		{
 			string WinAPIError = null;
-			StringBuilder sCause;
+			StringBuilder sCause = new StringBuilder(FORMAT_MESSAGE_ALLOCATE_BUFFER);
 			int lErrLen;
 			int lCurError;
 
-			// Get message for last Windows API error if function returns an error code
-			lCurError = Marshal.GetLastWin32Error();
+			// Get message for the Windows API error code passed in, into sCause's buffer
+			lCurError = lLastDLLError;
 			lErrLen = FormatMessage(FORMAT_MESSAGE_FROM_SYSTEM | FORMAT_MESSAGE_IGNORE_INSERTS,
-									IntPtr.Zero, lCurError, 0, out sCause, 0, IntPtr.Zero);
+									IntPtr.Zero, lCurError, 0, sCause, sCause.Capacity, IntPtr.Zero);
 
 			WinAPIError = sCause.ToString();
 			return WinAPIError;

@@ -8,8 +8,9 @@ namespace RcCADcs{
 	/// cancel tells whether printing should go ahead.
 	/// </summary>
 	public class PrintSelect : System.Windows.Forms.Form{
-		//Indicates the print all selected views or cancel.
-		public bool Side, htop, frontSections, vtop, front, cancel;
+		//Indicates the print all selected views or cancel. cancel stays true unless Print is
+		//clicked, so closing the dialog any other way cancels.
+		public bool Side, htop, frontSections, vtop, front, cancel = true;
 		public System.Windows.Forms.Button PrintCommand;
 		public System.Windows.Forms.Button CancelCommand;
 		public System.Windows.Forms.CheckBox CheckSections;

@@ -65,6 +65,9 @@ namespace RcCADcs
                 // panels read values from the fresh model and not the old one.
                 if (System.Windows.Forms.MessageBox.Show("Do you really want to reset your project ?", "Atention", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Yes)
                 {
+                    // Every view's picture goes with the project; ClearBitmap_Click clears the
+                    // current one and its tools.
+                    Array.Clear(this.pictureLoaded, 0, this.pictureLoaded.Length);
                     this.ClearBitmap_Click(this.ClearBitmap, e);
                     this.prefs.units = Prefs.unitType.millimeters;
                     // The model must be reinitialised before objectList.update so the list shows
@@ -329,7 +332,9 @@ namespace RcCADcs
                 // PrintSelect sets one flag per view to print and a cancel flag.
                 printSelect.ShowDialog();
 
-                PrintDialogPrint.ShowDialog();
+                // Cancelling the printer dialog cancels the printing too.
+                if (PrintDialogPrint.ShowDialog() != DialogResult.OK)
+                    printSelect.cancel = true;
 
                 if (!printSelect.cancel)
                 {
@@ -348,8 +353,7 @@ namespace RcCADcs
                         i_sectionsPrint = 1;
                         i_maxPrint = 1;
 
-                        // The printer chosen in the dialog is used even if that dialog was
-                        // cancelled.
+                        // The printer chosen in the dialog is used.
                         doc.PrinterSettings = PrintDialogPrint.PrinterSettings;
                         doc.Print();                        
                     }
@@ -442,8 +446,10 @@ namespace RcCADcs
                 // through the page centre.
                 if (i_sectionsPrint <= Fuselage.nb_sections)
                 {
-                    e.Graphics.DrawLine(new Pen(Color.Black, 0.5F), widthPixels / 2, 0, widthPixels / 2, heightPixels);
-                    e.Graphics.DrawLine(new Pen(Color.Black, 0.5F), 0, heightPixels / 2, widthPixels, heightPixels / 2);
+                    Pen cross = new Pen(Color.Black, 0.5F);
+                    e.Graphics.DrawLine(cross, widthPixels / 2, 0, widthPixels / 2, heightPixels);
+                    e.Graphics.DrawLine(cross, 0, heightPixels / 2, widthPixels, heightPixels / 2);
+                    cross.Dispose();
 
                     Fuselage.printFront(e, i_sectionsPrint, 1.0f, widthPixels / 2, h + heightPixels / 2);
 
@@ -834,12 +840,15 @@ namespace RcCADcs
         {
             Graphics g = DrawArea.CreateGraphics();
             g.Clear(Color.White);
+            g.Dispose();
             // The background picture is drawn first so the parts are painted over it. The picture
-            // file is read from disk on every redraw.
+            // file is read from disk on every redraw and released after drawing.
             if (pictureLoaded[(int)mode] == true)
             {
                 Graphics n = DrawArea.CreateGraphics();
-                n.DrawImage(Image.FromFile(pictureName[(int)mode]), (float)pictureLocation[(int)mode].x, (float)pictureLocation[(int)mode].y, (float)pictureSize[(int)mode].x, (float)pictureSize[(int)mode].y);
+                using (Image picture = Image.FromFile(pictureName[(int)mode]))
+                    n.DrawImage(picture, (float)pictureLocation[(int)mode].x, (float)pictureLocation[(int)mode].y, (float)pictureSize[(int)mode].x, (float)pictureSize[(int)mode].y);
+                n.Dispose();
             }
 
             // With LockZoom checked, zoom and offsets keep their values so the shapes stay lined

@@ -10,30 +10,43 @@ namespace RcCADcs
     {
         /// <summary>
         /// Each wing KeyUp handler parses the text box straight into the wing model and redraws, so
-        /// every keystroke is applied at once.
+        /// every keystroke is applied at once. Text that is not a number yet, such as "-" or an
+        /// empty box, leaves the model unchanged.
         /// </summary>
         private void PosEText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setPos2(double.Parse(PosEText.Text)); refreshDrawingArea(); 
+            double val;
+            if (double.TryParse(PosEText.Text, out val))
+                MainWing.setPos2(val);
+            refreshDrawingArea();
         }
 
         private void PosBText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setPos1(double.Parse(PosBText.Text)); refreshDrawingArea(); 
+            double val;
+            if (double.TryParse(PosBText.Text, out val))
+                MainWing.setPos1(val);
+            refreshDrawingArea();
         }
 
         private void SpanText_KeyUp(object sender, KeyEventArgs e)
         {
             // The field holds the full span, but the model stores the half span less the shift.
             // For example, 100 typed with a shift of 10 stores 100/2 - 10 = 40.
-            MainWing.setSpan((double.Parse(SpanText.Text) / 2) - double.Parse(ShiftText.Text)); refreshDrawingArea();
+            double span, shift;
+            if (double.TryParse(SpanText.Text, out span) && double.TryParse(ShiftText.Text, out shift))
+                MainWing.setSpan((span / 2) - shift);
+            refreshDrawingArea();
 
         }
         
 
         private void ThicknessEText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setThickness2(double.Parse(ThicknessEText.Text)); refreshDrawingArea();
+            double val;
+            if (double.TryParse(ThicknessEText.Text, out val))
+                MainWing.setThickness2(val);
+            refreshDrawingArea();
 
         }
 
@@ -43,27 +56,40 @@ namespace RcCADcs
         /// </summary>
         private void ShiftText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setShift(double.Parse(ShiftText.Text)); refreshDrawingArea();
-            updateWingInterface();
+            double val;
+            if (double.TryParse(ShiftText.Text, out val))
+            {
+                MainWing.setShift(val); refreshDrawingArea();
+                updateWingInterface();
+            }
         }
 
 
 
         private void ElevationEText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setElevation2(double.Parse(ElevationEText.Text)); refreshDrawingArea(); 
+            double val;
+            if (double.TryParse(ElevationEText.Text, out val))
+                MainWing.setElevation2(val);
+            refreshDrawingArea();
         }
 
         
         private void ElevationBText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setElevation1(double.Parse(ElevationBText.Text)); refreshDrawingArea(); 
+            double val;
+            if (double.TryParse(ElevationBText.Text, out val))
+                MainWing.setElevation1(val);
+            refreshDrawingArea();
 
         }
 
         private void ThicknessBText_KeyUp(object sender, KeyEventArgs e)
         {
-            MainWing.setThickness1(double.Parse(ThicknessBText.Text)); refreshDrawingArea();
+            double val;
+            if (double.TryParse(ThicknessBText.Text, out val))
+                MainWing.setThickness1(val);
+            refreshDrawingArea();
         }
 
         /// <summary>
@@ -266,24 +292,32 @@ namespace RcCADcs
 
         private void WidthFuselageText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.widthSet(Double.Parse(WidthFuselageText.Text));
+            double val;
+            if (Double.TryParse(WidthFuselageText.Text, out val))
+                Fuselage.widthSet(val);
             refreshDrawingArea();
         }
 
         private void HeightFuselageText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.heightSet(Double.Parse(HeightFuselageText.Text));
+            double val;
+            if (Double.TryParse(HeightFuselageText.Text, out val))
+                Fuselage.heightSet(val);
             refreshDrawingArea();
         }
 
         private void ElevationFuselageText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.elevationSet(Double.Parse(ElevationFuselageText.Text));
+            double val;
+            if (Double.TryParse(ElevationFuselageText.Text, out val))
+                Fuselage.elevationSet(val);
             refreshDrawingArea();
         }
         private void PosFuselageText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.posSet(Double.Parse(PosFuselageText.Text));
+            double val;
+            if (Double.TryParse(PosFuselageText.Text, out val))
+                Fuselage.posSet(val);
             refreshDrawingArea();
         }
 
@@ -329,8 +363,8 @@ namespace RcCADcs
         /// </summary>
         private void NbCrossFuselageText_TextChanged(object sender, EventArgs e)
         {
-            int textvalue = Int32.Parse(NbCrossFuselageText.Text);
-            if ((textvalue >= 0) & (textvalue <= 100))
+            int textvalue;
+            if (Int32.TryParse(NbCrossFuselageText.Text, out textvalue) && (textvalue >= 0) & (textvalue <= 100))
             {
                 Fuselage.nb_cross = textvalue;
                 Fuselage.initArrays();
@@ -360,13 +394,15 @@ namespace RcCADcs
             }
             else
             {
+                // The count is shown first: its TextChanged refreshes the fields, which enables
+                // the text boxes again.
+                NbCrossFuselageText.Text = "0";
                 foreach (Control c in this.Controls)
                 {
                     if (c.GetType() == typeof(TextBox))
                         c.Enabled = false;
                 }
                 NbCrossFuselageText.Enabled = true;
-                NbCrossFuselageText.Text = "0";
             }
         }
 
@@ -443,7 +479,9 @@ namespace RcCADcs
         {
             int index = Fuselage.sel_sec;
             Fuselage.sel_sec = 1;
-            Fuselage.pos_offset = Double.Parse(PosOffsetText.Text);
+            double val;
+            if (Double.TryParse(PosOffsetText.Text, out val))
+                Fuselage.pos_offset = val;
             Fuselage.sel_sec = index;
             Fuselage.drawVTop(MeshSections.MeshSelect.cleanup);
             Fuselage.computeVTopPoints(zoom, xoff, yoff);
@@ -456,7 +494,9 @@ namespace RcCADcs
         /// </summary>
         private void ShiftOffsetText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.shift = Double.Parse(ShiftOffsetText.Text);
+            double val;
+            if (Double.TryParse(ShiftOffsetText.Text, out val))
+                Fuselage.shift = val;
             Fuselage.drawVTop(MeshSections.MeshSelect.cleanup);
             Fuselage.computeVTopPoints(zoom, xoff, yoff);
             refreshDrawingArea();
@@ -535,7 +575,9 @@ namespace RcCADcs
 
         private void ElevOffsetText_KeyUp(object sender, KeyEventArgs e)
         {
-            Fuselage.elevation_offset = Double.Parse(ElevOffsetText.Text);
+            double val;
+            if (Double.TryParse(ElevOffsetText.Text, out val))
+                Fuselage.elevation_offset = val;
             refreshDrawingArea();
         }
 
@@ -672,10 +714,11 @@ namespace RcCADcs
             // same rule as the fuselage scroll bar.
             IndexServosScroll.Maximum = Equipment.nb_servos + IndexServosScroll.LargeChange - 1; ;
 
-            if ((Plane.electro[Equipment.sel_servo].orientation == ElectroBox.orientationType.regular) && (Plane.electro[Equipment.sel_servo].box == ElectroBox.boxType.servo))
+            // Vertical is a regular servo or a turned other box; horizontal the other two.
+            if ((Plane.electro[Equipment.sel_servo].orientation == ElectroBox.orientationType.regular) == (Plane.electro[Equipment.sel_servo].box == ElectroBox.boxType.servo))
             { HorizontalServoOption.Checked = false; VerticalServoOption.Checked = true; }
 
-            if ((Plane.electro[Equipment.sel_servo].orientation == ElectroBox.orientationType.regular) && (Plane.electro[Equipment.sel_servo].box != ElectroBox.boxType.servo))
+            if ((Plane.electro[Equipment.sel_servo].orientation == ElectroBox.orientationType.regular) != (Plane.electro[Equipment.sel_servo].box == ElectroBox.boxType.servo))
             { HorizontalServoOption.Checked = true; VerticalServoOption.Checked = false; }
 
 
@@ -746,32 +789,50 @@ namespace RcCADcs
 
         void ShiftServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].shift = Double.Parse(ShiftServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(ShiftServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].shift = val;
+            refreshDrawingArea();
         }
 
         void PosServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].pos = Double.Parse(PosServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(PosServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].pos = val;
+            refreshDrawingArea();
         }
 
         void ElevationServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].elevation = Double.Parse(ElevationServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(ElevationServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].elevation = val;
+            refreshDrawingArea();
         }
 
         void LengthServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].length = Double.Parse(LengthServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(LengthServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].length = val;
+            refreshDrawingArea();
         }
 
         void HeightServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].height = Double.Parse(HeightServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(HeightServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].height = val;
+            refreshDrawingArea();
         }
 
         void WidthServoText_KeyUp(object sender, KeyEventArgs e)
         {
-            Plane.electro[Equipment.sel_servo].width = Double.Parse(WidthServoText.Text); refreshDrawingArea();
+            double val;
+            if (Double.TryParse(WidthServoText.Text, out val))
+                Plane.electro[Equipment.sel_servo].width = val;
+            refreshDrawingArea();
         }
 
         /// <summary>

@@ -223,7 +223,10 @@ namespace RcCADcs
         private void menuItem5_Click(System.Object eventSender, System.EventArgs eventArgs)
         {
             // An empty or non-numeric answer leaves the size factor unchanged. The factor is a
-            // percentage: 50 on an 800×600 picture gives 400×300.
+            // percentage: 50 on an 800×600 picture gives 400×300. As with the I key, there is
+            // nothing to size before a picture is loaded.
+            if (!pictureLoaded[(int) mode])
+                return;
             InputBoxResult result = InputBox.Show("Size (%)", "Enter a resizing factor", Convert.ToString(pictureSizeFactor[(int) mode]));
             if (result.Text.Equals(""))
                 return;
@@ -242,8 +245,10 @@ namespace RcCADcs
             DrawArea.Image = null;
             
             System.Drawing.Graphics formGraphics = DrawArea.CreateGraphics();
-            formGraphics.DrawImage(Image.FromFile(pictureName[(int) mode]), (float) pictureLocation[(int) mode].x, (float) pictureLocation[(int) mode].y, (float) pictureSize[(int) mode].x, (float) pictureSize[(int) mode].y);
-            
+            formGraphics.DrawImage(img, (float) pictureLocation[(int) mode].x, (float) pictureLocation[(int) mode].y, (float) pictureSize[(int) mode].x, (float) pictureSize[(int) mode].y);
+            formGraphics.Dispose();
+            img.Dispose();
+
         }
         private void menuItem4_Click(System.Object eventSender, System.EventArgs eventArgs)
         {

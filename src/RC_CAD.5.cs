@@ -29,7 +29,9 @@ namespace RcCADcs
                 graphics2.Clear(System.Drawing.Color.White);
                 // The reference picture is opened from its file on every press and drawn at its
                 // stored location and size.
-                graphics2.DrawImage(System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]), (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
+                    graphics2.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                graphics2.Dispose();
             }
             if (e.Button == MouseButtons.Right)
             {
@@ -191,16 +193,20 @@ namespace RcCADcs
                         image = new System.Drawing.Bitmap(this.DrawArea.Width, this.DrawArea.Height);
                         graphics = Graphics.FromImage(image);
                         graphics.Clear(System.Drawing.Color.White);
-                        graphics.DrawImage(System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]), (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                        using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
+                            graphics.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
                         graphics3.DrawImage(image, 0, 0);
                         graphics.Dispose();
                         graphics3.Dispose();
+                        image.Dispose();
                         GC.Collect();
                     }
                     else if (e.Button == MouseButtons.Left)
                     {
                         graphics3 = this.DrawArea.CreateGraphics();
-                        graphics3.DrawImage(System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]), (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                        using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
+                            graphics3.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                        graphics3.Dispose();
                     }
                 }
                 // Gives the drawing area focus so the Alt and Ctrl key states keep being tracked
@@ -493,6 +499,8 @@ namespace RcCADcs
                     Graphics graphics = this.DrawArea.CreateGraphics();
                     graphics.Clear(System.Drawing.Color.White);
                     graphics.DrawImage(image, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                    graphics.Dispose();
+                    image.Dispose();
                     this.LockZoom.Enabled = true;
                 }
                 else
@@ -510,15 +518,17 @@ namespace RcCADcs
         private void SizeBitmap_Click(object sender, EventArgs e)
         {
             // The factor is a percentage of the image file's own size, so 50 halves both
-            // dimensions no matter what size was set before. Input that is not a number makes
-            // double.Parse throw.
+            // dimensions no matter what size was set before. Input that is not a number leaves
+            // the size unchanged.
             InputBoxResult result2 = InputBox.Show("Size (%)", "Enter a resizing factor", this.pictureSizeFactor[(int) this.mode].ToString());
-            if (!result2.Text.Equals(""))
+            double factor;
+            if (!result2.Text.Equals("") && double.TryParse(result2.Text, out factor))
             {
-                this.pictureSizeFactor[(int) this.mode] = double.Parse(result2.Text);
+                this.pictureSizeFactor[(int) this.mode] = factor;
                 System.Drawing.Image image = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]);
                 this.pictureSize[(int) this.mode].x = (image.Width*this.pictureSizeFactor[(int) this.mode])/100.0;
                 this.pictureSize[(int) this.mode].y = (image.Height*this.pictureSizeFactor[(int) this.mode])/100.0;
+                image.Dispose();
             }
         }
 

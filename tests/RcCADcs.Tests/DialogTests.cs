@@ -206,6 +206,11 @@ namespace RcCADcs.Tests
             App.Boxes.Clear();
             App.Call("LoadBitmap_Click", null, EventArgs.Empty);
             Assert.Contains("DemoMessage", App.Boxes);
+            // Before a picture is loaded, the menu's Size has nothing to size.
+            App.Dialog = f => ViewTests.Answer(f, "50", true);
+            App.Call("menuItem5_Click", null, EventArgs.Empty);
+            Assert.NotNull(App.Dialog);
+            App.Dialog = null;
 
             // What loading leaves once the licence lets it through: a 100 x 50 picture in the
             // top view.
@@ -222,6 +227,9 @@ namespace RcCADcs.Tests
             Pixel size = ((Pixel[])Get("pictureSize"))[view];
             Assert.Equal(50, size.x);
             Assert.Equal(25, size.y);
+            App.Dialog = f => ViewTests.Answer(f, "abc", true);
+            App.Call("RC_CAD_KeyDown", null, new KeyEventArgs(Keys.I));
+            Assert.Equal(50, ((Pixel[])Get("pictureSize"))[view].x);
             App.Dialog = f => ViewTests.Answer(f, "80", false);
             App.Call("menuItem5_Click", null, EventArgs.Empty);
             Assert.Equal(50, ((Pixel[])Get("pictureSize"))[view].x);

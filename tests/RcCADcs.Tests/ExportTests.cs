@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using RcCADcs.Modules;
 using Xunit;
 
@@ -84,6 +85,37 @@ namespace RcCADcs.Tests
                 Assert.Equal("EOF", lines[lines.Length - 1]);
                 Assert.Contains("LINE", lines);
                 Assert.Contains(view == "htop" ? "Fuselage" : "Wing", lines);
+            }
+        }
+
+        [Fact]
+        public void PrintGoesAheadOnlyWhenBothDialogsSayPrint()
+        {
+            App.NewProject();
+            // The top view is chosen, then the choice is closed with its close box, or printed
+            // and the printer dialog closed with Cancel or OK. Printing the top view sets r.
+            foreach (string way in new[] { "close box", "Cancel", "OK" })
+            {
+                App.Main.r = 0;
+                App.Dialog = f =>
+                {
+                    PrintSelect select = f as PrintSelect;
+                    if (select != null)
+                    {
+                        select.CheckVtop.Checked = true;
+                        if (way == "close box")
+                            select.Close();
+                        else
+                            select.PrintCommand.PerformClick();
+                        return false;
+                    }
+                    ((Button)(way == "OK" ? f.AcceptButton : f.CancelButton)).PerformClick();
+                    return true;
+                };
+                App.Call("Print_Click", null, EventArgs.Empty);
+                Assert.True(App.Dialog == null, way);
+                Assert.True((App.Main.r > 0) == (way == "OK"), way);
+                Assert.True(App.Answers());
             }
         }
 

@@ -54,6 +54,12 @@ namespace RcCADcs.Tests
             App.Type("ThicknessBText", "0.2");
             root = ZRange(left, false);
             Assert.Equal(0.2 * 230, root[1] - root[0], 6);
+            // A box emptied, or holding only the sign of a number being typed, changes nothing.
+            foreach (string box in new[] { "PosBText", "SpanText", "ShiftText" })
+                foreach (string text in new[] { "", "-" })
+                    App.Type(box, text);
+            Assert.Equal(800, wing.span);
+            Assert.Equal(200, wing.pos1);
             App.NewProject();
         }
 
@@ -129,6 +135,11 @@ namespace RcCADcs.Tests
             Assert.Equal(100, Fuselage.heightGet());
             App.Ui(() => App.Main.NbCrossFuselageText.Text = "12");
             Assert.Equal(12, Fuselage.nb_cross);
+            // Emptied boxes, on the way to a new value, change nothing.
+            App.Type("WidthFuselageText", "");
+            App.Ui(() => App.Main.NbCrossFuselageText.Text = "");
+            Assert.Equal(120, Fuselage.widthGet());
+            Assert.Equal(12, Fuselage.nb_cross);
             App.Ui(() => App.Main.CurvatureSlider.Value = 50);
             App.Call("CurvatureSlider_Scroll", null, EventArgs.Empty);
             Assert.Equal(0.5, Fuselage.curvatureGet(), 6);
@@ -183,6 +194,8 @@ namespace RcCADcs.Tests
             Assert.Equal(ElectroBox.boxType.receiver, Plane.electro[Equipment.sel_servo].box);
             App.Type("ShiftServoText", "15");
             Assert.Equal(15, Plane.electro[Equipment.sel_servo].shift);
+            App.Type("ShiftServoText", "-");
+            Assert.Equal(15, Plane.electro[Equipment.sel_servo].shift);
             // Removing a third item leaves the second as it was.
             App.Call("IndexServoPlusButton_Click", null, EventArgs.Empty);
             App.Call("IndexServoMinusButton_Click", null, EventArgs.Empty);
@@ -191,6 +204,14 @@ namespace RcCADcs.Tests
             Assert.Equal(15, Plane.electro[2].shift);
             App.Call("IndexServoMinusButton_Click", null, EventArgs.Empty);
             Assert.Equal(1, Equipment.nb_servos);
+            // A servo turned horizontal shows so again when it is selected after another one.
+            App.Ui(() => App.Main.HorizontalServoOption.Checked = true);
+            Assert.Equal(ElectroBox.orientationType.turned, Plane.electro[1].orientation);
+            App.Call("IndexServoPlusButton_Click", null, EventArgs.Empty);
+            Assert.True(App.Ui(() => App.Main.VerticalServoOption.Checked));
+            App.Call("IndexServosScroll_Scroll", null, new ScrollEventArgs(ScrollEventType.ThumbPosition, 1));
+            Assert.True(App.Ui(() => App.Main.HorizontalServoOption.Checked));
+            Assert.Equal(ElectroBox.orientationType.turned, Plane.electro[1].orientation);
             App.NewProject();
         }
     }
