@@ -126,6 +126,7 @@ namespace RcCADcs
 
                 System.Drawing.Imaging.ImageFormat frmt = System.Drawing.Imaging.ImageFormat.Jpeg;
                 image.Save(Path.Combine(dirout, tmpname), frmt);
+                image.Dispose();
             }
             return tmpname;
         }
@@ -153,6 +154,7 @@ namespace RcCADcs
 
                 System.Drawing.Imaging.ImageFormat frmt = System.Drawing.Imaging.ImageFormat.Jpeg;
                 image.Save(Path.Combine(dirout, titlename), frmt);
+                image.Dispose();
             }
         }
     }
@@ -450,7 +452,7 @@ namespace RcCADcs
                 // SetMapMode returns the previous mode, and the second call puts it back before
                 // the DC is released.
                 iPixInchScreenUpdatedMapped = SetMapMode((int)hDCScreen, MM_TEXT);
-                GetTextMetrics(hDCScreen, tm);
+                GetTextMetrics(hDCScreen, out tm);
                 iPixInchScreenUpdatedMapped = SetMapMode((int)hDCScreen, iPixInchScreenUpdatedMapped);
                 ReleaseDC(hWnd, hDCScreen);                
 
@@ -481,7 +483,7 @@ namespace RcCADcs
         public static extern IntPtr GetWindowDC(IntPtr hWnd);
 
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
-        public static extern Boolean GetTextMetrics(IntPtr hdc, TEXTMETRIC lptm);
+        public static extern Boolean GetTextMetrics(IntPtr hdc, out TEXTMETRIC lptm);
 
         [DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
         public static extern int SetMapMode(int hDC, int nMapMode);
@@ -489,28 +491,30 @@ namespace RcCADcs
         [DllImport("User32.dll")]
         public static extern IntPtr ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
+        // The layout of gdi32's TEXTMETRICW: eleven 32-bit values, four characters, five bytes.
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct TEXTMETRIC
         {
-            public Int16 tmHeight;
-            public Int16 tmAscent;
-            public Int16 tmDescent;
-            public Int16 tmInternalLeading;
-            public Int16 tmExternalLeading;
-            public Int16 tmAveCharWidth;
-            public Int16 tmMaxCharWidth;
-            public Int16 tmWeight;
-            public char[] tmItalic;
-            public char[] tmUnderlined;
-            public char[] tmStruckOut;
-            public char[] tmFirstChar;
-            public char[] tmLastChar;
-            public char[] tmDefaultChar;
-            public char[] tmBreakChar;
-            public char[] tmPitchAndFamily;
-            public char[] tmCharSet;
-            public Int16 tmOverhang;
-            public Int16 tmDigitizedAspectX;
-            public Int16 tmDigitizedAspectY;
+            public Int32 tmHeight;
+            public Int32 tmAscent;
+            public Int32 tmDescent;
+            public Int32 tmInternalLeading;
+            public Int32 tmExternalLeading;
+            public Int32 tmAveCharWidth;
+            public Int32 tmMaxCharWidth;
+            public Int32 tmWeight;
+            public Int32 tmOverhang;
+            public Int32 tmDigitizedAspectX;
+            public Int32 tmDigitizedAspectY;
+            public char tmFirstChar;
+            public char tmLastChar;
+            public char tmDefaultChar;
+            public char tmBreakChar;
+            public byte tmItalic;
+            public byte tmUnderlined;
+            public byte tmStruckOut;
+            public byte tmPitchAndFamily;
+            public byte tmCharSet;
         }
     }
 }

@@ -96,7 +96,7 @@ namespace RcCADcs
 
         /// <summary>
         /// The hdc argument is replaced by a DC fetched from renderControl, so the value passed in
-        /// is not used.
+        /// is not used; that DC is released at the end.
         /// </summary>
         public static void SetupPixelFormat(IntPtr hdc)
         {
@@ -139,11 +139,12 @@ namespace RcCADcs
 
             // it's ok so set it
             Gdi.SetPixelFormat(hdc, pixelformat, ref pfd);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
         }
 
         /// <summary>
-        /// Sets up GL on renderControl using the existing current context, with a fixed half-width
-        /// of 100 at the near plane, then draws a first frame.
+        /// Sets up GL on renderControl in the control's own context, made current here, with a
+        /// fixed half-width of 100 at the near plane, then draws a first frame.
         /// </summary>
         public static void init()
         {
@@ -158,18 +159,18 @@ namespace RcCADcs
             doubleBuffer = 1;
             displayListInited = 0;
 
-            // A fresh device context is fetched before each step; the palette step must run before
-            // the pixel format is set.
+            // A fresh device context is fetched before each step and released after it; the
+            // palette step reads the pixel format, so it runs once the format is set.
             IntPtr hdc = User.GetDC(Main.renderControl.Handle);
-            SetupPalette(hdc);
-
-            hdc = User.GetDC(Main.renderControl.Handle);
             SetupPixelFormat(hdc);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
 
             hdc = User.GetDC(Main.renderControl.Handle);
+            SetupPalette(hdc);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
 
-            // make it the current rendering context
-            Wgl.wglMakeCurrent(Main.renderControl.Handle, hdc);
+            // make the control's own rendering context the current one
+            Main.renderControl.MakeCurrent();
 
             // basic setup of the OpenGL environment
             Gl.glEnable(Gl.GL_NORMALIZE);
@@ -242,15 +243,20 @@ namespace RcCADcs
             displayListInited = 0;
 
             IntPtr hdc = User.GetDC(Main.renderControl.Handle);
-            SetupPalette(hdc);
-
-            hdc = User.GetDC(Main.renderControl.Handle);
             SetupPixelFormat(hdc);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
 
             hdc = User.GetDC(Main.renderControl.Handle);
-            // create rendering context and make it current
-            IntPtr hLocalContext = Wgl.wglCreateContext(hdc);
-            Wgl.wglMakeCurrent(Main.renderControl.Handle, hLocalContext);
+            SetupPalette(hdc);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
+
+            hdc = User.GetDC(Main.renderControl.Handle);
+            // create rendering context and make it current; the one an earlier call made is
+            // deleted first, and terminate deletes this one
+            Wgl.wglDeleteContext(hGLRC);
+            hGLRC = Wgl.wglCreateContext(hdc);
+            Wgl.wglMakeCurrent(hdc, hGLRC);
+            User.ReleaseDC(Main.renderControl.Handle, hdc);
             
             // basic setup of the OpenGL environment
             Gl.glEnable(Gl.GL_NORMALIZE);
@@ -366,6 +372,7 @@ namespace RcCADcs
             IntPtr hdc=Tao.Platform.Windows.User.GetDC(main.renderControl.Handle);
 		    // The context is double buffered, so nothing appears until the back buffer is swapped.
 		    Gdi.SwapBuffers(hdc);
+		    User.ReleaseDC(main.renderControl.Handle, hdc);
   
         }
         
@@ -759,19 +766,19 @@ namespace RcCADcs
                   if(ws.texture_loaded)
                   {
                         setVertex(ws.airfoil1Get(1,true),n1_tab[1],n1_tab[ws.nb], ws.tex1get(1),1.0);
-                        setVertex(ws.airfoil2Get(1,true),n2_tab[1],n2_tab[ws.nb], ws.tex1get(1),0.0);
+                        setVertex(ws.airfoil2Get(1,true),n2_tab[1],n2_tab[ws.nb], ws.tex2get(1),0.0);
 
                         for(i=2; i<=ws.nb-1; i++)
                         {
                             
                           setRawVertex(ws.airfoil1Get(i,true),n1_tab[i],ws.tex1get(i),1.0);
-                          setRawVertex(ws.airfoil2Get(i,true),n2_tab[i],ws.tex1get(i),0.0);
+                          setRawVertex(ws.airfoil2Get(i,true),n2_tab[i],ws.tex2get(i),0.0);
                             
                         }
                         
                         
                         setVertex(ws.airfoil1Get(1,true),n1_tab[1],n1_tab[ws.nb],  ws.tex1get(ws.nb),1.0);
-                        setVertex(ws.airfoil2Get(1,true),n2_tab[1],n2_tab[ws.nb], ws.tex1get(ws.nb),1.0);
+                        setVertex(ws.airfoil2Get(1,true),n2_tab[1],n2_tab[ws.nb], ws.tex2get(ws.nb),0.0);
                         }
                     else
                     {
@@ -1204,7 +1211,7 @@ namespace RcCADcs
             // check if there is a hardware palette
             Gdi.PIXELFORMATDESCRIPTOR pfd;
             pfd = new Gdi.PIXELFORMATDESCRIPTOR();
-            Wgl.wglDescribePixelFormat(lhDC, pixelFormat, pfd.ToString().Length, ref pfd);
+            Wgl.wglDescribePixelFormat(lhDC, pixelFormat, Marshal.SizeOf(pfd), ref pfd);
 
             int paletteSize = 0;
             if((pfd.dwFlags & PFD_NEED_PALETTE) != 0)

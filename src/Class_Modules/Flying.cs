@@ -151,6 +151,7 @@ namespace RcCADcs.Class_Modules
 				Gl.glCallList(1);
 				IntPtr hdc = Tao.Platform.Windows.User.GetDC(main.renderControl.Handle);
 				Tao.Platform.Windows.Gdi.SwapBuffers(hdc);
+				Tao.Platform.Windows.User.ReleaseDC(main.renderControl.Handle, hdc);
 				// This keeps the form responsive so that other handlers can clear enabled or
 				// change the rotations.
 				Application.DoEvents();

@@ -12,7 +12,7 @@ namespace Tao.Platform.Windows
 {
     /// <summary>
     /// A control that draws with OpenGL. InitializeContexts creates a GLX context for the control's
-    /// X window and makes it current.
+    /// X window and makes it current; MakeCurrent makes it current again.
     /// </summary>
     public class SimpleOpenGlControl : UserControl
     {
@@ -32,10 +32,17 @@ namespace Tao.Platform.Windows
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.DoubleBuffer, false);
         }
 
+        IntPtr context;
+
         public void InitializeContexts()
         {
-            IntPtr context = Wgl.wglCreateContext(User.GetDC(Handle));
-            Wgl.wglMakeCurrent(Handle, context);
+            context = Wgl.wglCreateContext(User.GetDC(Handle));
+            MakeCurrent();
+        }
+
+        public void MakeCurrent()
+        {
+            Wgl.wglMakeCurrent(User.GetDC(Handle), context);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
@@ -83,6 +90,14 @@ namespace Tao.Platform.Windows
         public static IntPtr GetDC(IntPtr hWnd)
         {
             return X11.ClientWindow(hWnd);
+        }
+
+        /// <summary>
+        /// An X drawable is not allocated by GetDC, so there is nothing to free.
+        /// </summary>
+        public static bool ReleaseDC(IntPtr hWnd, IntPtr hDC)
+        {
+            return true;
         }
     }
 
@@ -161,16 +176,15 @@ namespace Tao.Platform.Windows
         }
 
         /// <summary>
-        /// Fails and changes nothing when hglrc is not a context made here, as WGL does. A zero
-        /// hglrc releases the current context.
+        /// A zero hglrc releases the current context. As with WGL, hdc must be a device context
+        /// (what GetDC gives, not a window handle) and hglrc a context made here; otherwise the
+        /// call fails and leaves no context current.
         /// </summary>
         public static bool wglMakeCurrent(IntPtr hdc, IntPtr hglrc)
         {
-            if (hglrc == IntPtr.Zero)
-                return Glx.glXMakeCurrent(X11.Display, IntPtr.Zero, IntPtr.Zero);
-            if (!contexts.Contains(hglrc))
-                return false;
-            return Glx.glXMakeCurrent(X11.Display, User.GetDC(hdc), hglrc);
+            if (hglrc == IntPtr.Zero || !contexts.Contains(hglrc) || User.GetDC(hdc) != hdc)
+                return Glx.glXMakeCurrent(X11.Display, IntPtr.Zero, IntPtr.Zero) && hglrc == IntPtr.Zero;
+            return Glx.glXMakeCurrent(X11.Display, hdc, hglrc);
         }
 
         public static bool wglDeleteContext(IntPtr hglrc)
