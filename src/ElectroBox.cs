@@ -271,6 +271,7 @@ namespace RcCADcs
 					main.currentY = Side_point[n].y;
 				}
 				g.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[1].x, (float)Side_point[1].y);
+				p.Dispose();
 			}
 
 			if(orientation==orientationType.regular)
@@ -318,12 +319,14 @@ namespace RcCADcs
 
 				p = new Pen(Color.FromArgb(col));
 				g.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[n].x, (float)Side_point[n].y);
+				p.Dispose();
 				main.currentX = Side_point[n].x;
 				main.currentY = Side_point[n].y;
 			}
 			p = new Pen(Color.FromArgb(col));
 			g.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[1].x, (float)Side_point[1].y);
-
+			p.Dispose();
+			g.Dispose();
 		}
         //--------------------------------------
 		public void initMouseValSide()
@@ -408,7 +411,8 @@ namespace RcCADcs
 			}
 
 			// Scale 1 and zero offsets: the outline goes out in model units, not screen pixels.
-			// This also overwrites Side_point, which drawSide later erases from.
+			// Side_point, which drawSide later erases from, is put back at the end.
+			Pixel[] shown = (Pixel[])Side_point.Clone();
 			s = 1; 
 			h1 = 0; v1 = 0;
             
@@ -451,6 +455,7 @@ namespace RcCADcs
             }
 
             Plane.lineDXFto(sw, Side_point[1].x, -Side_point[1].y, 0, true, boxname + servoId.ToString().Trim());
+            Side_point = shown;
         }
         //--------------------------------------
 		public void drawHTop(double zoom, double xoff, double yoff, ElectroSelect which)
@@ -486,6 +491,7 @@ namespace RcCADcs
 				}
 				imggfx.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)htop_point[1].x, (float)htop_point[1].y);
 			}
+			p.Dispose();
 
 			if(orientation==orientationType.regular)
 			{
@@ -532,16 +538,19 @@ namespace RcCADcs
 				p = new Pen(Color.FromArgb(col));
 					
 				imggfx.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)htop_point[n].x, (float)htop_point[n].y);
+				p.Dispose();
 				main.currentX = htop_point[n].x;
 				main.currentY = htop_point[n].y;
 			}
 
 				p = new Pen(Color.FromArgb(col));
 				imggfx.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)htop_point[1].x, (float)htop_point[1].y);
+				p.Dispose();
 			
 			g.DrawImage(img,0,0);
 			imggfx.Dispose();
 			g.Dispose();
+			img.Dispose();
 			
 			GC.Collect();
 		}
@@ -621,7 +630,9 @@ namespace RcCADcs
 				case boxType.accumulator:   boxname = "Accumulator_";   break;
 			}
 
-			// Model units with no offset, the same as the side export.
+			// Model units with no offset, the same as the side export; htop_point, which drawHTop
+			// erases from, is put back at the end.
+			Pixel[] shown = (Pixel[])htop_point.Clone();
 			s = 1; 
 			h1 = 0; v1 = 0;
             
@@ -663,6 +674,7 @@ namespace RcCADcs
             }
 
             Plane.lineDXFto(sw, htop_point[1].x, -htop_point[1].y, 0, true,boxname + servoId.ToString().Trim());
+            htop_point = shown;
         }
 		//--------------------------------------
         public void create()

@@ -150,7 +150,8 @@ namespace RcCADcs
 			for (i=1; i <= ws.nb; i++) {
 				sw.WriteLine (ws.airfoil1Get (i, sym).x + " " + ws.airfoil1Get (i, sym).y + " " + ws.airfoil1Get (i, sym).z + ",");
 			}
-			for (i=1; i <= ws.nb; i++) {
+			// As in extrude, the last airfoil2 point is written after the loop, without a comma.
+			for (i=1; i <= ws.nb - 1; i++) {
 				sw.WriteLine (ws.airfoil2Get (i, sym).x + " " + ws.airfoil2Get (i, sym).y + " " + ws.airfoil2Get (i, sym).z + ",");
 			}
 			sw.WriteLine (ws.airfoil2Get (ws.nb, sym).x + " " + ws.airfoil2Get (ws.nb, sym).y + " " + ws.airfoil2Get (ws.nb, sym).z);
@@ -349,33 +350,38 @@ namespace RcCADcs
 				}
 				sw.WriteLine ("          ]");
 				sw.WriteLine ("        }");
-				sw.WriteLine ("          texCoordIndex");
-				sw.WriteLine ("          [");
-				// The texture indices follow the same pattern as the opaque coordIndex, with
-				// texture points numbered like the mesh points.
-				for (i=1;i<=ms.nb_sections-1;i++)
+				// A transparent mesh has faces for only part of each ring. Without texCoordIndex,
+				// VRML picks texture points by coordIndex, which numbers them like the mesh points.
+				if (!ms.transparent)
 				{
-					for (j=1;j<=ms.nb_cross-1;j++)
+					sw.WriteLine ("          texCoordIndex");
+					sw.WriteLine ("          [");
+					// The texture indices follow the same pattern as the opaque coordIndex, with
+					// texture points numbered like the mesh points.
+					for (i=1;i<=ms.nb_sections-1;i++)
 					{
-						offn = (i-1)*ms.nb_cross;
-						sw.WriteLine((j-1+offn)+", "+(ms.nb_cross+j+offn)+", "+(ms.nb_cross+j-1+offn)+", -1,");
-					}
-					sw.WriteLine((ms.nb_cross-1+offn)+", "+(ms.nb_cross+offn)+", "+(ms.nb_cross+ms.nb_cross-1+offn)+", -1,");
-				}
-				for (i=1;i<=ms.nb_sections-1;i++)
-				{
-					for (j=1;j<=ms.nb_cross-1;j++)
-					{
-						if(j!=ms.nb_sections-1 || j!=ms.nb_cross-ms.nb_cross/4)
+						for (j=1;j<=ms.nb_cross-1;j++)
 						{
 							offn = (i-1)*ms.nb_cross;
-							sw.WriteLine((j-1+offn)+", "+(j+offn)+", "+(last+j+offn)+", -1,");
+							sw.WriteLine((j-1+offn)+", "+(ms.nb_cross+j+offn)+", "+(ms.nb_cross+j-1+offn)+", -1,");
 						}
+						sw.WriteLine((ms.nb_cross-1+offn)+", "+(ms.nb_cross+offn)+", "+(ms.nb_cross+ms.nb_cross-1+offn)+", -1,");
 					}
-					offn = (i-1)*ms.nb_cross;
-					sw.WriteLine((last-1+offn)+", "+(offn)+", "+(last+offn)+", -1");
+					for (i=1;i<=ms.nb_sections-1;i++)
+					{
+						for (j=1;j<=ms.nb_cross-1;j++)
+						{
+							if(j!=ms.nb_sections-1 || j!=ms.nb_cross-ms.nb_cross/4)
+							{
+								offn = (i-1)*ms.nb_cross;
+								sw.WriteLine((j-1+offn)+", "+(j+offn)+", "+(last+j+offn)+", -1,");
+							}
+						}
+						offn = (i-1)*ms.nb_cross;
+						sw.WriteLine((last-1+offn)+", "+(offn)+", "+(last+offn)+", -1");
+					}
+					sw.WriteLine ("          ]");
 				}
-				sw.WriteLine ("          ]");
 			}
 			sw.WriteLine ("          solid FALSE");
 			sw.WriteLine ("        }");

@@ -348,25 +348,32 @@ namespace RcCADcs
             FileStream fs;
             StreamReader sr;
             int i;
-            fs = File.Open(filename, FileMode.Open);
+            fs = File.Open(filename, FileMode.Open, FileAccess.Read);
             sr = new StreamReader(fs);
-            sr.ReadLine();
-            for (i = 1; i <= nb; i++)
+            try
             {
-                string line = sr.ReadLine();
-                string[] cols = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                Airfoil[i].x = Double.Parse(cols[0]);
-                if (Airfoil[i].x > maxi2) maxi2 = Airfoil[i].x;
-                if (Airfoil[i].x < mini2) mini2 = Airfoil[i].x;
-                Airfoil[i].z = Double.Parse(cols[1]);
-                if (Airfoil[i].z > maxi) maxi = Airfoil[i].z;
-                if (Airfoil[i].z < mini) mini = Airfoil[i].z;
+                sr.ReadLine();
+                for (i = 1; i <= nb; i++)
+                {
+                    string line = sr.ReadLine();
+                    string[] cols = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    // Airfoil files write their numbers with a dot, whatever the user's culture.
+                    Airfoil[i].x = Double.Parse(cols[0], System.Globalization.CultureInfo.InvariantCulture);
+                    if (Airfoil[i].x > maxi2) maxi2 = Airfoil[i].x;
+                    if (Airfoil[i].x < mini2) mini2 = Airfoil[i].x;
+                    Airfoil[i].z = Double.Parse(cols[1], System.Globalization.CultureInfo.InvariantCulture);
+                    if (Airfoil[i].z > maxi) maxi = Airfoil[i].z;
+                    if (Airfoil[i].z < mini) mini = Airfoil[i].z;
 
-                Console.WriteLine(line);
-                Console.WriteLine(Airfoil[i].x + "," + Airfoil[i].z);
+                    Console.WriteLine(line);
+                    Console.WriteLine(Airfoil[i].x + "," + Airfoil[i].z);
+                }
             }
-            sr.Close();
-            fs.Close();
+            finally
+            {
+                sr.Close();
+                fs.Close();
+            }
             // Normalising replaces thickness1 and thickness2 with the measured ratio and rescales
             // z.
             normalize_airfoil();
@@ -606,6 +613,7 @@ namespace RcCADcs
                 {
                     p = new Pen(Color.White);
                     dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)front_point[i].x, (float)front_point[i].y);
+                    p.Dispose();
                     main.currentX = front_point[i].x;
                     main.currentY = front_point[i].y;
                 }
@@ -617,6 +625,7 @@ namespace RcCADcs
                 {
                     p = new Pen(Color.White);
                     dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)(2 * xoff - front_point[i].x), (float)front_point[i].y);
+                    p.Dispose();
                     main.currentX = 2 * xoff - front_point[i].x;
                     main.currentY = front_point[i].y;
 
@@ -656,6 +665,7 @@ namespace RcCADcs
                 }
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(col));
                 dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)front_point[i].x, (float)front_point[i].y);
+                p.Dispose();
                 main.currentX = front_point[i].x;
                 main.currentY = front_point[i].y;
 
@@ -666,14 +676,16 @@ namespace RcCADcs
             {
                 p = new System.Drawing.Pen(System.Drawing.Color.Black);
                 dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)(2 * xoff - front_point[i].x), (float)front_point[i].y);
+                p.Dispose();
                 main.currentX = 2 * xoff - front_point[i].x;
                 main.currentY = front_point[i].y;
             }
             dc1.DrawImage(bmp, 0, 0);
             dc.Dispose();
             dc1.Dispose();
+            bmp.Dispose();
 
-            // Each draw creates a full-size Bitmap, and this forces it to be collected.
+            // Each draw creates a full-size Bitmap, freed above; this collects what remains.
             GC.Collect();
         }
 
@@ -902,6 +914,7 @@ namespace RcCADcs
                 {
                     p = new Pen(Color.White);
                     dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)VTop_point[i].x, (float)VTop_point[i].y);
+                    p.Dispose();
                     main.currentX = VTop_point[i].x;
                     main.currentY = VTop_point[i].y;
                 }
@@ -911,6 +924,7 @@ namespace RcCADcs
                 {
                     p = new Pen(Color.White);
                     dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)(2 * xoff - VTop_point[i].x), (float)VTop_point[i].y);
+                    p.Dispose();
                     main.currentX = 2 * xoff - VTop_point[i].x;
                     main.currentY = VTop_point[i].y;
 
@@ -952,6 +966,7 @@ namespace RcCADcs
                     }
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(col));
                 dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)VTop_point[i].x, (float)VTop_point[i].y);
+                p.Dispose();
                 main.currentX = VTop_point[i].x;
                 main.currentY = VTop_point[i].y;
 
@@ -971,12 +986,14 @@ namespace RcCADcs
             {
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(col));
                 dc.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)(2 * xoff - VTop_point[i].x), (float)VTop_point[i].y);
+                p.Dispose();
                 main.currentX = 2 * xoff - VTop_point[i].x;
                 main.currentY = VTop_point[i].y;
             }
             dc1.DrawImage(bmp, 0, 0);
             dc.Dispose();
             dc1.Dispose();
+            bmp.Dispose();
 
             GC.Collect();
 
@@ -1183,14 +1200,17 @@ namespace RcCADcs
             {
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(Plane.fixcol));
                 dc1.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[i].x, (float)Side_point[i].y);
+                p.Dispose();
                 main.currentX = Side_point[i].x;
                 main.currentY = Side_point[i].y;
 
             }
             p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(Plane.fixcol));
             dc1.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[1].x, (float)Side_point[1].y);
+            p.Dispose();
             main.currentX = Side_point[1].x;
             main.currentY = Side_point[1].y;
+            dc1.Dispose();
         }
 
         /// <summary>
@@ -1261,6 +1281,7 @@ namespace RcCADcs
             {
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(Plane.fixcol));
                 dc1.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)HTop_point_top[i].x, (float)HTop_point_top[i].y);
+                p.Dispose();
                 main.currentX = HTop_point_top[i].x;
                 main.currentY = HTop_point_top[i].y;
 
@@ -1271,10 +1292,12 @@ namespace RcCADcs
             {
                 p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(Plane.fixcol));
                 dc1.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)HTop_point_down[i].x, (float)HTop_point_down[i].y);
+                p.Dispose();
                 main.currentX = HTop_point_down[i].x;
                 main.currentY = HTop_point_down[i].y;
 
             }
+            dc1.Dispose();
         }
         /// <summary>
         /// In this view chord runs along screen x and span along screen y. The tip is span above

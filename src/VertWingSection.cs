@@ -512,7 +512,7 @@ namespace RcCADcs
             couleur = Color.Black.ToArgb();
 
             Pen t;
-            Graphics g = main.DrawArea.CreateGraphics();
+            Graphics g;
 
             if (which == RudderSelect.@out) couleur = Color.Black.ToArgb();
             if (which == RudderSelect.blue) couleur = Plane.fixcol;
@@ -520,6 +520,7 @@ namespace RcCADcs
             // Returns before drawing but after colour selection, so nothing is drawn during the
             // first refresh.
             if (main.firstPictureRefresh == true) return;
+            g = main.DrawArea.CreateGraphics();
 
             main.currentX = front_point[1].x;
             main.currentY = front_point[1].y;
@@ -528,6 +529,7 @@ namespace RcCADcs
             {
                 t = new Pen(Color.FromArgb(couleur));
                 g.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)front_point[i].x, (float)front_point[i].y);
+                t.Dispose();
                 main.currentX = front_point[i].x;
                 main.currentY = front_point[i].y;
             }
@@ -543,11 +545,12 @@ namespace RcCADcs
                 {
                     t = new Pen(Color.FromArgb(couleur));
                     g.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)(2 * main.xoff - front_point[i].x), (float)front_point[i].y);
+                    t.Dispose();
                     main.currentX = 2 * main.xoff - front_point[i].x;
                     main.currentY = front_point[i].y;
                 }
             }
-
+            g.Dispose();
         }
 
         /// <summary>
@@ -842,6 +845,7 @@ namespace RcCADcs
                 {
                     t = new Pen(Color.White);
                     myGraphics.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)Side_point[i].x, (float)Side_point[i].y);
+                    t.Dispose();
                     main.currentX = Side_point[i].x;
                     main.currentY = Side_point[i].y;
                 }
@@ -882,14 +886,14 @@ namespace RcCADcs
 
                 t = new Pen(Color.FromArgb(couleur));
                 myGraphics.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)Side_point[i].x, (float)Side_point[i].y);
+                t.Dispose();
                 main.currentX = Side_point[i].x;
                 main.currentY = Side_point[i].y;
             }
             g.DrawImage(b, 0, 0);
             myGraphics.Dispose();
             g.Dispose();
-            // Forces collection to reclaim the per-call bitmap; the Bitmap b and the Pens are not
-            // disposed here.
+            b.Dispose();
             GC.Collect();
         }
         /// <summary>
@@ -1102,6 +1106,7 @@ namespace RcCADcs
                 couleur = Plane.fixcol;
                 t = new Pen(Color.FromArgb(couleur));
                 g.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)VTop_point[i].x, (float)VTop_point[i].y);
+                t.Dispose();
                 main.currentX = VTop_point[i].x;
                 main.currentY = VTop_point[i].y;
             }
@@ -1118,11 +1123,12 @@ namespace RcCADcs
                     couleur = Plane.fixcol;
                     t = new Pen(Color.FromArgb(couleur));
                     g.DrawLine(t, (float)main.currentX, (float)main.currentY, (float)(2 * main.xoff - VTop_point[i].x), (float)VTop_point[i].y);
+                    t.Dispose();
                     main.currentX = 2 * main.xoff - VTop_point[i].x;
                     main.currentY = VTop_point[i].y;
                 }
             }
-
+            g.Dispose();
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace RcCADcs.Modules
             moveMouseTo(main, main.DrawArea.Left + (Plane.WingA[1].shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.WingA[1].pos1) * zoom + yoff - 20, 1);
             moveMouseTo(main, main.DrawArea.Left + (Plane.WingA[1].shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.WingA[1].pos1 + Plane.WingA[1].length1) * zoom + yoff + 5, .1);
             moveMouseTo(main, main.DrawArea.Left + (Plane.Stab.span + Plane.Stab.shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.Stab.pos1 + Plane.Stab.pos2) * zoom + yoff - 5, 1);
-            moveMouseTo(main, main.DrawArea.Left + (Plane.Stab.span + Plane.Stab.shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.Stab.pos1 + Plane.Stab.pos2 + Plane.WingA[1].length2) * zoom + yoff + 5, .1);
+            moveMouseTo(main, main.DrawArea.Left + (Plane.Stab.span + Plane.Stab.shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.Stab.pos1 + Plane.Stab.pos2 + Plane.Stab.length2) * zoom + yoff + 5, .1);
             moveMouseTo(main, main.DrawArea.Left + (Plane.Stab.shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.Stab.pos1) * zoom + yoff - 20, 1);
             moveMouseTo(main, main.DrawArea.Left + (Plane.Stab.shift) * zoom + xoff, main.DrawArea.Top + main.Bar.Height + (Plane.Stab.pos1 + Plane.Stab.length1) * zoom + yoff + 5, .1);
         }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 
 
 namespace RcCADcs.Modules
@@ -120,40 +121,43 @@ namespace RcCADcs.Modules
 
             FileStream fs = File.Open(filename, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
-            // The open routine picks a reader by matching text in this first line, so its form
-            // must stay in step with the checks in OpenRcdFile.
-            sw.WriteLine("# RCCAD File Format V " + v.Major + "." + v.Minor + "." + v.Revision);
-            MainWing.save(sw);
-            Stab.save(sw);
-            Fuselage.save(sw);
-            Rudder.save(sw);
-            Equipment.save(sw);
-            sw.WriteLine(prefs.InchesOption.Checked);
-            objectList.save(sw);
-            MainWing.save_airfoil(sw);
-
-            // Texture lines are written in the same order that read consumes them: wing panels
-            // from 1 to nb_pan, the stab, fuselage sections from 1 to nb_fus, then the rudder.
-            for (int i = 1; i <= MainWing.nb_pan; i++)
+            // The file is closed even if a step fails, such as copying a missing texture.
+            try
             {
-                sw.WriteLine(WingA[i].qualified_texture_filename);
-                bitmap.saveTarget(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut);
+                // The open routine picks a reader by matching text in this first line, so its form
+                // must stay in step with the checks in OpenRcdFile.
+                sw.WriteLine("# RCCAD File Format V " + v.Major + "." + v.Minor + "." + v.Revision);
+                MainWing.save(sw);
+                Stab.save(sw);
+                Fuselage.save(sw);
+                Rudder.save(sw);
+                Equipment.save(sw);
+                sw.WriteLine(prefs.InchesOption.Checked);
+                objectList.save(sw);
+                MainWing.save_airfoil(sw);
+
+                // Texture lines are written in the same order that read consumes them: wing panels
+                // from 1 to nb_pan, the stab, fuselage sections from 1 to nb_fus, then the rudder.
+                for (int i = 1; i <= MainWing.nb_pan; i++)
+                {
+                    sw.WriteLine(WingA[i].qualified_texture_filename);
+                    bitmap.saveTarget(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut);
+                }
+                sw.WriteLine(Stab.qualified_texture_filename);
+                bitmap.saveTarget(Stab.texture_filename, Stab.qualified_texture_filename, dirOut);
+                for (int i = 1; i <= Fuselage.nb_fus; i++)
+                {
+                    sw.WriteLine(Fuselage.fuselageMeshSection[i].qualified_texture_filename);
+                    bitmap.saveTarget(Fuselage.fuselageMeshSection[i].texture_filename, Fuselage.fuselageMeshSection[i].qualified_texture_filename, dirOut);
+                }
+                sw.WriteLine(Rudder.qualified_texture_filename);
+                bitmap.saveTarget(Rudder.texture_filename, Rudder.qualified_texture_filename, dirOut);
             }
-            sw.WriteLine(Stab.qualified_texture_filename);
-            bitmap.saveTarget(Stab.texture_filename, Stab.qualified_texture_filename, dirOut);
-            for (int i = 1; i <= Fuselage.nb_fus; i++)
+            finally
             {
-                sw.WriteLine(Fuselage.fuselageMeshSection[i].qualified_texture_filename);
-                bitmap.saveTarget(Fuselage.fuselageMeshSection[i].texture_filename, Fuselage.fuselageMeshSection[i].qualified_texture_filename, dirOut);
+                sw.Close();
+                fs.Close();
             }
-            sw.WriteLine(Rudder.qualified_texture_filename);
-            bitmap.saveTarget(Rudder.texture_filename, Rudder.qualified_texture_filename, dirOut);
-
-
-
-
-            sw.Close();
-            fs.Close();
 
         }
 
@@ -169,7 +173,7 @@ namespace RcCADcs.Modules
         public static void OpenAirfoilFile(String filename)
         {
             int count;
-            FileStream fs = File.Open(filename, FileMode.Open);
+            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             // Starting at -1 leaves the first line of the file out of the count, so nb becomes the
             // line count minus one. The file is then read a second time by loadAirfoilFile.
@@ -202,129 +206,136 @@ namespace RcCADcs.Modules
             string Magic;
 
 
-            FileStream fs = File.Open(filename, FileMode.Open);
+            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
 
-            Magic = sr.ReadLine();
-
-
-
-            // Version checks match substrings of the header line, so their order matters. A more
-            // specific tag must be tested before a broader one that also contains it. For example,
-            // "0.2.12" is tested before "V 0.2", and "1.0.0" is sent to readV031 before "1.0." can
-            // catch it.
-            if (Magic.Contains("V0.1"))
+            // Each reader below closes the file when it is done; the finally closes it when a
+            // reader fails on a truncated or malformed file.
+            try
             {
-                // Files with this header are rejected here, and nothing in the current model is
-                // changed.
-                MessageBox.Show("The rcd file version 0.1.x is not any more supported", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                Magic = sr.ReadLine();
 
+
+
+                // Version checks match substrings of the header line, so their order matters. A more
+                // specific tag must be tested before a broader one that also contains it. For example,
+                // "0.2.12" is tested before "V 0.2", and "1.0.0" is sent to readV031 before "1.0." can
+                // catch it.
+                if (Magic.Contains("V0.1"))
+                {
+                    // Files with this header are rejected here, and nothing in the current model is
+                    // changed.
+                    MessageBox.Show("The rcd file version 0.1.x is not any more supported", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+
+                if (Magic.Contains("0.2.12"))
+                {
+                    readV0212(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("V 0.2"))
+                {
+                    readV026(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("0.3.0"))
+                {
+                    readV030(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                // A header with "1.0.0" is read with the V0.3.1 layout, while other 1.0.x and 1.1.x
+                // headers go to readV101 below.
+                if (Magic.Contains("0.3.1") || Magic.Contains("1.0.0"))
+                {
+                    readV031(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("1.0.") || Magic.Contains("1.1."))
+                {
+                    readV101(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("1.2."))
+                {
+                    readV120(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+                if (Magic.Contains("1.3.") || Magic.Contains("1.4.") || Magic.Contains("1.5."))
+                {
+                    readV150(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("1.6.0") || Magic.Contains("1.6.1") || Magic.Contains("1.6.2"))
+                {
+                    readV162(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+                if (Magic.Contains("1.7."))
+                {
+                    readV17(sr);
+
+                    sr.Close();
+                    fs.Close();
+                    return;
+
+                }
+
+
+
+                // Any header that matches none of the tags above is treated as the current layout,
+                // which is the one SaveRcdFile writes.
+                read(sr);
+            }
+            finally
+            {
                 sr.Close();
                 fs.Close();
-                return;
-
             }
-
-
-            if (Magic.Contains("0.2.12"))
-            {
-                readV0212(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("V 0.2"))
-            {
-                readV026(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("0.3.0"))
-            {
-                readV030(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            // A header with "1.0.0" is read with the V0.3.1 layout, while other 1.0.x and 1.1.x
-            // headers go to readV101 below.
-            if (Magic.Contains("0.3.1") || Magic.Contains("1.0.0"))
-            {
-                readV031(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("1.0.") || Magic.Contains("1.1."))
-            {
-                readV101(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("1.2."))
-            {
-                readV120(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-            if (Magic.Contains("1.3.") || Magic.Contains("1.4.") || Magic.Contains("1.5."))
-            {
-                readV150(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("1.6.0") || Magic.Contains("1.6.1") || Magic.Contains("1.6.2"))
-            {
-                readV162(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-            if (Magic.Contains("1.7."))
-            {
-                readV17(sr);
-
-                sr.Close();
-                fs.Close();
-                return;
-
-            }
-
-
-
-            // Any header that matches none of the tags above is treated as the current layout,
-            // which is the one SaveRcdFile writes.
-            read(sr);
-
-            sr.Close();
-            fs.Close();
 
         }
 
@@ -610,96 +621,106 @@ namespace RcCADcs.Modules
             string dirOut;
             FileStream fs = File.Open(filename, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
-            dirOut = filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar));
-
-            IO_VRML.init(v, sw);
-
-            col.r = 1;
-            col.g = 1;
-            col.b = 1;
-
-            for (int i = 1; i <= MainWing.nb_pan; i++)
+            // VRML takes numbers with a dot whatever the user's culture, so the file is written
+            // in the invariant culture; the culture and the file are restored and closed even if
+            // a step fails.
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
             {
-                IO_VRML.startObject(sw, "WingLeft");
-                IO_VRML.locate(sw, pos);
-                IO_VRML.extrude(sw, WingA[i].LeftGetSet, "left");
-                IO_VRML.color(sw, WingA[i].color, bitmap.convertJPG(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut, false), false);
-                IO_VRML.endObject(sw);
+                dirOut = filename.Substring(0, filename.LastIndexOf(Path.DirectorySeparatorChar));
 
-                IO_VRML.startObject(sw, "WingRight");
-                IO_VRML.locate(sw, pos);
-                IO_VRML.extrude(sw, WingA[i].RightGetSet, "right");
-                IO_VRML.color(sw, WingA[i].color, bitmap.convertJPG(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut, false), false);
-                IO_VRML.endObject(sw);
+                IO_VRML.init(v, sw);
 
-            }
+                col.r = 1;
+                col.g = 1;
+                col.b = 1;
 
-            IO_VRML.startObject(sw, "StabLeft");
-            IO_VRML.locate(sw, pos);
-            IO_VRML.extrude(sw, Stab.LeftGetSet, "left");
-            IO_VRML.color(sw, Stab.color, bitmap.convertJPG(Stab.texture_filename, Stab.qualified_texture_filename, dirOut, false), false);
-            IO_VRML.endObject(sw);
-
-            IO_VRML.startObject(sw, "StabRight");
-            IO_VRML.locate(sw, pos);
-            IO_VRML.extrude(sw, Stab.RightGetSet, "right");
-            IO_VRML.color(sw, Stab.color, bitmap.convertJPG(Stab.texture_filename, Stab.qualified_texture_filename, dirOut, false), false);
-            IO_VRML.endObject(sw);
-
-            for (int i = 1; i <= Fuselage.nb_fus; i++)
-            {
-                // sel_fus is left pointing at the last fuselage section when the loop ends.
-                Fuselage.sel_fus = i;
-                IO_VRML.startObject(sw, "Fuselage");
-                IO_VRML.locate(sw, pos);
-                IO_VRML.extrudeMeshSections(sw, Fuselage.fuselageMeshSection[i], false);
-                IO_VRML.color(sw, Fuselage.fuselageMeshSection[i].color, bitmap.convertJPG(Fuselage.fuselageMeshSection[i].texture_filename, Fuselage.fuselageMeshSection[i].qualified_texture_filename, dirOut, true), true);
-                IO_VRML.endObject(sw);
-
-                // A section with a non-zero shift is written a second time as its mirrored copy.
-                if (Fuselage.fuselageMeshSection[i].shift != 0)
+                for (int i = 1; i <= MainWing.nb_pan; i++)
                 {
+                    IO_VRML.startObject(sw, "WingLeft");
+                    IO_VRML.locate(sw, pos);
+                    IO_VRML.extrude(sw, WingA[i].LeftGetSet, "left");
+                    IO_VRML.color(sw, WingA[i].color, bitmap.convertJPG(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut, false), false);
+                    IO_VRML.endObject(sw);
+
+                    IO_VRML.startObject(sw, "WingRight");
+                    IO_VRML.locate(sw, pos);
+                    IO_VRML.extrude(sw, WingA[i].RightGetSet, "right");
+                    IO_VRML.color(sw, WingA[i].color, bitmap.convertJPG(WingA[i].texture_filename, WingA[i].qualified_texture_filename, dirOut, false), false);
+                    IO_VRML.endObject(sw);
+
+                }
+
+                IO_VRML.startObject(sw, "StabLeft");
+                IO_VRML.locate(sw, pos);
+                IO_VRML.extrude(sw, Stab.LeftGetSet, "left");
+                IO_VRML.color(sw, Stab.color, bitmap.convertJPG(Stab.texture_filename, Stab.qualified_texture_filename, dirOut, false), false);
+                IO_VRML.endObject(sw);
+
+                IO_VRML.startObject(sw, "StabRight");
+                IO_VRML.locate(sw, pos);
+                IO_VRML.extrude(sw, Stab.RightGetSet, "right");
+                IO_VRML.color(sw, Stab.color, bitmap.convertJPG(Stab.texture_filename, Stab.qualified_texture_filename, dirOut, false), false);
+                IO_VRML.endObject(sw);
+
+                for (int i = 1; i <= Fuselage.nb_fus; i++)
+                {
+                    // sel_fus is left pointing at the last fuselage section when the loop ends.
+                    Fuselage.sel_fus = i;
                     IO_VRML.startObject(sw, "Fuselage");
                     IO_VRML.locate(sw, pos);
-                    IO_VRML.extrudeMeshSections(sw, Fuselage.fuselageMeshSection[i], true);
+                    IO_VRML.extrudeMeshSections(sw, Fuselage.fuselageMeshSection[i], false);
                     IO_VRML.color(sw, Fuselage.fuselageMeshSection[i].color, bitmap.convertJPG(Fuselage.fuselageMeshSection[i].texture_filename, Fuselage.fuselageMeshSection[i].qualified_texture_filename, dirOut, true), true);
                     IO_VRML.endObject(sw);
+
+                    // A section with a non-zero shift is written a second time as its mirrored copy.
+                    if (Fuselage.fuselageMeshSection[i].shift != 0)
+                    {
+                        IO_VRML.startObject(sw, "Fuselage");
+                        IO_VRML.locate(sw, pos);
+                        IO_VRML.extrudeMeshSections(sw, Fuselage.fuselageMeshSection[i], true);
+                        IO_VRML.color(sw, Fuselage.fuselageMeshSection[i].color, bitmap.convertJPG(Fuselage.fuselageMeshSection[i].texture_filename, Fuselage.fuselageMeshSection[i].qualified_texture_filename, dirOut, true), true);
+                        IO_VRML.endObject(sw);
+                    }
                 }
-            }
 
-            IO_VRML.startObject(sw, "Rudder");
-            IO_VRML.locate(sw, pos);
-            IO_VRML.extrudeVert(sw, Rudder, false);
-            IO_VRML.color(sw, Rudder.color, bitmap.convertJPG(Rudder.texture_filename, Rudder.qualified_texture_filename, dirOut, true), false);
-            IO_VRML.endObject(sw);
-
-            // The fin is written a second time, as its mirrored copy, only when either offset is
-            // non-zero.
-            if (Rudder.offset1 != 0 || Rudder.offset2 != 0)
-            {
                 IO_VRML.startObject(sw, "Rudder");
                 IO_VRML.locate(sw, pos);
-                IO_VRML.extrudeVert(sw, Rudder, true);
+                IO_VRML.extrudeVert(sw, Rudder, false);
                 IO_VRML.color(sw, Rudder.color, bitmap.convertJPG(Rudder.texture_filename, Rudder.qualified_texture_filename, dirOut, true), false);
                 IO_VRML.endObject(sw);
-            }
 
-            for (int i = 1; i <= Equipment.nb_servos; i++)
+                // The fin is written a second time, as its mirrored copy, only when either offset is
+                // non-zero.
+                if (Rudder.offset1 != 0 || Rudder.offset2 != 0)
+                {
+                    IO_VRML.startObject(sw, "Rudder");
+                    IO_VRML.locate(sw, pos);
+                    IO_VRML.extrudeVert(sw, Rudder, true);
+                    IO_VRML.color(sw, Rudder.color, bitmap.convertJPG(Rudder.texture_filename, Rudder.qualified_texture_filename, dirOut, true), false);
+                    IO_VRML.endObject(sw);
+                }
+
+                for (int i = 1; i <= Equipment.nb_servos; i++)
+                {
+                    IO_VRML.startObject(sw, "Equipment");
+                    // Equipment boxes use their own location rather than pos and get no texture.
+                    IO_VRML.locate(sw, electro[i].VRMLLocationGet);
+                    IO_VRML.boxMesh(sw, electro[i].VolumeGet);
+                    IO_VRML.color(sw, electro[i].ColorGet, "", false);
+                    IO_VRML.endObject(sw);
+                }
+
+
+                IO_VRML.endFile(sw);
+            }
+            finally
             {
-                IO_VRML.startObject(sw, "Equipment");
-                // Equipment boxes use their own location rather than pos and get no texture.
-                IO_VRML.locate(sw, electro[i].VRMLLocationGet);
-                IO_VRML.boxMesh(sw, electro[i].VolumeGet);
-                IO_VRML.color(sw, electro[i].ColorGet, "", false);
-                IO_VRML.endObject(sw);
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                sw.Close();
+                fs.Close();
             }
-
-
-            IO_VRML.endFile(sw);
-
-
-            sw.Close();
-            fs.Close();
         }
         /***************** DXF *****************/
 
@@ -799,7 +820,7 @@ namespace RcCADcs.Modules
 
         /// <summary>
         /// In DXF, group code 8 is the layer, codes 10, 20 and 30 are the start point, and codes
-        /// 11, 21 and 31 are the end point.
+        /// 11, 21 and 31 are the end point. Numbers take a dot whatever the user's culture.
         /// </summary>
         public static void lineDXF(StreamWriter sw, Object x1, Object y1, Object z1, Object x2, Object Y2, Object z2, string layerName)
         {
@@ -808,17 +829,17 @@ namespace RcCADcs.Modules
             sw.WriteLine(8);
             sw.WriteLine(layerName); //layer
             sw.WriteLine(10);
-            sw.WriteLine(x1); //x1
+            sw.WriteLine(Convert.ToString(x1, CultureInfo.InvariantCulture)); //x1
             sw.WriteLine(20);
-            sw.WriteLine(y1); //y1
+            sw.WriteLine(Convert.ToString(y1, CultureInfo.InvariantCulture)); //y1
             sw.WriteLine(30);
-            sw.WriteLine(z1); //z1
+            sw.WriteLine(Convert.ToString(z1, CultureInfo.InvariantCulture)); //z1
             sw.WriteLine(11);
-            sw.WriteLine(x2); //x2
+            sw.WriteLine(Convert.ToString(x2, CultureInfo.InvariantCulture)); //x2
             sw.WriteLine(21);
-            sw.WriteLine(Y2); //y2
+            sw.WriteLine(Convert.ToString(Y2, CultureInfo.InvariantCulture)); //y2
             sw.WriteLine(31);
-            sw.WriteLine(z2); //z2
+            sw.WriteLine(Convert.ToString(z2, CultureInfo.InvariantCulture)); //z2
 
 
         }
@@ -839,17 +860,17 @@ namespace RcCADcs.Modules
                 sw.WriteLine(8);
                 sw.WriteLine(layerName); //layer
                 sw.WriteLine(10);
-                sw.WriteLine(x1); //x1
+                sw.WriteLine(Convert.ToString(x1, CultureInfo.InvariantCulture)); //x1
                 sw.WriteLine(20);
-                sw.WriteLine(y1); //y1
+                sw.WriteLine(Convert.ToString(y1, CultureInfo.InvariantCulture)); //y1
                 sw.WriteLine(30);
-                sw.WriteLine(z1); //z1
+                sw.WriteLine(Convert.ToString(z1, CultureInfo.InvariantCulture)); //z1
                 sw.WriteLine(11);
-                sw.WriteLine(x2); //x2
+                sw.WriteLine(Convert.ToString(x2, CultureInfo.InvariantCulture)); //x2
                 sw.WriteLine(21);
-                sw.WriteLine(Y2); //y2
+                sw.WriteLine(Convert.ToString(Y2, CultureInfo.InvariantCulture)); //y2
                 sw.WriteLine(31);
-                sw.WriteLine(z2); //z2
+                sw.WriteLine(Convert.ToString(z2, CultureInfo.InvariantCulture)); //z2
             }
             x1 = x2;
             y1 = Y2;

@@ -228,6 +228,21 @@ namespace RcCADcs.Tests
             });
         }
 
+        /// <summary>
+        /// Runs code on the UI thread under a culture, such as "de-DE", which writes decimals with
+        /// a comma, then puts the thread's culture back.
+        /// </summary>
+        public static void InCulture(string culture, Action a)
+        {
+            Ui(() =>
+            {
+                System.Globalization.CultureInfo was = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+                try { a(); }
+                finally { Thread.CurrentThread.CurrentCulture = was; }
+            });
+        }
+
         public static T Ui<T>(Func<T> f)
         {
             return (T)Start().Invoke(f);

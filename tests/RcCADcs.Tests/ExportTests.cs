@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using RcCADcs.Modules;
 using Xunit;
@@ -55,15 +56,35 @@ namespace RcCADcs.Tests
         {
             App.NewProject();
             string file = App.TempDir() + "plane.wrl";
-            App.Ui(() => Plane.createFile(version, file));
+            // VRML numbers take a dot, also where the culture writes a comma, which stays the
+            // culture afterwards.
+            string culture = null;
+            App.InCulture("de-DE", () => { Plane.createFile(version, file); culture = System.Threading.Thread.CurrentThread.CurrentCulture.Name; });
             string text = File.ReadAllText(file);
             Assert.StartsWith("#VRML V2.0 utf8", text);
+            Assert.Matches(@"\n-?\d+\.\d+ ", text);
+            Assert.DoesNotMatch(@"\d,\d+ -?\d", text);
+            Assert.Equal("de-DE", culture);
             foreach (string part in new[] { "WingLeft", "WingRight", "StabLeft", "StabRight", "Fuselage", "Rudder", "Equipment" })
                 Assert.Contains("# " + part, text);
             // The trailing edge of each wing tip: 180 + 10 + 150 along, 700 out, at elevation 50.
             Assert.Contains("340 700 50,", text);
             Assert.Contains("340 -700 50,", text);
             Assert.Equal(text.Split('[').Length, text.Split(']').Length);
+
+            // A transparent, textured fuselage has a texture corner for each corner of its faces.
+            App.Ui(() =>
+            {
+                Fuselage.fuselageMeshSection[1].transparent = true;
+                Fuselage.fuselageMeshSection[1].texture_filename = App.RedImage();
+                Fuselage.fuselageMeshSection[1].qualified_texture_filename = "red.bmp";
+                Plane.createFile(version, file);
+            });
+            string mesh = File.ReadAllText(file).Split(new[] { "# Fuselage" }, StringSplitOptions.None)[1];
+            Func<string, int> faces = index => mesh.Contains(index) ? Regex.Matches(mesh.Substring(mesh.IndexOf(index)).Split(']')[0], "-1").Count : -1;
+            Assert.True(faces("coordIndex") > 0);
+            Assert.Contains(faces("texCoordIndex"), new[] { -1, faces("coordIndex") });
+            App.NewProject();
         }
 
         [Fact]
@@ -71,7 +92,8 @@ namespace RcCADcs.Tests
         {
             App.NewProject();
             string dir = App.TempDir();
-            App.Ui(() =>
+            // DXF numbers take a dot, also where the culture writes a comma.
+            App.InCulture("de-DE", () =>
             {
                 Plane.saveDXF_vtop(dir + "vtop.dxf");
                 Plane.saveDXF_front(dir + "front.dxf");
@@ -85,6 +107,7 @@ namespace RcCADcs.Tests
                 Assert.Equal("EOF", lines[lines.Length - 1]);
                 Assert.Contains("LINE", lines);
                 Assert.Contains(view == "htop" ? "Fuselage" : "Wing", lines);
+                Assert.DoesNotContain(lines, l => l.Contains(","));
             }
         }
 

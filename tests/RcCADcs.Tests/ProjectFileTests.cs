@@ -159,7 +159,8 @@ namespace RcCADcs.Tests
             App.NewProject();
             string file = App.TempDir() + "naca.xy";
             File.WriteAllText(file, "NACA 0012\n1 0\n0.5 -0.06\n0 0\n0.5 0.06\n1 0\n");
-            App.Ui(() => Plane.OpenAirfoilFile(file));
+            // The file's dots are decimal points also where the culture writes a comma.
+            App.InCulture("de-DE", () => Plane.OpenAirfoilFile(file));
             SymWingSections wing = Plane.WingA[1];
             Assert.Equal(5, wing.nb);
             Assert.Equal(5, wing.LeftGetSet.nb);
