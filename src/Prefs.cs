@@ -237,8 +237,6 @@ namespace RcCADcs
                     demoMessage.KeyText.Text = "";
                 else
                     demoMessage.KeyText.Text = line;
-                reader.Close();
-                file_rd.Close();
             }
             catch (System.Exception Ex)
             {

@@ -95,8 +95,8 @@ namespace RcCADcs
         }
 
         /// <summary>
-        /// The hdc argument is replaced by a DC fetched from renderControl, so the value passed in
-        /// is not used; that DC is released at the end.
+        /// Sets the pixel format of the DC passed in, which the caller fetches from renderControl
+        /// and releases.
         /// </summary>
         public static void SetupPixelFormat(IntPtr hdc)
         {
@@ -115,9 +115,6 @@ namespace RcCADcs
             // PFD_SUPPORT_OPENGL equals 32, so this asks for a 32-bit depth buffer.
             pfd.cDepthBits = PFD_SUPPORT_OPENGL;
             pfd.iLayerType = PFD_MAIN_PLANE;
-
-            // grab a device context for our panel
-            hdc = User.GetDC(Main.renderControl.Handle);
 
             // bail if no DC was created
             if (hdc == IntPtr.Zero)
@@ -139,7 +136,6 @@ namespace RcCADcs
 
             // it's ok so set it
             Gdi.SetPixelFormat(hdc, pixelformat, ref pfd);
-            User.ReleaseDC(Main.renderControl.Handle, hdc);
         }
 
         /// <summary>

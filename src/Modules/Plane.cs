@@ -209,8 +209,8 @@ namespace RcCADcs.Modules
             FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
 
-            // Each reader below closes the file when it is done; the finally closes it when a
-            // reader fails on a truncated or malformed file.
+            // The finally closes the file after whichever reader below runs, also when it fails
+            // on a truncated or malformed file.
             try
             {
                 Magic = sr.ReadLine();
@@ -227,8 +227,6 @@ namespace RcCADcs.Modules
                     // changed.
                     MessageBox.Show("The rcd file version 0.1.x is not any more supported", "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -238,8 +236,6 @@ namespace RcCADcs.Modules
                 {
                     readV0212(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -248,8 +244,6 @@ namespace RcCADcs.Modules
                 {
                     readV026(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -258,8 +252,6 @@ namespace RcCADcs.Modules
                 {
                     readV030(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -270,8 +262,6 @@ namespace RcCADcs.Modules
                 {
                     readV031(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -280,8 +270,6 @@ namespace RcCADcs.Modules
                 {
                     readV101(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -290,8 +278,6 @@ namespace RcCADcs.Modules
                 {
                     readV120(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -299,8 +285,6 @@ namespace RcCADcs.Modules
                 {
                     readV150(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -309,8 +293,6 @@ namespace RcCADcs.Modules
                 {
                     readV162(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
@@ -319,8 +301,6 @@ namespace RcCADcs.Modules
                 {
                     readV17(sr);
 
-                    sr.Close();
-                    fs.Close();
                     return;
 
                 }
