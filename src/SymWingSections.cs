@@ -348,7 +348,7 @@ namespace RcCADcs
             FileStream fs;
             StreamReader sr;
             int i;
-            fs = File.Open(filename, FileMode.Open, FileAccess.Read);
+            fs = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             sr = new StreamReader(fs);
             try
             {

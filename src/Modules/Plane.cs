@@ -173,7 +173,7 @@ namespace RcCADcs.Modules
         public static void OpenAirfoilFile(String filename)
         {
             int count;
-            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
+            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             StreamReader sr = new StreamReader(fs);
             // Starting at -1 leaves the first line of the file out of the count, so nb becomes the
             // line count minus one. The file is then read a second time by loadAirfoilFile.
@@ -206,7 +206,7 @@ namespace RcCADcs.Modules
             string Magic;
 
 
-            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read);
+            FileStream fs = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             StreamReader sr = new StreamReader(fs);
 
             // The finally closes the file after whichever reader below runs, also when it fails

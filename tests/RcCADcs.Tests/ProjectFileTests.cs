@@ -68,7 +68,9 @@ namespace RcCADcs.Tests
             App.Ui(() => Plane.SaveRcdFile(version, file));
 
             App.NewProject();
-            Open(file);
+            // Another program, an editor say, holds the project open while it is read.
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                Open(file);
 
             Assert.Equal(span, Plane.WingA[1].span, 6);
             Assert.Equal(stab, Plane.Stab.span, 6);
@@ -159,8 +161,10 @@ namespace RcCADcs.Tests
             App.NewProject();
             string file = App.TempDir() + "naca.xy";
             File.WriteAllText(file, "NACA 0012\n1 0\n0.5 -0.06\n0 0\n0.5 0.06\n1 0\n");
-            // The file's dots are decimal points also where the culture writes a comma.
-            App.InCulture("de-DE", () => Plane.OpenAirfoilFile(file));
+            // The file's dots are decimal points also where the culture writes a comma, and it
+            // loads while another program holds it open.
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                App.InCulture("de-DE", () => Plane.OpenAirfoilFile(file));
             SymWingSections wing = Plane.WingA[1];
             Assert.Equal(5, wing.nb);
             Assert.Equal(5, wing.LeftGetSet.nb);
