@@ -307,33 +307,7 @@ namespace RcCADcs
 				offn = (i-1)*ms.nb_cross;
 			}
 			else
-			{
-				// Two triangles per quad between section i and section i+1. The line after each
-				// inner loop closes the ring of that section pair.
-				for (i=1;i<=ms.nb_sections-1;i++)
-				{
-					for (j=1;j<=ms.nb_cross-1;j++)
-					{
-						offn = (i-1)*ms.nb_cross;
-						sw.WriteLine((j-1+offn)+", "+(ms.nb_cross+j+offn)+", "+(ms.nb_cross+j-1+offn)+", -1,");
-					}
-					sw.WriteLine((ms.nb_cross-1+offn)+", "+(ms.nb_cross+offn)+", "+(ms.nb_cross+ms.nb_cross-1+offn)+", -1,");
-				}
-				for (i=1;i<=ms.nb_sections-1;i++)
-				{
-					for (j=1;j<=ms.nb_cross-1;j++)
-					{
-						if(j!=ms.nb_sections-1 || j!=ms.nb_cross-ms.nb_cross/4)
-						{
-							offn = (i-1)*ms.nb_cross;
-							sw.WriteLine((j-1+offn)+", "+(j+offn)+", "+(last+j+offn)+", -1,");
-						}
-					}
-					offn = (i-1)*ms.nb_cross;
-					// The last face of each pair has no trailing comma.
-					sw.WriteLine((last-1+offn)+", "+(offn)+", "+(last+offn)+", -1");
-				}
-			}
+				meshSectionsIndex(sw, ms);
 			sw.WriteLine ("          ]");
 			
 			if (!String.IsNullOrEmpty(ms.texture_filename))
@@ -358,33 +332,47 @@ namespace RcCADcs
 					sw.WriteLine ("          [");
 					// The texture indices follow the same pattern as the opaque coordIndex, with
 					// texture points numbered like the mesh points.
-					for (i=1;i<=ms.nb_sections-1;i++)
-					{
-						for (j=1;j<=ms.nb_cross-1;j++)
-						{
-							offn = (i-1)*ms.nb_cross;
-							sw.WriteLine((j-1+offn)+", "+(ms.nb_cross+j+offn)+", "+(ms.nb_cross+j-1+offn)+", -1,");
-						}
-						sw.WriteLine((ms.nb_cross-1+offn)+", "+(ms.nb_cross+offn)+", "+(ms.nb_cross+ms.nb_cross-1+offn)+", -1,");
-					}
-					for (i=1;i<=ms.nb_sections-1;i++)
-					{
-						for (j=1;j<=ms.nb_cross-1;j++)
-						{
-							if(j!=ms.nb_sections-1 || j!=ms.nb_cross-ms.nb_cross/4)
-							{
-								offn = (i-1)*ms.nb_cross;
-								sw.WriteLine((j-1+offn)+", "+(j+offn)+", "+(last+j+offn)+", -1,");
-							}
-						}
-						offn = (i-1)*ms.nb_cross;
-						sw.WriteLine((last-1+offn)+", "+(offn)+", "+(last+offn)+", -1");
-					}
+					meshSectionsIndex(sw, ms);
 					sw.WriteLine ("          ]");
 				}
 			}
 			sw.WriteLine ("          solid FALSE");
 			sw.WriteLine ("        }");
+		}
+
+		/// <summary>
+		/// Writes the faces of an opaque body mesh, for its coordIndex and its texCoordIndex: two
+		/// triangles per quad between section i and section i+1. The line after each inner loop
+		/// closes the ring of that section pair.
+		/// </summary>
+		static void meshSectionsIndex (StreamWriter sw, Modules.MeshSections ms)
+		{
+			int i,j;
+			int offn = 0;
+			int last = ms.nb_cross;
+			for (i=1;i<=ms.nb_sections-1;i++)
+			{
+				for (j=1;j<=ms.nb_cross-1;j++)
+				{
+					offn = (i-1)*ms.nb_cross;
+					sw.WriteLine((j-1+offn)+", "+(ms.nb_cross+j+offn)+", "+(ms.nb_cross+j-1+offn)+", -1,");
+				}
+				sw.WriteLine((ms.nb_cross-1+offn)+", "+(ms.nb_cross+offn)+", "+(ms.nb_cross+ms.nb_cross-1+offn)+", -1,");
+			}
+			for (i=1;i<=ms.nb_sections-1;i++)
+			{
+				for (j=1;j<=ms.nb_cross-1;j++)
+				{
+					if(j!=ms.nb_sections-1 || j!=ms.nb_cross-ms.nb_cross/4)
+					{
+						offn = (i-1)*ms.nb_cross;
+						sw.WriteLine((j-1+offn)+", "+(j+offn)+", "+(last+j+offn)+", -1,");
+					}
+				}
+				offn = (i-1)*ms.nb_cross;
+				// The last face of each pair has no trailing comma.
+				sw.WriteLine((last-1+offn)+", "+(offn)+", "+(last+offn)+", -1");
+			}
 		}
 
 		/// <summary>

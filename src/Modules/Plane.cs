@@ -832,26 +832,7 @@ namespace RcCADcs.Modules
         public static void lineDXFto(StreamWriter sw, Object x2, Object Y2, Object z2, bool draw, string layerName)
         {
             if (draw)
-            {
-
-
-                sw.WriteLine(0);
-                sw.WriteLine("LINE");
-                sw.WriteLine(8);
-                sw.WriteLine(layerName); //layer
-                sw.WriteLine(10);
-                sw.WriteLine(Convert.ToString(x1, CultureInfo.InvariantCulture)); //x1
-                sw.WriteLine(20);
-                sw.WriteLine(Convert.ToString(y1, CultureInfo.InvariantCulture)); //y1
-                sw.WriteLine(30);
-                sw.WriteLine(Convert.ToString(z1, CultureInfo.InvariantCulture)); //z1
-                sw.WriteLine(11);
-                sw.WriteLine(Convert.ToString(x2, CultureInfo.InvariantCulture)); //x2
-                sw.WriteLine(21);
-                sw.WriteLine(Convert.ToString(Y2, CultureInfo.InvariantCulture)); //y2
-                sw.WriteLine(31);
-                sw.WriteLine(Convert.ToString(z2, CultureInfo.InvariantCulture)); //z2
-            }
+                lineDXF(sw, x1, y1, z1, x2, Y2, z2, layerName);
             x1 = x2;
             y1 = Y2;
             z1 = z2;
