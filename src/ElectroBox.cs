@@ -278,31 +278,31 @@ namespace RcCADcs
 			{
 				// Screen y grows downward, so elevation is negated to put higher boxes further up
 				// the view.
-				Side_point[1].x = (double)(pos) * zoom + xoff;
-				Side_point[1].y = (double)(- elevation) * zoom + yoff;
+				Side_point[1].x = pos * zoom + xoff;
+				Side_point[1].y = -elevation * zoom + yoff;
 
-				Side_point[2].x = (double)((pos + length)) * zoom + xoff;
-				Side_point[2].y = (double)(- elevation) * zoom + yoff;
+				Side_point[2].x = (pos + length) * zoom + xoff;
+				Side_point[2].y = -elevation * zoom + yoff;
 
-				Side_point[3].x = (double)((pos + length)) * zoom + xoff;
-				Side_point[3].y = (double)(- (elevation + height)) * zoom + yoff;
+				Side_point[3].x = (pos + length) * zoom + xoff;
+				Side_point[3].y = -(elevation + height) * zoom + yoff;
 
-				Side_point[4].x = (double)(pos) * zoom + xoff;
-				Side_point[4].y = (double)(- (elevation + height)) * zoom + yoff;
+				Side_point[4].x = pos * zoom + xoff;
+				Side_point[4].y = -(elevation + height) * zoom + yoff;
 			}
 			else//orientation==orientationType.turned
 			{
-				Side_point[1].x = (double)(pos) * zoom + xoff;
-				Side_point[1].y = (double)(- elevation) * zoom + yoff;
+				Side_point[1].x = pos * zoom + xoff;
+				Side_point[1].y = -elevation * zoom + yoff;
 
-				Side_point[2].x = (double)((pos + length)) * zoom + xoff;
-				Side_point[2].y = (double)(- elevation) * zoom + yoff;
+				Side_point[2].x = (pos + length) * zoom + xoff;
+				Side_point[2].y = -elevation * zoom + yoff;
 
-				Side_point[3].x = (double)((pos + length)) * zoom + xoff;
-				Side_point[3].y = (double)(- (elevation + width)) * zoom + yoff;
+				Side_point[3].x = (pos + length) * zoom + xoff;
+				Side_point[3].y = -(elevation + width) * zoom + yoff;
 
-				Side_point[4].x = (double)(pos) * zoom + xoff;
-				Side_point[4].y = (double)(- (elevation + width)) * zoom + yoff;
+				Side_point[4].x = pos * zoom + xoff;
+				Side_point[4].y = -(elevation + width) * zoom + yoff;
 			}
 			
 			main.currentX = Side_point[1].x;
@@ -418,31 +418,31 @@ namespace RcCADcs
             
 			if(orientation==orientationType.regular)
 			{
-				Side_point[1].x = (double)(pos) * s + h1;
-				Side_point[1].y = (double)(- elevation) * s + v1;
+				Side_point[1].x = pos * s + h1;
+				Side_point[1].y = -elevation * s + v1;
 
-				Side_point[2].x = (double)((pos + length)) * s + h1;
-				Side_point[2].y = (double)(- elevation) * s + v1;
+				Side_point[2].x = (pos + length) * s + h1;
+				Side_point[2].y = -elevation * s + v1;
 
-				Side_point[3].x = (double)((pos + length)) * s + h1;
-				Side_point[3].y = (double)(- (elevation + height)) * s + v1;
+				Side_point[3].x = (pos + length) * s + h1;
+				Side_point[3].y = -(elevation + height) * s + v1;
 
-				Side_point[4].x = (double)(pos) *s + h1;
-				Side_point[4].y = (double)(- (elevation + height)) * s + v1;
+				Side_point[4].x = pos *s + h1;
+				Side_point[4].y = -(elevation + height) * s + v1;
 			}
 			else//orientation==orientationType.turned
 			{
-				Side_point[1].x = (double)(pos) * s + h1;
-				Side_point[1].y = (double)(- elevation) *s + v1;
+				Side_point[1].x = pos * s + h1;
+				Side_point[1].y = -elevation *s + v1;
 
-				Side_point[2].x = (double)((pos + length)) * s + h1;
-				Side_point[2].y = (double)(- elevation) * s + v1;
+				Side_point[2].x = (pos + length) * s + h1;
+				Side_point[2].y = -elevation * s + v1;
 
-				Side_point[3].x = (double)((pos + length)) * s + h1;
-				Side_point[3].y = (double)(- (elevation + width)) * s + v1;
+				Side_point[3].x = (pos + length) * s + h1;
+				Side_point[3].y = -(elevation + width) * s + v1;
 
-				Side_point[4].x = (double)(pos) * s + h1;
-				Side_point[4].y = (double)(- (elevation + width)) *s + v1;
+				Side_point[4].x = pos * s + h1;
+				Side_point[4].y = -(elevation + width) *s + v1;
 			}
             
 			// Only the starting corner passes false; the three following corners and the return to
@@ -495,33 +495,33 @@ namespace RcCADcs
 
 			if(orientation==orientationType.regular)
 			{
-				htop_point[1].x = (double)(pos) * zoom + xoff;
+				htop_point[1].x = pos * zoom + xoff;
 				// Top view: the box is centred on shift across the fuselage, so it spans shift ±
 				// width/2. For example, shift 5 and width 15 run from -2.5 to 12.5.
-				htop_point[1].y = (double)(- (shift + width / 2)) * zoom + yoff;
+				htop_point[1].y = -(shift + width / 2) * zoom + yoff;
 
-				htop_point[2].x = (double)((pos + length)) * zoom + xoff;
-				htop_point[2].y = (double)(- (shift + width / 2)) * zoom + yoff;
+				htop_point[2].x = (pos + length) * zoom + xoff;
+				htop_point[2].y = -(shift + width / 2) * zoom + yoff;
 
-				htop_point[3].x = (double)((pos + length)) * zoom + xoff;
-				htop_point[3].y = (double)(- (shift - width / 2)) * zoom + yoff;
+				htop_point[3].x = (pos + length) * zoom + xoff;
+				htop_point[3].y = -(shift - width / 2) * zoom + yoff;
 
-				htop_point[4].x = (double)(pos) * zoom + xoff;
-				htop_point[4].y = (double)(- (shift - width / 2)) * zoom + yoff;
+				htop_point[4].x = pos * zoom + xoff;
+				htop_point[4].y = -(shift - width / 2) * zoom + yoff;
 			}
 			else//orientation==orientationType.turned
 			{
-				htop_point[1].x = (double)(pos) * zoom + xoff;
-				htop_point[1].y = (double)(- (shift + height / 2)) * zoom + yoff;
+				htop_point[1].x = pos * zoom + xoff;
+				htop_point[1].y = -(shift + height / 2) * zoom + yoff;
 
-				htop_point[2].x = (double)((pos + length)) * zoom + xoff;
-				htop_point[2].y = (double)(- (shift + height / 2)) * zoom + yoff;
+				htop_point[2].x = (pos + length) * zoom + xoff;
+				htop_point[2].y = -(shift + height / 2) * zoom + yoff;
 
-				htop_point[3].x = (double)((pos + length)) * zoom + xoff;
-				htop_point[3].y = (double)(- (shift - height / 2)) * zoom + yoff;
+				htop_point[3].x = (pos + length) * zoom + xoff;
+				htop_point[3].y = -(shift - height / 2) * zoom + yoff;
 
-				htop_point[4].x = (double)(pos) * zoom + xoff;
-				htop_point[4].y = (double)(- (shift - height / 2)) * zoom + yoff;
+				htop_point[4].x = pos * zoom + xoff;
+				htop_point[4].y = -(shift - height / 2) * zoom + yoff;
 			}
 			
 
@@ -638,31 +638,31 @@ namespace RcCADcs
             
 			if(orientation==orientationType.regular)
 			{
-				htop_point[1].x = (double)(pos) * s + h1;
-				htop_point[1].y = (double)(- (shift + width / 2)) * s + v1;
+				htop_point[1].x = pos * s + h1;
+				htop_point[1].y = -(shift + width / 2) * s + v1;
 
-				htop_point[2].x = (double)((pos + length)) * s + h1;
-				htop_point[2].y = (double)(- (shift + width / 2)) * s + v1;
+				htop_point[2].x = (pos + length) * s + h1;
+				htop_point[2].y = -(shift + width / 2) * s + v1;
 
-				htop_point[3].x = (double)((pos + length)) * s + h1;
-				htop_point[3].y = (double)(- (shift - width / 2)) * s + v1;
+				htop_point[3].x = (pos + length) * s + h1;
+				htop_point[3].y = -(shift - width / 2) * s + v1;
 
-				htop_point[4].x = (double)(pos) * s + h1;
-				htop_point[4].y = (double)(- (shift - width / 2)) * s + v1;
+				htop_point[4].x = pos * s + h1;
+				htop_point[4].y = -(shift - width / 2) * s + v1;
 			}
 			else//orientation==orientationType.turned
 			{
-				htop_point[1].x = (double)(pos) * s + h1;
-				htop_point[1].y = (double)(- (shift + height / 2)) *s + v1;
+				htop_point[1].x = pos * s + h1;
+				htop_point[1].y = -(shift + height / 2) *s + v1;
 
-				htop_point[2].x = (double)((pos + length)) * s + h1;
-				htop_point[2].y = (double)(- (shift + height / 2)) * s + v1;
+				htop_point[2].x = (pos + length) * s + h1;
+				htop_point[2].y = -(shift + height / 2) * s + v1;
 
-				htop_point[3].x = (double)((pos + length)) * s + h1;
-				htop_point[3].y = (double)(- (shift - height / 2)) * s + v1;
+				htop_point[3].x = (pos + length) * s + h1;
+				htop_point[3].y = -(shift - height / 2) * s + v1;
 
-				htop_point[4].x = (double)(pos) * s + h1;
-				htop_point[4].y = (double)(- (shift - height / 2)) *s + v1;
+				htop_point[4].x = pos * s + h1;
+				htop_point[4].y = -(shift - height / 2) *s + v1;
 			}
             
 			// Y is negated again here to undo the screen-style inversion stored in htop_point.

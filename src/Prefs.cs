@@ -150,7 +150,7 @@ namespace RcCADcs
 			// the pending factor. After that the field and factor reset to 100% and 1.0, so the
 			// same scale is never applied again.
 			Plane.create();
-			Rendering.setUpView(0.0f,0.0f,(float)200,900f,200);		
+			Rendering.setUpView(0.0f,0.0f,200f,900f,200);		
 			Rendering.renderPlane(true);
 			Plane.rescale(scale_val);
 			ScaleText.Text = ""+100;

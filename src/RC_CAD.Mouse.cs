@@ -493,8 +493,8 @@ namespace RcCADcs
                     // The picture is centred at its native size, for example an 800 wide picture
                     // in a 600 wide area gets x = 300 - 400 = -100. The size factor is reset to
                     // 100 to match.
-                    this.pictureLocation[(int) this.mode].x = this.DrawArea.Width/2 - (((double) this.pictureSize[(int) this.mode].x)/2.0);
-                    this.pictureLocation[(int) this.mode].y = this.DrawArea.Height/2 - (((double) this.pictureSize[(int) this.mode].y)/2.0);
+                    this.pictureLocation[(int) this.mode].x = this.DrawArea.Width/2 - (this.pictureSize[(int) this.mode].x/2.0);
+                    this.pictureLocation[(int) this.mode].y = this.DrawArea.Height/2 - (this.pictureSize[(int) this.mode].y/2.0);
                     this.pictureSizeFactor[(int) this.mode] = 100.0;
                     Graphics graphics = this.DrawArea.CreateGraphics();
                     graphics.Clear(System.Drawing.Color.White);

@@ -744,7 +744,7 @@ namespace RcCADcs
         /// </summary>
         public void printFront(PrintPageEventArgs e, double zoom, double xoff, double yoff)
         {
-            System.Drawing.Pen p = new Pen(Color.Black, (float)0.5);
+            System.Drawing.Pen p = new Pen(Color.Black, 0.5f);
             front_point[1].x = shift * zoom + xoff;
             front_point[1].y = -(elevation1 - thickness1 * length1 / 2) * zoom + yoff;
             front_point[2].x = (span + shift) * zoom + xoff;
@@ -775,7 +775,7 @@ namespace RcCADcs
                 y = front_point[i].y;
 
             }
-            p = new Pen(Color.FromArgb(Plane.fixcol), (float)0.5);
+            p = new Pen(Color.FromArgb(Plane.fixcol), 0.5f);
             // Centre line of the mirror, from the top of the page down to twice yoff.
             e.Graphics.DrawLine(p, (float)(xoff), 0, (float)(xoff), (float)(yoff * 2));
         }
@@ -1124,7 +1124,7 @@ namespace RcCADcs
         }
         public void printVTop(PrintPageEventArgs e, double zoom, double xoff, double yoff)
         {
-            System.Drawing.Pen p = new Pen(Color.Black, (float)0.5);
+            System.Drawing.Pen p = new Pen(Color.Black, 0.5f);
             VTop_point[1].x = shift * zoom + xoff;
             VTop_point[1].y = pos1 * zoom + yoff;
             VTop_point[2].x = (span + shift) * zoom + xoff;
@@ -1238,7 +1238,7 @@ namespace RcCADcs
         {
             main.currentX = Side_point[1].x;
             main.currentY = Side_point[1].y;
-            System.Drawing.Pen p = new Pen(Color.Black, (float)0.5);
+            System.Drawing.Pen p = new Pen(Color.Black, 0.5f);
             for (int i = 2; i <= nb; i++)
             {
                 e.Graphics.DrawLine(p, (float)main.currentX, (float)main.currentY, (float)Side_point[i].x, (float)Side_point[i].y);

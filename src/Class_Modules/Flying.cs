@@ -139,7 +139,7 @@ namespace RcCADcs.Class_Modules
 						rotx = -(ji.wXpos - njx) / SCALE;
 						rotz = 0;
 					}
-					roty = (double)(ji.wYpos - njy) / SCALE;
+					roty = (ji.wYpos - njy) / SCALE;
 				}
 				// The rotations and the translation add up on the modelview matrix every frame, so
 				// these values act as rates, not angles.

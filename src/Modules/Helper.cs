@@ -121,7 +121,7 @@ namespace RcCADcs.Modules
             double px = Fuselage.posGet() * zoom + xoff;
 			// This aims at half the section height above its elevation, so the press lands
 			// mid-section.
-			currenty=-(Fuselage.elevationGet()+(double)(Fuselage.heightGet())/2)* zoom + yoff;
+			currenty=-(Fuselage.elevationGet()+Fuselage.heightGet()/2)* zoom + yoff;
 			dx=main.DrawArea.Left+px;
             dy = main.DrawArea.Top + main.Bar.Height + currenty;
 			System.Drawing.Rectangle ss=Screen.PrimaryScreen.Bounds;
@@ -146,7 +146,7 @@ namespace RcCADcs.Modules
             // This starts 20 pixels left of the section position, so the ctrl-press falls just
             // before it.
             double px = Fuselage.posGet() * zoom + xoff-20;
-			currenty=-(Fuselage.elevationGet()+(double)(Fuselage.heightGet())/2)* zoom + yoff;
+			currenty=-(Fuselage.elevationGet()+Fuselage.heightGet()/2)* zoom + yoff;
 			dx=main.DrawArea.Left+px;
             dy = main.DrawArea.Top + main.Bar.Height + currenty;
 			System.Drawing.Rectangle ss=Screen.PrimaryScreen.Bounds;
@@ -187,8 +187,8 @@ namespace RcCADcs.Modules
             main.initHTopView();
             // This targets the centre of equipment item 1 along its length, at the edge given by
             // shift minus half its width.
-            ds = (Plane.electro[1].pos + (double)(Plane.electro[1].length) / 2) * zoom + xoff;
-            currenty = -(Plane.electro[1].shift - (double)(Plane.electro[1].width) / 2) * zoom + yoff;
+            ds = (Plane.electro[1].pos + Plane.electro[1].length / 2) * zoom + xoff;
+            currenty = -(Plane.electro[1].shift - Plane.electro[1].width / 2) * zoom + yoff;
             dx = main.DrawArea.Left + ds;
             dy = main.DrawArea.Top + main.Bar.Height + currenty;
             moveMouseTo(main, dx, dy, 1);

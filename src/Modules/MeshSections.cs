@@ -820,17 +820,17 @@ public class MeshSections {
         MeshSelect retval = MeshSelect.@out;
         if (nb_cross == 0) { return retval; }
         for (int i = 1; i <= nb_sections; i++)
-            if ((Math.Abs(x - (double)side_point_down[i].x) < 3) && (y > side_point_top[i].y) && (y < side_point_down[i].y)) {
+            if ((Math.Abs(x - side_point_down[i].x) < 3) && (y > side_point_top[i].y) && (y < side_point_down[i].y)) {
                 retval = MeshSelect.whole_section;
                 sel_sec = i;
             }
         for (int i = 1; i <= nb_sections; i++)
-            if ((Math.Abs(x - (double)side_point_top[i].x) < 3) && (Math.Abs(y - (double)side_point_top[i].y) < 3)) {
+            if ((Math.Abs(x - side_point_top[i].x) < 3) && (Math.Abs(y - side_point_top[i].y) < 3)) {
                 retval = MeshSelect.top_section;
                 sel_sec = i;
             }
         for (int i = 1; i <= nb_sections; i++)
-            if ((Math.Abs(x - (double)side_point_down[i].x) < 3) && (Math.Abs(y - (double)side_point_down[i].y) < 3)) {
+            if ((Math.Abs(x - side_point_down[i].x) < 3) && (Math.Abs(y - side_point_down[i].y) < 3)) {
                 retval = MeshSelect.down_section;
                 sel_sec = i;
             }
@@ -1183,7 +1183,7 @@ public class MeshSections {
         main.currentY = (pos[order[1]] + pos_offset) * zoom + yoff;
         for (i = 1; i <= nb_sections; i++) {
             e.Graphics.DrawLine(new Pen(Color.Black,0.5f), (float)main.currentX, (float)main.currentY,
-                (float)((wide[order[i]] / 2 + (double)shift) * zoom + xoff),
+                (float)((wide[order[i]] / 2 + shift) * zoom + xoff),
                 (float)((pos[order[i]] + pos_offset) * zoom + yoff));
             main.currentX = (wide[order[i]] / 2 + shift) * zoom + xoff;
             main.currentY = (pos[order[i]] + pos_offset) * zoom + yoff;
@@ -1394,20 +1394,20 @@ public class MeshSections {
         if (nb_cross == 0)
             return retval;
         for (int i = 1; i <= nb_sections; i++) {
-            if ((Math.Abs(x - (double)htopbottom_point[i].x) < 3) && (y < htopbottom_point[i].y &&
+            if ((Math.Abs(x - htopbottom_point[i].x) < 3) && (y < htopbottom_point[i].y &&
                     y > htoptop_point[i].y)) {
                 retval = MeshSelect.whole_section;
                 sel_sec = i;
             }
         }
         for (int i = 1; i <= nb_sections; i++) {
-            if ((Math.Abs(x - (double)htopbottom_point[i].x) < 3) && (Math.Abs(y - (double)htopbottom_point[i].y) < 3)) {
+            if ((Math.Abs(x - htopbottom_point[i].x) < 3) && (Math.Abs(y - htopbottom_point[i].y) < 3)) {
                 retval = MeshSelect.left_section;
                 sel_sec = i;
             }
         }
         for (int i = 1; i <= nb_sections; i++) {
-            if ((Math.Abs(x - (double)htoptop_point[i].x) < 3) && (Math.Abs(y - (double)htoptop_point[i].y) < 3)) {
+            if ((Math.Abs(x - htoptop_point[i].x) < 3) && (Math.Abs(y - htoptop_point[i].y) < 3)) {
                 retval = MeshSelect.right_section;
                 sel_sec = i;
             }
@@ -1648,14 +1648,14 @@ public class MeshSections {
     /// 0.5 gives 0.84 instead of 0.71, a boxier outline, and e = 2 gives 0.5, a pointier one.
     /// </summary>
     private double xInterpol(double theta, double e) {
-        return Math.Sign(Math.Cos(theta)) * Math.Pow(Math.Abs(Math.Cos(theta)), (double)e);
+        return Math.Sign(Math.Cos(theta)) * Math.Pow(Math.Abs(Math.Cos(theta)), e);
     }
     /// <summary>
     /// The same for sin, shifted by +1 so it spans 0..2. Callers subtract 1 to get the signed value
     /// back.
     /// </summary>
     private double yInterpol(double theta, double e) {
-        return Math.Sign(Math.Sin(theta)) * Math.Pow(Math.Abs(Math.Sin(theta)), (double)e) + 1;
+        return Math.Sign(Math.Sin(theta)) * Math.Pow(Math.Abs(Math.Sin(theta)), e) + 1;
     }
 
     // smoothing
