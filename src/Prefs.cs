@@ -141,7 +141,7 @@ namespace RcCADcs
 			Equipment.createReceiverCombo();
 			Equipment.createAccuCombo();			
 
-			main.Parameters.SelectedIndex = 4;
+			main.Parameters.SelectedIndex = (int)RC_CAD.TabName.tWing;
 
 			main.updateWingInterface();
 			main.initVTopView();

@@ -152,14 +152,14 @@ namespace RcCADcs
                                 // Opens texture image.
                                 switch (this.Parameters.SelectedIndex)
                                 {
-                                    case 0:
+                                    case (int)TabName.tFuselage:
                                         // Clearing texture_loaded makes the renderer load the new
                                         // file instead of reusing the image it already holds.
                                         Fuselage.fuselageMeshSection[Fuselage.sel_fus].texture_loaded = false;
                                         Fuselage.fuselageMeshSection[Fuselage.sel_fus].texture_filename = CommonDialogOpen.FileName;
                                         Fuselage.fuselageMeshSection[Fuselage.sel_fus].qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
-                                    case 4:
+                                    case (int)TabName.tWing:
                                         // Both wing halves carry their own loaded flag, so both
                                         // are cleared to reload the shared texture.
                                         Plane.WingA[MainWing.sel_part].LeftGetSet.texture_loaded = false;
@@ -167,13 +167,13 @@ namespace RcCADcs
                                         Plane.WingA[MainWing.sel_part].texture_filename = CommonDialogOpen.FileName;
                                         Plane.WingA[MainWing.sel_part].qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
-                                    case 3:
+                                    case (int)TabName.tStab:
                                         Plane.Stab.LeftGetSet.texture_loaded = false;
                                         Plane.Stab.RightGetSet.texture_loaded = false;
                                         Plane.Stab.texture_filename = CommonDialogOpen.FileName;
                                         Plane.Stab.qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
                                         break;
-                                    case 1:
+                                    case (int)TabName.tRudder:
                                         Plane.Rudder.texture_loaded = false;
                                         Plane.Rudder.texture_filename = CommonDialogOpen.FileName;
                                         Plane.Rudder.qualified_texture_filename = System.IO.Path.GetFileName(CommonDialogOpen.FileName);
@@ -189,16 +189,16 @@ namespace RcCADcs
                     {
                         switch (this.Parameters.SelectedIndex)
                         {
-                            case 0:
+                            case (int)TabName.tFuselage:
                                 Fuselage.fuselageMeshSection[Fuselage.sel_fus].texture_filename = "";
                                 break;
-                            case 4:
+                            case (int)TabName.tWing:
                                 Plane.WingA[MainWing.sel_part].texture_filename = "";
                                 break;
-                            case 3:
+                            case (int)TabName.tStab:
                                 Plane.Stab.texture_filename = "";
                                 break;
-                            case 1:
+                            case (int)TabName.tRudder:
                                 Plane.Rudder.texture_filename = "";
                                 break;
                         }
@@ -555,19 +555,19 @@ namespace RcCADcs
             // selected part's colour.
             switch (this.Parameters.SelectedIndex)
             {
-                case 0:
+                case (int)TabName.tFuselage:
                     CommonDialogColor.Color = Color.FromArgb((int)Fuselage.color.r, (int)Fuselage.color.g, (int)Fuselage.color.b);
                     break;
 
-                case 4:
+                case (int)TabName.tWing:
                     CommonDialogColor.Color = Color.FromArgb((int)Plane.WingA[MainWing.sel_part].color.r, (int)Plane.WingA[MainWing.sel_part].color.g, (int)Plane.WingA[MainWing.sel_part].color.b);
                     break;
 
-                case 3:
+                case (int)TabName.tStab:
                     CommonDialogColor.Color = Color.FromArgb((int)Plane.Stab.color.r, (int)Plane.Stab.color.g, (int)Plane.Stab.color.b);
                     break;
 
-                case 1:
+                case (int)TabName.tRudder:
                     CommonDialogColor.Color = Color.FromArgb((int)Plane.Rudder.color.r, (int)Plane.Rudder.color.g, (int)Plane.Rudder.color.b);
                     break;
             }
@@ -580,19 +580,19 @@ namespace RcCADcs
 
             switch (this.Parameters.SelectedIndex)
             {
-                case 0:
+                case (int)TabName.tFuselage:
                     Fuselage.color = color;
                     break;
 
-                case 4:
+                case (int)TabName.tWing:
                     Plane.WingA[MainWing.sel_part].color = color;
                     break;
 
-                case 3:
+                case (int)TabName.tStab:
                     Plane.Stab.color = color;
                     break;
 
-                case 1:
+                case (int)TabName.tRudder:
                     Plane.Rudder.color = color;
                     break;
             }
@@ -614,7 +614,7 @@ namespace RcCADcs
         {
             // Each view button selects the tab that matches that view and clears the checks of the
             // other views.
-            this.Parameters.SelectedIndex = 0;
+            this.Parameters.SelectedIndex = (int)TabName.tFuselage;
             this.Front.Checked = false;
             this.HTop.Checked = false;
             this.VTop.Checked = false;
@@ -623,7 +623,7 @@ namespace RcCADcs
 
         private void Front_Click(Object sender, EventArgs e)
         {
-            this.Parameters.SelectedIndex = 4;
+            this.Parameters.SelectedIndex = (int)TabName.tWing;
             this.Side.Checked = false;
             this.HTop.Checked = false;
             this.VTop.Checked = false;
@@ -632,7 +632,7 @@ namespace RcCADcs
 
         private void VTop_Click(Object sender, EventArgs e)
         {
-            this.Parameters.SelectedIndex = 4;
+            this.Parameters.SelectedIndex = (int)TabName.tWing;
             this.Front.Checked = false;
             this.Side.Checked = false;
             this.HTop.Checked = false;
@@ -777,8 +777,8 @@ namespace RcCADcs
                 SmoothWidthCommand.Visible = true;
                 this.initDrawArea();
 
-                // Tab 2 draws the fuselage in blue, the same choice the side view makes.
-                if (this.Parameters.SelectedIndex == 2)
+                // The equipment tab draws the fuselage in blue, the same choice the side view makes.
+                if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                 {
                     Fuselage.drawHTop(zoom, xoff, yoff, -1, MeshSections.MeshSelect.blue);
                 }
@@ -813,9 +813,9 @@ namespace RcCADcs
             mode = RC_CAD.Modes.Side;
             this.initDrawArea();
 
-            // With tab 2 the equipment is drawn and the fuselage and rudder are shown in blue.
+            // With the equipment tab the equipment is drawn and the fuselage and rudder are shown in blue.
             // Otherwise whole sections are drawn and insert/remove is enabled.
-            if (this.Parameters.SelectedIndex == 2)
+            if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
             {
                 Equipment.drawSide(zoom, xoff, yoff);
                 Fuselage.drawSide(zoom, xoff, yoff, -1, MeshSections.MeshSelect.blue);

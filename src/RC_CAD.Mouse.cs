@@ -44,9 +44,9 @@ namespace RcCADcs
                 switch (this.mode)
                 {
                     case Modes.Side:
-                        // Tab index 2 is the equipment page; while it is selected, a press acts on
-                        // equipment instead of the fuselage and rudder.
-                        if (this.Parameters.SelectedIndex == 2)
+                        // While the equipment tab is selected, a press acts on equipment instead
+                        // of the fuselage and rudder.
+                        if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                         {
                             Modules.Equipment.testPositionSide(e.X, e.Y);
                             Modules.Equipment.initMouseValSide();
@@ -102,7 +102,7 @@ namespace RcCADcs
                         break;
 
                     case Modes.htop:
-                        if (this.Parameters.SelectedIndex == 2)
+                        if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                         {
                             Modules.Equipment.testPositionHTop(e.X, e.Y);
                             Modules.Equipment.initMouseValHTop();
@@ -215,7 +215,7 @@ namespace RcCADcs
                 switch (this.mode)
                 {
                     case Modes.Side:
-                        if (this.Parameters.SelectedIndex == 2)
+                        if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                         {
                             Modules.Equipment.selectsSide(x, y);
                             Modules.Fuselage.drawSide(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.blue);
@@ -229,7 +229,7 @@ namespace RcCADcs
                         Modules.Plane.WingA[1].drawSide(this.zoom, this.xoff, this.yoff);
                         Modules.Plane.Stab.drawSide(this.zoom, this.xoff, this.yoff);
                         this.updateFuselageInterface();
-                        if (this.Parameters.SelectedIndex == 2)
+                        if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                         {
                             this.updateServosInterface();
                         }
@@ -250,7 +250,7 @@ namespace RcCADcs
                         break;
 
                     case Modes.htop:
-                        if (this.Parameters.SelectedIndex == 2)
+                        if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                         {
                             Modules.Equipment.selectsHTop(x, y);
                             Modules.Fuselage.drawHTop(this.zoom, this.xoff, this.yoff, -1, Modules.MeshSections.MeshSelect.blue);
@@ -324,8 +324,8 @@ namespace RcCADcs
 
         private void renderControl_MouseMove(object sender, MouseEventArgs e)
         {
-            int x = (int) (6f * e.X);
-            int y = (int) (6f * e.Y);
+            int x = (int) (mouse_mul * e.X);
+            int y = (int) (mouse_mul * e.Y);
             try
             {
                 if (!Class_Modules.Flying.enabled)
@@ -346,7 +346,7 @@ namespace RcCADcs
                     if (Rendering.panEdit)
                     {
                         // Vertical pan is negated because screen y grows downward; MouseDown
-                        // stores y_pan_old as num2 + y_pan_set, so at the press point this
+                        // stores y_pan_old as y + y_pan_set, so at the press point this
                         // expression gives back y_pan_set unchanged.
                         Rendering.setUpView((float) (x - Rendering.x_pan_old), (float) (-y + Rendering.y_pan_old), (float) Rendering.y_trans_set, (float) Rendering.x_rot_set, (float) Rendering.y_rot_set);
                         Rendering.renderPlane(false);
@@ -378,8 +378,8 @@ namespace RcCADcs
 
         private void renderControl_MouseDown(object sender, MouseEventArgs e)
         {
-            int num = (int) (6f * e.X);
-            int num2 = (int) (6f * e.Y);
+            int x = (int) (mouse_mul * e.X);
+            int y = (int) (mouse_mul * e.Y);
             try
             {
                 if (!Class_Modules.Flying.enabled)
@@ -392,19 +392,19 @@ namespace RcCADcs
                         // The old values store the press point minus the current setting, so
                         // during the drag current minus old equals the setting plus the distance
                         // dragged.
-                        Rendering.x_rot_old = num - Rendering.x_rot_set;
-                        Rendering.y_rot_old = num2 - Rendering.y_rot_set;
+                        Rendering.x_rot_old = x - Rendering.x_rot_set;
+                        Rendering.y_rot_old = y - Rendering.y_rot_set;
                         Rendering.rotationEdit = true;
                     }
                     if ((e.Button == MouseButtons.Left) && (Control.ModifierKeys == Keys.Shift))
                     {
-                        Rendering.y_trans_old = num2 - Rendering.y_trans_set;
+                        Rendering.y_trans_old = y - Rendering.y_trans_set;
                         Rendering.distanceEdit = true;
                     }
                     if (e.Button == MouseButtons.Right)
                     {
-                        Rendering.x_pan_old = num - Rendering.x_pan_set;
-                        Rendering.y_pan_old = num2 + Rendering.y_pan_set;
+                        Rendering.x_pan_old = x - Rendering.x_pan_set;
+                        Rendering.y_pan_old = y + Rendering.y_pan_set;
                         Rendering.panEdit = true;
                     }
                 }
@@ -430,26 +430,26 @@ namespace RcCADcs
 
         private void renderControl_MouseUp(object sender, MouseEventArgs e)
         {
-            int num = (int) (6f * e.X);
-            int num2 = (int) (6f * e.Y);
+            int x = (int) (mouse_mul * e.X);
+            int y = (int) (mouse_mul * e.Y);
             try
             {
                 if (Rendering.rotationEdit)
                 {
-                    Rendering.x_rot_set = num - Rendering.x_rot_old;
-                    Rendering.y_rot_set = num2 - Rendering.y_rot_old;
+                    Rendering.x_rot_set = x - Rendering.x_rot_old;
+                    Rendering.y_rot_set = y - Rendering.y_rot_old;
                 }
                 // The new distance is kept only when five times the drag value lies strictly
                 // between -1000 and 9000; otherwise the previous y_trans_set is kept, and the
                 // preview shown during the drag is not stored.
-                if (Rendering.distanceEdit && ((((num2 - Rendering.y_trans_old) * 5.0) > -1000.0) && (((num2 - Rendering.y_trans_old) * 5.0) < 9000.0)))
+                if (Rendering.distanceEdit && ((((y - Rendering.y_trans_old) * 5.0) > -1000.0) && (((y - Rendering.y_trans_old) * 5.0) < 9000.0)))
                 {
-                    Rendering.y_trans_set = num2 - Rendering.y_trans_old;
+                    Rendering.y_trans_set = y - Rendering.y_trans_old;
                 }
                 if (Rendering.panEdit)
                 {
-                    Rendering.x_pan_set = num - Rendering.x_pan_old;
-                    Rendering.y_pan_set = -num2 + Rendering.y_pan_old;
+                    Rendering.x_pan_set = x - Rendering.x_pan_old;
+                    Rendering.y_pan_set = -y + Rendering.y_pan_old;
                 }
                 // All three edit flags are cleared on any button release, even when the distance
                 // was rejected above, so MouseMove stops changing the view.

@@ -203,7 +203,7 @@ namespace RcCADcs
                 MessageBox.Show("SHIFT button for horizontal moves ...", "First use Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 Helper.showShiftVTopPos2(this, zoom, xoff, yoff);
 
-                Parameters.SelectedIndex = 0;
+                Parameters.SelectedIndex = (int)TabName.tFuselage;
                 initSideView();
                 MessageBox.Show("CTRL key for insert/remove sections ...", "First use Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 Helper.showCtrlSidePos(this, zoom, xoff, yoff);
@@ -430,8 +430,8 @@ namespace RcCADcs
 
         /// <summary>
         /// PreviousTab is set both before and after the switch, so it always ends up as the current
-        /// tab. Leaving the fin or equipment tabs is not involved; opening tab 3 or 4 simply clears
-        /// the fuselage selection.
+        /// tab. Leaving the fin or equipment tabs is not involved; opening the stab or wing tab
+        /// simply clears the fuselage selection.
         /// </summary>
         private void Parameters_SelectedIndexChanged(System.Object eventSender, System.EventArgs eventArgs)
         {
@@ -439,20 +439,20 @@ namespace RcCADcs
 
             switch (Parameters.SelectedIndex)
             {
-                case 4: // rudder
+                case (int)TabName.tWing:
                     Fuselage.selected = false;
                     break;
 
-                case 3:
+                case (int)TabName.tStab:
                     Fuselage.selected = false;
                     break;
 
-                case 0:
+                case (int)TabName.tFuselage:
                     break;
-                case 1: // stab
+                case (int)TabName.tRudder:
                     break;
 
-                case 2: // equipment
+                case (int)TabName.tEquipment:
                     break;
                 default:
                     break;
@@ -632,7 +632,7 @@ namespace RcCADcs
                     Fuselage.paint = MeshSections.MeshSelect.@out;
                     RcCADcs.Modules.Plane.Rudder.paint = SymWingSections.WingSelect.@out;
                     
-                    if (Parameters.SelectedIndex == 2)
+                    if (Parameters.SelectedIndex == (int)TabName.tEquipment)
                         Equipment.setSelectOut();
                     else
                         Fuselage.zoomSectionSet(DrawSectionArea.Width, DrawSectionArea.Height);
@@ -643,7 +643,7 @@ namespace RcCADcs
                     Fuselage.paint = MeshSections.MeshSelect.@out;
                     Fuselage.drawHTop(zoom, xoff, yoff, -1, MeshSections.MeshSelect.whole_section);
 
-                    if (Parameters.SelectedIndex == 2)
+                    if (Parameters.SelectedIndex == (int)TabName.tEquipment)
                         Equipment.setSelectOut();
                     else
                         Fuselage.zoomSectionSet(DrawSectionArea.Width, DrawSectionArea.Height);

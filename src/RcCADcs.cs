@@ -410,7 +410,7 @@ namespace RcCADcs
                 main.init();
 
                 // choice for the combo
-                main.Parameters.SelectedIndex = 4;
+                main.Parameters.SelectedIndex = (int)RC_CAD.TabName.tWing;
 
                 // hide the Preferences screen
                 prefsScreen.Visible = false;

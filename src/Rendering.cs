@@ -112,8 +112,7 @@ namespace RcCADcs
             pfd.dwFlags = PFD_DRAW_TO_WINDOW | PFD_SUPPORT_OPENGL | PFD_DOUBLEBUFFER;
             pfd.iPixelType = PFD_TYPE_RGBA;    // change this to PFD_TYPE_COLORINDEX for index base colors
             pfd.cColorBits = 16;
-            // PFD_SUPPORT_OPENGL equals 32, so this asks for a 32-bit depth buffer.
-            pfd.cDepthBits = PFD_SUPPORT_OPENGL;
+            pfd.cDepthBits = 32;
             pfd.iLayerType = PFD_MAIN_PLANE;
 
             // bail if no DC was created

@@ -116,7 +116,7 @@ namespace RcCADcs.Modules
 			// Selects section 2 and the first parameter tab before reading fuselage values, since
 			// posGet, elevationGet and heightGet are read after this.
 			Fuselage.sel_sec=2;
-			main.Parameters.SelectedIndex=0;
+			main.Parameters.SelectedIndex=(int)RC_CAD.TabName.tFuselage;
 			double x0,y0,dx,dy,currenty;
             double px = Fuselage.posGet() * zoom + xoff;
 			// This aims at half the section height above its elevation, so the press lands
@@ -141,7 +141,7 @@ namespace RcCADcs.Modules
         public static void showCtrlSidePos(RC_CAD main, double zoom, double xoff, double yoff)
         {
 			Fuselage.sel_sec=2; 
-			main.Parameters.SelectedIndex=0;
+			main.Parameters.SelectedIndex=(int)RC_CAD.TabName.tFuselage;
 			double x0,y0,dx,dy,currenty;
             // This starts 20 pixels left of the section position, so the ctrl-press falls just
             // before it.
@@ -181,9 +181,9 @@ namespace RcCADcs.Modules
             x0 = ss.Width / 2;
             y0 = Screen.PrimaryScreen.Bounds.Height / 2;
             moveMouseTo(main, x0, y0, 1);
-            // Switches to tab 4 and rebuilds the top view first, so that zoom and offsets apply to
+            // Switches to the wing tab and rebuilds the top view first, so that zoom and offsets apply to
             // the equipment layout.
-            main.Parameters.SelectedIndex = 4;
+            main.Parameters.SelectedIndex = (int)RC_CAD.TabName.tWing;
             main.initHTopView();
             // This targets the centre of equipment item 1 along its length, at the edge given by
             // shift minus half its width.

@@ -1017,9 +1017,9 @@ namespace RcCADcs.Modules
 
 
 
-            // When tab 1 is selected, the wings, stab and fin are included, and otherwise only the
-            // fuselage. Here r holds the front-most coordinate and l the rear-most.
-            if (main.Parameters.SelectedIndex == 1)
+            // When the rudder tab is selected, the wings, stab and fin are included, and otherwise
+            // only the fuselage. Here r holds the front-most coordinate and l the rear-most.
+            if (main.Parameters.SelectedIndex == (int)RC_CAD.TabName.tRudder)
             {
                 r = min(Fuselage.startpoint, kk, Stab.pos1 + Stab.pos2, Stab.pos1 + Stab.length1);
                 l = max(Fuselage.lengthPoint, ii, Stab.pos1 + Stab.pos2 + Stab.length2, Rudder.pos1 + Rudder.length1, Rudder.pos1 + Rudder.pos2 + Rudder.length2);
