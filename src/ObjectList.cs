@@ -236,17 +236,17 @@ namespace RcCADcs {
             // item.
             sr.ReadLine();
             {
-                string s, temp;
+                string name, tag;
                 ListViewItem lvItem;
-                int num = int.Parse(sr.ReadLine());
-                for (int i = 1; i <= num; i++) {
-                    temp = sr.ReadLine();
-                    s = sr.ReadLine();
-                    lvItem = ListView.Items.Add(temp);
-                    lvItem.Text = temp;
+                int count = int.Parse(sr.ReadLine());
+                for (int i = 1; i <= count; i++) {
+                    name = sr.ReadLine();
+                    tag = sr.ReadLine();
+                    lvItem = ListView.Items.Add(name);
+                    lvItem.Text = name;
                     // Only the exact line "#TRUE#" marks a fuselage as shown. Any other text is
                     // read as hidden.
-                    if (s == "#TRUE#") {
+                    if (tag == "#TRUE#") {
                         lvItem.Tag = true.ToString();
                     } else {
                         lvItem.Tag = false.ToString();

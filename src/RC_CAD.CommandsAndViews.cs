@@ -394,10 +394,9 @@ namespace RcCADcs
             RectangleF rectPageBounds = GetRealPageBounds(e, false);
             rectPageBounds = TranslateBounds(e.Graphics, Rectangle.Truncate(rectPageBounds));
 
-            float widthPixels = rectPageBounds.Width;
-            // After TranslateBounds these are the printable width and height in page units, not
-            // pixels.
-            float heightPixels = rectPageBounds.Height;
+            // After TranslateBounds these are the printable width and height in page units.
+            float pageWidth = rectPageBounds.Width;
+            float pageHeight = rectPageBounds.Height;
 
 #region Print side ortho
 
@@ -405,18 +404,18 @@ namespace RcCADcs
             {
                 // One page per full page width of fuselage length, plus one. A length of 500 on
                 // pages 190 wide gives 2 + 1 = 3 pages.
-                nb_pagesSide = (int)(Fuselage.lengthPoint / widthPixels) + 1;
+                nb_pagesSide = (int)(Fuselage.lengthPoint / pageWidth) + 1;
                 if (imaxSide <= nb_pagesSide)
                 {
                     // Each page shifts the drawing left by one page width per page already
                     // printed, so consecutive sheets join end to end. Adding the lowest elevation
                     // to the page height places the model's lowest point at the bottom edge.
-                    Fuselage.printSide(e, 1.0f, -(imaxSide - 1) * widthPixels, heightPixels + Fuselage.minElevationPoint());
-                    Plane.WingA[1].computeSidePoints(1.0f, -(imaxSide - 1) * widthPixels, heightPixels + Fuselage.minElevationPoint());
+                    Fuselage.printSide(e, 1.0f, -(imaxSide - 1) * pageWidth, pageHeight + Fuselage.minElevationPoint());
+                    Plane.WingA[1].computeSidePoints(1.0f, -(imaxSide - 1) * pageWidth, pageHeight + Fuselage.minElevationPoint());
                     Plane.WingA[1].printSide(e);
-                    Plane.Stab.computeSidePoints(1.0f, -(imaxSide - 1) * widthPixels, heightPixels + Fuselage.minElevationPoint());
+                    Plane.Stab.computeSidePoints(1.0f, -(imaxSide - 1) * pageWidth, pageHeight + Fuselage.minElevationPoint());
                     Plane.Stab.printSide(e);
-                    Plane.Rudder.printSide(e, 1.0f, -(imaxSide - 1) * widthPixels, heightPixels + Fuselage.minElevationPoint());
+                    Plane.Rudder.printSide(e, 1.0f, -(imaxSide - 1) * pageWidth, pageHeight + Fuselage.minElevationPoint());
 
                     if (imaxSide == nb_pagesSide)
                         e.HasMorePages = false;
@@ -447,11 +446,11 @@ namespace RcCADcs
                 if (i_sectionsPrint <= Fuselage.nb_sections)
                 {
                     Pen cross = new Pen(Color.Black, 0.5F);
-                    e.Graphics.DrawLine(cross, widthPixels / 2, 0, widthPixels / 2, heightPixels);
-                    e.Graphics.DrawLine(cross, 0, heightPixels / 2, widthPixels, heightPixels / 2);
+                    e.Graphics.DrawLine(cross, pageWidth / 2, 0, pageWidth / 2, pageHeight);
+                    e.Graphics.DrawLine(cross, 0, pageHeight / 2, pageWidth, pageHeight / 2);
                     cross.Dispose();
 
-                    Fuselage.printFront(e, i_sectionsPrint, 1.0f, widthPixels / 2, h + heightPixels / 2);
+                    Fuselage.printFront(e, i_sectionsPrint, 1.0f, pageWidth / 2, h + pageHeight / 2);
 
                     if (i_sectionsPrint == Fuselage.nb_sections)
                         e.HasMorePages = false;
@@ -477,7 +476,7 @@ namespace RcCADcs
                 this.initDrawArea();
                 // r scales on-screen units to page units. A 1000 pixel wide draw area on a page
                 // 200 wide gives r = 0.2.
-                this.r = widthPixels / DrawArea.ClientRectangle.Width;
+                this.r = pageWidth / DrawArea.ClientRectangle.Width;
 
                 //fuselage
                 Fuselage.printVTop(e, this.zoom * r, this.xoff * r, 0);
@@ -493,7 +492,7 @@ namespace RcCADcs
             {
                 this.mode = RC_CAD.Modes.front;
                 this.initDrawArea();
-                this.r = widthPixels / DrawArea.ClientRectangle.Width;
+                this.r = pageWidth / DrawArea.ClientRectangle.Width;
                 // Fuselages and sections are both numbered from 1. sel_fus is left at the last
                 // fuselage afterwards.
                 for (j = 1; j <= Fuselage.nb_fus; j++)
@@ -519,10 +518,10 @@ namespace RcCADcs
             {
                 // Same page count and left shift as the side view. The top view is centred
                 // vertically on the page.
-                nb_pagesHTop = (int)(Fuselage.lengthPoint / widthPixels) + 1;
+                nb_pagesHTop = (int)(Fuselage.lengthPoint / pageWidth) + 1;
                 if (i_maxPrint <= nb_pagesHTop)
                 {
-                    Fuselage.printHTop(e, 1.0f, -(i_maxPrint - 1) * widthPixels, heightPixels / 2);
+                    Fuselage.printHTop(e, 1.0f, -(i_maxPrint - 1) * pageWidth, pageHeight / 2);
 
                     if (i_maxPrint == nb_pagesHTop)
                     {

@@ -13,7 +13,7 @@ namespace RcCADcs
         /// </summary>
         public void DrawArea_MouseDown(object sender, MouseEventArgs e)
         {
-            Graphics graphics2;
+            Graphics graphics;
             this.savedProject = false;
             // With Alt held, the picture position is saved as the base for the drag offset applied
             // in MouseMove.
@@ -25,13 +25,13 @@ namespace RcCADcs
             if (this.pictureLoaded[(int) this.mode])
             {
                 this.firstPictureRefresh = true;
-                graphics2 = this.DrawArea.CreateGraphics();
-                graphics2.Clear(System.Drawing.Color.White);
+                graphics = this.DrawArea.CreateGraphics();
+                graphics.Clear(System.Drawing.Color.White);
                 // The reference picture is opened from its file on every press and drawn at its
                 // stored location and size.
                 using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
-                    graphics2.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
-                graphics2.Dispose();
+                    graphics.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                graphics.Dispose();
             }
             if (e.Button == MouseButtons.Right)
             {
@@ -177,7 +177,7 @@ namespace RcCADcs
             {
                 this.oldMousePos.x = x;
                 this.oldMousePos.y = y;
-                Graphics graphics3 = null;
+                Graphics screenGraphics = null;
                 System.Drawing.Bitmap image = null;
                 Graphics graphics = null;
                 if (this.pictureLoaded[(int) this.mode])
@@ -189,24 +189,24 @@ namespace RcCADcs
                     {
                         this.pictureLocation[(int) this.mode].x = this.old_pictureLocation[(int) this.mode].x + (x - this.xloc);
                         this.pictureLocation[(int) this.mode].y = this.old_pictureLocation[(int) this.mode].y + (y - this.yloc);
-                        graphics3 = this.DrawArea.CreateGraphics();
+                        screenGraphics = this.DrawArea.CreateGraphics();
                         image = new System.Drawing.Bitmap(this.DrawArea.Width, this.DrawArea.Height);
                         graphics = Graphics.FromImage(image);
                         graphics.Clear(System.Drawing.Color.White);
                         using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
                             graphics.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
-                        graphics3.DrawImage(image, 0, 0);
+                        screenGraphics.DrawImage(image, 0, 0);
                         graphics.Dispose();
-                        graphics3.Dispose();
+                        screenGraphics.Dispose();
                         image.Dispose();
                         GC.Collect();
                     }
                     else if (e.Button == MouseButtons.Left)
                     {
-                        graphics3 = this.DrawArea.CreateGraphics();
+                        screenGraphics = this.DrawArea.CreateGraphics();
                         using (System.Drawing.Image picture = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]))
-                            graphics3.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
-                        graphics3.Dispose();
+                            screenGraphics.DrawImage(picture, (float) this.pictureLocation[(int) this.mode].x, (float) this.pictureLocation[(int) this.mode].y, (float) this.pictureSize[(int) this.mode].x, (float) this.pictureSize[(int) this.mode].y);
+                        screenGraphics.Dispose();
                     }
                 }
                 // Gives the drawing area focus so the Alt and Ctrl key states keep being tracked
@@ -520,9 +520,9 @@ namespace RcCADcs
             // The factor is a percentage of the image file's own size, so 50 halves both
             // dimensions no matter what size was set before. Input that is not a number leaves
             // the size unchanged.
-            InputBoxResult result2 = InputBox.Show("Size (%)", "Enter a resizing factor", this.pictureSizeFactor[(int) this.mode].ToString());
+            InputBoxResult result = InputBox.Show("Size (%)", "Enter a resizing factor", this.pictureSizeFactor[(int) this.mode].ToString());
             double factor;
-            if (!result2.Text.Equals("") && double.TryParse(result2.Text, out factor))
+            if (!result.Text.Equals("") && double.TryParse(result.Text, out factor))
             {
                 this.pictureSizeFactor[(int) this.mode] = factor;
                 System.Drawing.Image image = System.Drawing.Image.FromFile(this.pictureName[(int) this.mode]);

@@ -384,8 +384,6 @@ namespace RcCADcs
 
         private void Timer2_Tick(System.Object eventSender, System.EventArgs eventArgs)
         {
-            int targetX1 = 0;
-            int targetY1 = 0;
             // The screen point is taken before the step, so the cursor is placed one step behind
             // the computed position.
             Point p = PointToScreen(new Point((int)Helper.pt.x, (int)Helper.pt.y));
@@ -399,9 +397,7 @@ namespace RcCADcs
                 Timer2.Enabled = false;
                 return;
             }
-            targetX1 = p.X;
-            targetY1 = p.Y;
-            Cursor.Position = new Point(targetX1, targetY1);
+            Cursor.Position = p;
 
             Rendering.renderPlane(true);
         }
@@ -462,7 +458,6 @@ namespace RcCADcs
 
         private void RC_CAD_KeyDown(System.Object eventSender, KeyEventArgs eventArgs)
         {
-            KeyEventArgs KeyCode = eventArgs;
             if (DrawArea.Bounds.Contains(PointToClient(Cursor.Position)))
             {
 
@@ -471,7 +466,7 @@ namespace RcCADcs
                 // middle of a drag.
                 if (!Equipment.paint() && !MainWing.paint() && Plane.Stab.paint == SymWingSections.WingSelect.@out && Plane.Rudder.paint == SymWingSections.WingSelect.@out && Fuselage.paint == MeshSections.MeshSelect.@out)
                 {
-                    if (KeyCode.KeyCode == Keys.ShiftKey)
+                    if (eventArgs.KeyCode == Keys.ShiftKey)
                     {
                         if (Equipment.selected(true) || MainWing.selected() || Plane.Stab.selected || Plane.Rudder.selected | Fuselage.selected)
                         {
@@ -492,7 +487,7 @@ namespace RcCADcs
                         }
 
                     }
-                    if (KeyCode.KeyCode == Keys.ControlKey)
+                    if (eventArgs.KeyCode == Keys.ControlKey)
                     {
                         // Inserting or removing sections with Ctrl is offered only in the side and
                         // horizontal-top views.
@@ -506,10 +501,9 @@ namespace RcCADcs
                         }
 
                     }
-                    if (KeyCode.Alt)
+                    if (eventArgs.Alt)
                         altkey = true;
-                    Keys kc = KeyCode.KeyCode;
-                    switch (kc)
+                    switch (eventArgs.KeyCode)
                     {
                         //*********************View top********************
                         case Keys.Z:
@@ -548,11 +542,11 @@ namespace RcCADcs
                         case Keys.R:
                             // Ctrl+Shift+R opens an input box for the maximum frustum value. Text
                             // that does not parse leaves the rendering unchanged.
-                            if (KeyCode.Control && KeyCode.Shift)
+                            if (eventArgs.Control && eventArgs.Shift)
                             {
-                                InputBoxResult result2 = InputBox.Show("Enter max frustrum value [100]", "Special feature for the members of RcCad Expert Group", "100");
+                                InputBoxResult result = InputBox.Show("Enter max frustrum value [100]", "Special feature for the members of RcCad Expert Group", "100");
                                 double expertValue;
-                                if (double.TryParse(result2.Text, out expertValue))
+                                if (double.TryParse(result.Text, out expertValue))
                                     Rendering.initExpert(expertValue);
                             }
                             break;

@@ -428,36 +428,36 @@ namespace RcCADcs
         }        
 
         /// <summary>
-        /// Returns false only when tmHeight exceeds 16. t is set true before the native calls, so a
-        /// later exception, such as a missing prefs.txt, keeps the value reached so far and only
-        /// shows an error box.
+        /// Returns false only when tmHeight exceeds 16. smallFonts is set true before the native
+        /// calls, so a later exception, such as a missing prefs.txt, keeps the value reached so far
+        /// and only shows an error box.
         /// </summary>
         public Boolean smallFontsMode()
         {
-            Boolean t = false;
+            Boolean smallFonts = false;
 
             try
             {
                 IntPtr hDCScreen, hWnd;
 
-                int iPixInchScreenUpdatedMapped;
+                int previousMapMode;
 
                 TEXTMETRIC tm;
                 tm = new TEXTMETRIC();
 
-                t = true;
+                smallFonts = true;
 
                 hWnd = GetDesktopWindow();
                 hDCScreen = GetWindowDC(hWnd);
                 // SetMapMode returns the previous mode, and the second call puts it back before
                 // the DC is released.
-                iPixInchScreenUpdatedMapped = SetMapMode((int)hDCScreen, MM_TEXT);
+                previousMapMode = SetMapMode((int)hDCScreen, MM_TEXT);
                 GetTextMetrics(hDCScreen, out tm);
-                iPixInchScreenUpdatedMapped = SetMapMode((int)hDCScreen, iPixInchScreenUpdatedMapped);
+                previousMapMode = SetMapMode((int)hDCScreen, previousMapMode);
                 ReleaseDC(hWnd, hDCScreen);                
 
                 if ((short)(tm.tmHeight) > 16)
-                    t = false;
+                    smallFonts = false;
 
                 FileStream fileout;
 
@@ -470,7 +470,7 @@ namespace RcCADcs
             {
                 MessageBox.Show("Error: " + ex.Message);
             }
-            return t;
+            return smallFonts;
         }
 
         [DllImport("user32.dll")]
