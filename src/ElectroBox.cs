@@ -4,7 +4,6 @@ using System.IO;
 using Tao.OpenGl;
 using Tao.Platform.Windows;
 using RcCADcs.Modules;
-using RcCADcs;
 
 namespace RcCADcs
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using RcCADcs.Modules;
 using System.Text;
-using RcCADcs;
 
 namespace RcCADcs
 {

@@ -9,7 +9,6 @@ using RcCADcs.Class_Modules;
 using RcCADcs.Modules;
 using Tao.OpenGl;
 using Tao.Platform.Windows;
-using RcCADcs;
 
 namespace RcCADcs
 {

@@ -10,7 +10,7 @@ using RcCADcs.Modules;
 namespace RcCADcs
 {
     /// <summary>
-    /// Summary description for clsRudderSection.
+    /// A vertical fin section: the rudder.
     /// </summary>
     public class VertWingSection
     {
