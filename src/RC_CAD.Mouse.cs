@@ -478,7 +478,7 @@ namespace RcCADcs
                 this.pictureName[(int) this.mode] = this.CommonDialogOpen.FileName;
                 // An empty file name means the dialog was cancelled, so the picture for this view
                 // is marked as not loaded.
-                if (!this.pictureName[(int) this.mode].ToString().Equals(""))
+                if (!this.pictureName[(int) this.mode].Equals(""))
                 {
                     // The current picture is cleared before the new state is set, because clearing
                     // resets these same fields.
