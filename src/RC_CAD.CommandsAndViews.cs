@@ -775,7 +775,8 @@ namespace RcCADcs
                 SmoothWidthCommand.Visible = true;
                 this.initDrawArea();
 
-                // The equipment tab draws the fuselage in blue, the same choice the side view makes.
+                // The equipment tab draws the fuselage in blue, the same choice the side view
+                // makes.
                 if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
                 {
                     Fuselage.drawHTop(zoom, xoff, yoff, -1, MeshSections.MeshSelect.blue);
@@ -811,8 +812,8 @@ namespace RcCADcs
             mode = RC_CAD.Modes.Side;
             this.initDrawArea();
 
-            // With the equipment tab the equipment is drawn and the fuselage and rudder are shown in blue.
-            // Otherwise whole sections are drawn and insert/remove is enabled.
+            // With the equipment tab the equipment is drawn and the fuselage and rudder are shown in
+            // blue. Otherwise whole sections are drawn and insert/remove is enabled.
             if (this.Parameters.SelectedIndex == (int)TabName.tEquipment)
             {
                 Equipment.drawSide(zoom, xoff, yoff);

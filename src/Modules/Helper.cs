@@ -181,8 +181,8 @@ namespace RcCADcs.Modules
             x0 = ss.Width / 2;
             y0 = Screen.PrimaryScreen.Bounds.Height / 2;
             moveMouseTo(main, x0, y0, 1);
-            // Switches to the wing tab and rebuilds the top view first, so that zoom and offsets apply to
-            // the equipment layout.
+            // Switches to the wing tab and rebuilds the top view first, so that zoom and offsets
+            // apply to the equipment layout.
             main.Parameters.SelectedIndex = (int)RC_CAD.TabName.tWing;
             main.initHTopView();
             // This targets the centre of equipment item 1 along its length, at the edge given by
